@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ChangeSprite : MonoBehaviour
+{
+    public Sprite changeSprite;
+    private Sprite oSp;
+    void Start()
+    {
+        oSp = GetComponent<SpriteRenderer>().sprite; 
+    } 
+
+    /// <summary>
+    /// Needs a SpriteRenderer on this object.
+    /// </summary>
+    public void Change(){
+        GetComponent<SpriteRenderer>().sprite = changeSprite;
+    }
+}

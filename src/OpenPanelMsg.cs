@@ -1,0 +1,16 @@
+/// <summary>
+/// 当Type为NULL时候是无参数的
+/// </summary>
+public class OpenPanelMsg : MsgBase
+{
+    /// <summary>
+    /// The Type parameter is not stored, and the private constructor allows creation only from
+    /// inside this class.
+    /// </summary>
+    public string panelName;
+    private OpenPanelMsg(ushort msgID,string panelName,System.Type t)
+    {
+        this.msgID = msgID;
+        this.panelName = panelName;
+    }
+}

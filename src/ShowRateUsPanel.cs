@@ -1,0 +1,27 @@
+using UnityEngine;
+using UnityEngine.Events;
+using System.Collections;
+
+public class ShowRateUsPanel : MonoBehaviour
+{
+
+    public void ShowRatePanel()
+    {
+        StartCoroutine(LateShow());
+    }
+
+    IEnumerator LateShow()
+    {
+        // Opens only when RatePanel is 1. The callback sets it to 2, so it does not show from here
+        // again.
+        int i = GlobalData.GetInt("RatePanel");
+        if (i == 1)
+        {
+            PanelBase.OpenPanel<RatePanel>("RateUsPanel_Why", PanelLayer.Tips, 0, new UnityAction[] { new UnityAction(delegate
+            {
+                GlobalData.SetInt("RatePanel", 2);
+            }) });
+        }
+        yield return 0;
+    }
+}
