@@ -1,0 +1,28 @@
+using System;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine with the object that holds MsgCenter, as the first
+/// scene has it, and the ClearScene object placed when that scene loads.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly MsgCenter center;
+
+    protected GameTest()
+    {
+        Host.Reset();
+        SceneManager.sceneContent["ClearScene"] = () => new GameObject("ClearScene").AddComponent<ClearScene>();
+        center = new GameObject("MsgCenter").AddComponent<MsgCenter>();
+        Host.Step();
+    }
+
+    public void Dispose()
+    {
+        Host.Reset();
+    }
+}
