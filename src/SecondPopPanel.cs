@@ -22,7 +22,7 @@ public class SecondPopPanel : PopPanelBase
         base.ProcessEvent(tmpMsg);
         switch (tmpMsg.msgID)
         {
-            case msgIdDefine.PopPanelClose:
+            case MsgIDDefine.PopPanelClose:
                 Close();
                 break;
         }
@@ -33,7 +33,7 @@ public class SecondPopPanel : PopPanelBase
     {
         msgIDs = new ushort[]
         {
-            msgIdDefine.PopPanelClose
+            MsgIDDefine.PopPanelClose
         };
         RegistSelf(this, msgIDs);
 

@@ -24,10 +24,10 @@ public class TalkPanel : PopPanelBase
         base.ProcessEvent(tmpMsg);
         switch (tmpMsg.msgID)
         {
-            case msgIdDefine.TalkPanel_Say:
+            case MsgIDDefine.TalkPanel_Say:
                 OnTalkPanel_SayMsgCall((TalkPanel_SayMsg)tmpMsg);
                 break;
-            case msgIdDefine.TalkPanel_Close:
+            case MsgIDDefine.TalkPanel_Close:
                 Close();
                 break;
         }
@@ -42,8 +42,8 @@ public class TalkPanel : PopPanelBase
 
         msgIDs = new ushort[]
         {
-            msgIdDefine.TalkPanel_Say,
-            msgIdDefine.TalkPanel_Close,
+            MsgIDDefine.TalkPanel_Say,
+            MsgIDDefine.TalkPanel_Close,
         };
         RegistSelf(this, msgIDs);
 
@@ -173,7 +173,7 @@ public class TalkPanel_SayMsg : MsgBase
 
     public TalkPanel_SayMsg(string text, float duration, Sprite icon, Sprite nameIcon)
     {
-        msgID = msgIdDefine.TalkPanel_Say;
+        msgID = MsgIDDefine.TalkPanel_Say;
         this.text = text;
         this.icon = icon;
         this.nameIcon = nameIcon;
@@ -182,7 +182,7 @@ public class TalkPanel_SayMsg : MsgBase
     }
     public TalkPanel_SayMsg(string text, Sprite icon = null, Sprite nameIcon = null)
     {
-        msgID = msgIdDefine.TalkPanel_Say;
+        msgID = MsgIDDefine.TalkPanel_Say;
         this.text = text;
         this.icon = icon;
         this.nameIcon = nameIcon;
@@ -192,7 +192,7 @@ public class TalkPanel_SayMsg : MsgBase
     }
     public TalkPanel_SayMsg(string text, float duration)
     {
-        msgID = msgIdDefine.TalkPanel_Say;
+        msgID = MsgIDDefine.TalkPanel_Say;
         this.text = text;
         this.icon = null;
         this.nameIcon = null;
@@ -205,7 +205,7 @@ public class TalkPanel_SayMsg : MsgBase
     /// </summary>
     public TalkPanel_SayMsg(string text, bool noIcon, float duration = 0.1f)
     {
-        msgID = msgIdDefine.TalkPanel_Say;
+        msgID = MsgIDDefine.TalkPanel_Say;
         this.text = text;
         this.icon = null;
         this.nameIcon = null;
@@ -222,6 +222,6 @@ public class TalkPanel_CloseMsg : MsgBase
 {
     public TalkPanel_CloseMsg()
     {
-        msgID = msgIdDefine.TalkPanel_Close;
+        msgID = MsgIDDefine.TalkPanel_Close;
     }
 }

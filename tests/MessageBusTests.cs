@@ -8,6 +8,7 @@ public class MessageBusTests : GameTest
     class DataProbe : DataBase { public List<ushort> got = new List<ushort>(); public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); } }
     class AudioProbe : AudioBase { public List<ushort> got = new List<ushort>(); public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); } }
     class LockProbe : LockBase { public List<ushort> got = new List<ushort>(); public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); } }
+    class CharacterProbe : CharacterBase { public List<ushort> got = new List<ushort>(); public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); } }
     class AssetProbe : AssetBase { public List<ushort> got = new List<ushort>(); public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); } }
 
     static T Add<T>() where T : Component { return new GameObject(typeof(T).Name).AddComponent<T>(); }
@@ -16,9 +17,9 @@ public class MessageBusTests : GameTest
     public void AMessageFromAnyBaseReachesEveryListenerOfItsIdOnce()
     {
         UiProbe ui = Add<UiProbe>(); DataProbe data = Add<DataProbe>(); AudioProbe audio = Add<AudioProbe>();
-        LockProbe lck = Add<LockProbe>(); LockProbe lck2 = Add<LockProbe>(); AssetProbe asset = Add<AssetProbe>();
+        LockProbe lck = Add<LockProbe>(); LockProbe lck2 = Add<LockProbe>(); AssetProbe asset = Add<AssetProbe>(); CharacterProbe ch = Add<CharacterProbe>();
         ui.RegistSelf(ui, 3500); data.RegistSelf(data, 9500); audio.RegistSelf(audio, 18500);
-        lck.RegistSelf(lck, 24500); lck.RegistSelf(lck, 24500); lck2.RegistSelf(lck2, 24500); asset.RegistSelf(asset, 6500);
+        lck.RegistSelf(lck, 24500); lck.RegistSelf(lck, 24500); lck2.RegistSelf(lck2, 24500); asset.RegistSelf(asset, 6500); ch.RegistSelf(ch, (ushort)15500);
 
         // Each base sends into another manager's block.
         ui.SendMsg(new MsgBase(24500));
@@ -27,13 +28,16 @@ public class MessageBusTests : GameTest
         lck.SendMsg(new MsgBase(18500));
         asset.SendMsg(new MsgBase(6500));
         ui.SendMsg(new MsgBase(6500));
+        ch.SendMsg(new MsgBase(6500));
+        data.SendMsg(new MsgBase(15500));
 
         Assert.Equal(new ushort[] { 24500 }, lck.got);
         Assert.Equal(new ushort[] { 24500 }, lck2.got);
         Assert.Equal(new ushort[] { 3500 }, ui.got);
         Assert.Equal(new ushort[] { 9500 }, data.got);
         Assert.Equal(new ushort[] { 18500 }, audio.got);
-        Assert.Equal(new ushort[] { 6500, 6500 }, asset.got);
+        Assert.Equal(new ushort[] { 6500, 6500, 6500 }, asset.got);
+        Assert.Equal(new ushort[] { 15500 }, ch.got);
     }
 
     [Fact]
