@@ -18,7 +18,10 @@ public enum ManagerHandlerID
     AudioPlayer_GETMUTE,
     AudioPlayer_PLAYBGM,
     AudioPlayer_GETAUDIOCLIP,
-    System_AudioInit_Msg,
-    System_AudioStart_Msg,
     Special_Random_Audio_Player,
+    /// <summary>
+    /// AudioEvent.AudioInit and AudioEvent.AudioStart: LvBase sends these two when its level starts.
+    /// </summary>
+    System_AudioInit_Msg = ManagerID.AudioManager + 10,
+    System_AudioStart_Msg,
 }

@@ -30,6 +30,11 @@ public class PreLoadingAssetBundleDataBase : AssetBase
     {
         msgIDs = new ushort[] { recvAssetMsg };
         RegistSelf(this, msgIDs);
+        if (autoReadPath)
+        {
+            AutoReadPath();
+        }
+        StartCoroutine(SendLoadAssetBundleAssetMsg(IsSingle, SceneName, BundleName, DataName));
     }
 
     /// <summary>

@@ -104,6 +104,10 @@ public class PreloadingData : AssetBase, ISerializationCallbackReceiver
                 _objectDict.Add(_objectName[i], _object[i]);
             }
         }
+        if (AutoStartPreload)
+        {
+            StartCoroutine(SendLoadAssetBundleAssetMsg());
+        }
     }
 
     IEnumerator SendLoadAssetBundleAssetMsg()

@@ -65,3 +65,11 @@ public class FrameUDP :NetBase
     }
     #endregion
 }
+
+/// <summary>
+/// UDP套接字: what arrives on the listened port is handed to a UDPSocketDelegate.
+/// </summary>
+public class UDPSocket
+{
+    public delegate void UDPSocketDelegate(byte[] data, int length, string ip, ushort port);
+}
