@@ -12,14 +12,14 @@ public class ShowRateUsPanel : MonoBehaviour
 
     IEnumerator LateShow()
     {
-        // Opens only when RatePanel is 1. The callback sets it to 2, so it does not show from here
+        // Opens only when ShowRateUs is 1. The callback sets it to 2, so it does not show from here
         // again.
-        int i = GlobalData.GetInt("RatePanel");
+        int i = GlobalData.GetInt("ShowRateUs");
         if (i == 1)
         {
             PanelBase.OpenPanel<RatePanel>("RateUsPanel_Why", PanelLayer.Tips, 0, new UnityAction[] { new UnityAction(delegate
             {
-                GlobalData.SetInt("RatePanel", 2);
+                GlobalData.SetInt("ShowRateUs", 2);
             }) });
         }
         yield return 0;

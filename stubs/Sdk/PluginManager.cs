@@ -12,4 +12,9 @@ public class PluginManager
     {
         if (callBack != null) callBack("true");
     }
+
+    /// <summary>How often the store rating was asked for; no store page opens.</summary>
+    public int RateUsCount { get; private set; }
+
+    public void RateUs() { RateUsCount++; }
 }
