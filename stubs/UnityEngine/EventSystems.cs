@@ -74,7 +74,8 @@ namespace UnityEngine.EventSystems
         public void SetSelectedGameObject(GameObject selected, BaseEventData data) { currentSelectedGameObject = selected; }
         public bool IsPointerOverGameObject() { return false; }
         public bool IsPointerOverGameObject(int pointerId) { return false; }
-        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { raycastResults.Clear(); }
+        /// <summary>The UI graphics under the pointer, topmost first (UIRaycast.cs).</summary>
+        public void RaycastAll(PointerEventData eventData, List<RaycastResult> raycastResults) { GraphicRaycast.Raycast(eventData, raycastResults); }
     }
 
     public class BaseInputModule : UIBehaviour { }

@@ -489,6 +489,22 @@ namespace UnityEngine
             return found;
         }
 
+        /// <summary>The named method that takes the argument, or none, as SendMessage picks among overloads.</summary>
+        internal static MethodInfo FindMethod(Type type, string name, object arg)
+        {
+            string key = type.FullName + "." + name + "(" + arg?.GetType().FullName + ")";
+            if (methods.TryGetValue(key, out MethodInfo found)) return found;
+            for (Type t = type; t != null && found == null; t = t.BaseType)
+                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    ParameterInfo[] ps = m.GetParameters();
+                    if (m.Name != name || m.IsAbstract || ps.Length > 1) continue;
+                    if (ps.Length == 0 || (arg == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(arg))) { found = m; break; }
+                }
+            methods[key] = found;
+            return found;
+        }
+
         internal static void Message(MonoBehaviour mb, string name)
         {
             MethodInfo m = FindMethod(mb.GetType(), name);

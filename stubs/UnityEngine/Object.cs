@@ -233,14 +233,14 @@ namespace UnityEngine
             return list.ToArray();
         }
 
-        /// <summary>Calls the named method on every MonoBehaviour of this object.</summary>
+        /// <summary>Calls the named method, the overload that takes the value, on every MonoBehaviour of this object.</summary>
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
         {
             bool received = false;
             foreach (Component c in components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || mb.destroyed) continue;
-                MethodInfo m = Host.FindMethod(mb.GetType(), methodName);
+                MethodInfo m = Host.FindMethod(mb.GetType(), methodName, value);
                 if (m == null) continue;
                 received = true;
                 ParameterInfo[] ps = m.GetParameters();

@@ -10,6 +10,8 @@ namespace UnityEngine
 {
     public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
 
+    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
+
     public class Canvas : Behaviour
     {
         public RenderMode renderMode { get; set; }
@@ -67,8 +69,6 @@ namespace UnityEngine
 namespace UnityEngine.UI
 {
     public enum CanvasUpdate { Prelayout, Layout, PostLayout, PreRender, LatePreRender }
-
-    public interface ICanvasRaycastFilter { bool IsRaycastLocationValid(Vector2 sp, Camera eventCamera); }
 
     public class VertexHelper
     {
