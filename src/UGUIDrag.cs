@@ -27,6 +27,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     private bool isDraging;
     private bool isHover;
     private Transform point;
+    private Tweener backTween;
 
     Vector3 PointPos
     {
@@ -54,7 +55,10 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
             hasStartPos = true;
             startPos = transform.localPosition;
         }
-        transform.DOKill();
+        if (backTween != null)
+        {
+            backTween.Kill();
+        }
         isDraging = true;
         grabOffset = transform.position - PointerWorld(eventData);
     }
@@ -109,7 +113,7 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         isDraging = false;
         if (hasStartPos)
         {
-            transform.DOLocalMove(startPos, backDuration);
+            backTween = transform.DOLocalMove(startPos, backDuration);
         }
     }
 
