@@ -54,7 +54,7 @@ namespace UnityEngine
         }
     }
 
-    public static class Application
+    public static partial class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.IPhonePlayer; } }
         public static bool isPlaying { get { return true; } }
@@ -180,17 +180,28 @@ namespace UnityEngine
     /// <summary>
     /// Reads a view of src/Resources: one object a line, "Name: Component, Component", children
     /// indented by two spaces under their parent; "(inactive)" after the name keeps the object off.
+    /// A line "@field = value" indented under an object sets that serialized field of its
+    /// component that has it: a plain value, or the objects at paths from the view's root (their
+    /// component of the field's type), several paths separated by commas for an array.
     /// </summary>
     static class View
     {
         internal static GameObject Read(string file, string path)
         {
             List<KeyValuePair<int, GameObject>> stack = new List<KeyValuePair<int, GameObject>>();
+            List<KeyValuePair<GameObject, string[]>> fields = new List<KeyValuePair<GameObject, string[]>>();
             GameObject root = null;
             foreach (string raw in File.ReadAllLines(file))
             {
                 if (raw.Trim().Length == 0 || raw.TrimStart().StartsWith("#")) continue;
                 int depth = (raw.Length - raw.TrimStart().Length) / 2;
+                if (raw.TrimStart().StartsWith("@"))
+                {
+                    while (stack[stack.Count - 1].Key >= depth) stack.RemoveAt(stack.Count - 1);
+                    string[] binding = raw.Trim().Substring(1).Split(new[] { '=' }, 2);
+                    fields.Add(new KeyValuePair<GameObject, string[]>(stack[stack.Count - 1].Value, new[] { binding[0].Trim(), binding[1].Trim() }));
+                    continue;
+                }
                 string[] parts = raw.Trim().Split(new[] { ':' }, 2);
                 string name = parts[0].Trim();
                 bool inactive = name.EndsWith("(inactive)");
@@ -205,7 +216,33 @@ namespace UnityEngine
                 else go.transform.SetParent(stack[stack.Count - 1].Value.transform, false);
                 stack.Add(new KeyValuePair<int, GameObject>(depth, go));
             }
+            foreach (KeyValuePair<GameObject, string[]> f in fields) Bind(root, f.Key, f.Value[0], f.Value[1], path);
             return root;
+        }
+
+        static void Bind(GameObject root, GameObject owner, string field, string value, string path)
+        {
+            foreach (Component c in owner.GetComponents<Component>())
+            {
+                System.Reflection.FieldInfo f = null;
+                for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
+                    f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
+                if (f == null) continue;
+                Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
+                string[] parts = f.FieldType.IsArray ? value.Split(',') : new[] { value };
+                Array values = Array.CreateInstance(type, parts.Length);
+                for (int i = 0; i < parts.Length; i++)
+                {
+                    string part = parts[i].Trim();
+                    if (!typeof(Object).IsAssignableFrom(type)) { values.SetValue(Convert.ChangeType(part, type, System.Globalization.CultureInfo.InvariantCulture), i); continue; }
+                    Transform at = part == "." ? root.transform : root.transform.Find(part);
+                    if (at == null) throw new InvalidOperationException("View " + path + " binds " + field + " to a missing object " + part);
+                    values.SetValue(type == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(type), i);
+                }
+                f.SetValue(c, f.FieldType.IsArray ? values : values.GetValue(0));
+                return;
+            }
+            throw new InvalidOperationException("View " + path + " binds an unknown field " + field + " of " + owner.name);
         }
 
         static Type FindType(string name, string path)

@@ -51,6 +51,9 @@ namespace UnityEngine
         public Color GetColor() { return color; }
         public void Clear() { }
         public void SetMesh(Mesh mesh) { }
+        /// <summary>Stand-in: the texture last set, for the host to read back.</summary>
+        public Texture texture { get; private set; }
+        public void SetTexture(Texture texture) { this.texture = texture; }
     }
 
     public class Mesh : Object
