@@ -1,0 +1,181 @@
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
+using Xunit;
+
+public class PhotoBoothTests : GameTest
+{
+    readonly Camera mainCamera;
+    readonly SpriteRenderer[] nails = new SpriteRenderer[5];
+    int closed;
+
+    public PhotoBoothTests()
+    {
+        WebCamTexture.devices = new[] { new WebCamDevice { name = "front" } };
+        Application.authorizationRefused = false;
+        PluginManager.Instance.PermissionRefused = false;
+        // The scene's camera and the canvas size its scaler gives.
+        mainCamera = new GameObject("Main Camera").AddComponent<Camera>();
+        mainCamera.tag = "MainCamera";
+        GameObject.Find("Canvas").GetComponent<RectTransform>().sizeDelta = new Vector2(750, 1334);
+        for (int i = 0; i < nails.Length; i++)
+        {
+            nails[i] = new GameObject("nail" + i).AddComponent<SpriteRenderer>();
+            nails[i].sprite = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), new Vector2(0.5f, 0.5f));
+        }
+    }
+
+    /// <summary>Opens the try-on as level 2 does, with its nails and nail index.</summary>
+    CameraShotPanel OpenTryOn()
+    {
+        CameraShotPanel panel = PanelBase.OpenPanel<CameraShotPanel>("CameraShotPanel", PanelLayer.Tips, 0, null,
+            new UnityAction(() => closed++), nails, 2);
+        Host.Run(2f);
+        return panel;
+    }
+
+    static void Click(Component c) { Send(c, ExecuteEvents.pointerClickHandler, Vector2.zero); }
+
+    static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f, Vector2 at) where T : IEventSystemHandler
+    {
+        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current) { position = at }, f);
+    }
+
+    static Transform Find(Component panel, string path) { return panel.transform.Find(path); }
+
+    static WebCamTexture Preview(CameraShotPanel panel)
+    {
+        return Find(panel, "CameraShotPanelBG/Preview").GetComponent<Image>().canvasRenderer.texture as WebCamTexture;
+    }
+
+    [Fact]
+    public void TheTryOnPreviewsTheCameraUnderTheChosenNailsThenShootsAndOpensThePhoto()
+    {
+        CameraShotPanel panel = OpenTryOn();
+        WebCamTexture cam = Preview(panel);
+        Assert.Contains(new System.Collections.Generic.KeyValuePair<int, long>(0x65, 4L), RuntimePermissionScript.getInstance().requests);
+        Assert.True(cam.isPlaying);
+        Assert.Equal((1334, 750), (cam.width, cam.height));
+        Assert.Equal(nails.Select(n => n.sprite), panel.nailSp.Select(n => n.sprite));
+        Assert.False(panel.nail.activeSelf);
+
+        Click(panel.shotBtn);
+        Host.Run(1.5f);
+        Assert.False(cam.isPlaying);
+        Assert.True(panel.nail.activeSelf);
+        Assert.True(panel.yesBtn.gameObject.activeSelf);
+
+        Click(panel.yesBtn);
+        Host.Run(2f);
+        CameraPanel photo = Object.FindObjectOfType<CameraPanel>();
+        Assert.NotNull(Find(photo, "ShowPanelBG/APhoto").GetComponent<Image>().sprite);
+
+        Click(Find(photo, "ShowPanelBG/YesBtn"));
+        Host.Run(1.5f);
+        Assert.True(photo == null && panel == null);
+        Assert.Equal(1, closed);
+    }
+
+    [Fact]
+    public void ClosingTheTryOnStopsTheCameraAndRunsTheCloseAction()
+    {
+        CameraShotPanel panel = OpenTryOn();
+        WebCamTexture cam = Preview(panel);
+        panel.Close();
+        Host.Run(1.5f);
+        Assert.False(cam.isPlaying);
+        Assert.True(panel == null);
+        Assert.Equal(1, closed);
+    }
+
+    [Fact]
+    public void WithNoCameraOrARefusedAuthorizationNoFeedStarts()
+    {
+        WebCamTexture.devices = new WebCamDevice[0];
+        Assert.Null(Preview(OpenTryOn()));
+        Image image = new GameObject("Shot").AddComponent<Image>();
+        image.gameObject.AddComponent<STCamDeviceController>().shotImage = image;
+        Host.Run(0.5f);
+        Assert.Null(image.canvasRenderer.texture);
+
+        WebCamTexture.devices = new[] { new WebCamDevice { name = "front" } };
+        Application.authorizationRefused = true;
+        Assert.Null(Preview(OpenTryOn()));
+        Assert.Contains(Host.log, l => l.Contains("No UserAuthorization"));
+    }
+
+    [Fact]
+    public void ThePhotoIsTakenOfTheScreenPopsInAndIsSavedAsAPng()
+    {
+        bool back = false;
+        CameraPanel panel = PanelBase.OpenPanel<CameraPanel>("CameraPanel", PanelLayer.Tips, 0f, new UnityAction(() => back = true), 2);
+        Transform pop = Find(panel, "ShowPanelBG");
+        Host.Run(2.5f);
+        Texture2D photo = Find(panel, "ShowPanelBG/APhoto").GetComponent<Image>().sprite.texture;
+        Assert.Equal((Screen.width, Screen.height), (photo.width, photo.height));
+        Assert.Equal(panel.GetComponent<Camera>().backgroundColor, photo.GetPixel(10, 10));
+        Assert.Equal(Vector3.one, pop.localScale);
+        Assert.Equal(1f, pop.GetComponent<CanvasGroup>().alpha);
+
+        Click(Find(panel, "ShowPanelBG/DownloadBtn"));
+        Host.Run(1f);
+        Texture2D saved = new Texture2D(1, 1);
+        Assert.True(saved.LoadImage(File.ReadAllBytes(PluginManager.Instance.sharePlugin.LastSavedPath)));
+        Assert.Equal((photo.width, photo.height), (saved.width, saved.height));
+        Assert.Contains("Alert: Photo Saved Successfully.", Host.log);
+        Assert.True(back && panel == null);
+    }
+
+    [Fact]
+    public void ARefusedPermissionSavesNothingAndAlertsTheFailure()
+    {
+        PluginManager.Instance.PermissionRefused = true;
+        CameraPanel panel = PanelBase.OpenPanel<CameraPanel>("CameraPanel", PanelLayer.Tips, 0f, null, 2);
+        Host.Run(2.5f);
+        string before = PluginManager.Instance.sharePlugin.LastSavedPath;
+        Click(Find(panel, "ShowPanelBG/DownloadBtn"));
+        Host.Run(1f);
+        Assert.Equal(before, PluginManager.Instance.sharePlugin.LastSavedPath);
+        Assert.Contains(Host.log, l => l.StartsWith("Alert: Fail to save."));
+        Assert.True(panel == null);
+    }
+
+    [Fact]
+    public void TheCameraZoomsToItsLookPointAndBack()
+    {
+        Native2DLayerScaler scaler = new GameObject("Game").AddComponent<Native2DLayerScaler>();
+        Transform look = new GameObject("look").transform;
+        look.position = new Vector3(2, 1, 5);
+        mainCamera.transform.position = new Vector3(0, 0, -10);
+        CameraScale zoom = mainCamera.gameObject.AddComponent<CameraScale>();
+        zoom.lookPoint = look;
+        Host.Step();
+        Assert.False(scaler.enabled);
+
+        zoom.Activied();
+        Host.Run(1.1f);
+        Assert.Equal(3f, mainCamera.orthographicSize, 3);
+        Assert.Equal(new Vector3(2, 1, -10), mainCamera.transform.position);
+
+        zoom.UnActivied();
+        Host.Run(1.1f);
+        Assert.Equal(5f, mainCamera.orthographicSize, 3);
+        Assert.Equal(new Vector3(0, 0, -10), mainCamera.transform.position);
+    }
+
+    [Fact]
+    public void TheDeviceCameraControllerShowsTheFeedTurnedUpright()
+    {
+        Image image = new GameObject("Shot").AddComponent<Image>();
+        image.gameObject.AddComponent<STCamDeviceController>().shotImage = image;
+        Host.Run(0.5f);
+        WebCamTexture cam = (WebCamTexture)image.canvasRenderer.texture;
+        Assert.True(cam.isPlaying);
+        Assert.Equal((Screen.height, Screen.width), (cam.width, cam.height));
+        Assert.Equal(new Vector3(-1, -1, -1), image.transform.localScale);
+        Assert.Equal(90f, image.transform.eulerAngles.z, 3);
+    }
+}
