@@ -178,4 +178,34 @@ public class PhotoBoothTests : GameTest
         Assert.Equal(new Vector3(-1, -1, -1), image.transform.localScale);
         Assert.Equal(90f, image.transform.eulerAngles.z, 3);
     }
+
+    [Fact]
+    public void OneStickerIsSelectedPerGroupAndItsHandlesScaleAndTurnIt()
+    {
+        CameraShotPanel panel = OpenTryOn();
+        Click(panel.shotBtn);
+        Host.Run(1.5f);
+        UGUITranfrom[] items = panel.nail.GetComponentsInChildren<UGUITranfrom>();
+        Send(items[1], ExecuteEvents.pointerDownHandler, Vector2.zero);
+        Send(items[0], ExecuteEvents.pointerDownHandler, Vector2.zero);
+        Assert.Equal(new[] { true, false, false, false, false }, items.Select(i => i.scaleImage.gameObject.activeSelf));
+        Assert.Equal(new[] { true, false, false, false, false }, items.Select(i => i.rotateImage.gameObject.activeSelf));
+
+        UGUITranfrom item = items[0];
+        Vector2 centre = mainCamera.WorldToScreenPoint(item.transform.position);
+        Vector2 right = centre + new Vector2(300, 0), left = centre - new Vector2(300, 0);
+        Send(item.scaleImage, ExecuteEvents.beginDragHandler, right);
+        for (int i = 0; i < 3; i++) { Host.Step(); Send(item.scaleImage, ExecuteEvents.dragHandler, right); }
+        Assert.Equal(3f, item.ima.localScale.x, 3);
+        for (int i = 0; i < 6; i++) { Host.Step(); Send(item.scaleImage, ExecuteEvents.dragHandler, left); }
+        Assert.Equal(0.5f, item.ima.localScale.x, 3);
+        Send(item.scaleImage, ExecuteEvents.endDragHandler, left);
+
+        Send(item.rotateImage, ExecuteEvents.beginDragHandler, right);
+        Send(item.rotateImage, ExecuteEvents.dragHandler, centre + new Vector2(0, 200));
+        Assert.Equal(90f, item.transform.eulerAngles.z, 3);
+
+        Send(items[2], ExecuteEvents.beginDragHandler, Vector2.zero);
+        Assert.False(item.scaleImage.gameObject.activeSelf);
+    }
 }
