@@ -13,9 +13,9 @@ public static class MessageDefine
     #endregion
 
     #region Character
-    public const ushort MSG_SceneInitComplete = 15201;
+    public const ushort MSG_SceneInitComplete = LvInitMsg.ID;
 
-    public const ushort MSG_HomeScene_StartAction = 15202;
+    public const ushort MSG_HomeScene_StartAction = LvStartMsg.ID;
 
     public const ushort MSG_CharacterCloseEyesShow = 15203;
 

@@ -70,6 +70,7 @@ public class ToolVideoLock : VideoLock
                 b.onClick = new Button.ButtonClickedEvent();
                 b.onClick.RemoveAllListeners();
                 b.onClick.AddListener(this.ClickLock);
+                onUnlock.AddListener(this.RestoreMainButton);
             }
             else
             {
@@ -93,13 +94,13 @@ public class ToolVideoLock : VideoLock
             if (lockType == StorePanelState.Level)
                 stateType = 1;
 
-            SetUnLock();
+            //打开商店菜单
+            PanelBase.OpenPanel<MiniStorePanel>("MiniStorePanel", PanelLayer.Tips, 0f, new UnityAction(this.SetUnLock), stateType);
         }
     }
 
-    public override void SetUnLock()
+    private void RestoreMainButton()
     {
-        base.SetUnLock();
         if (mainTool_Btn != null)
         {
             var b = mainTool_Btn.GetComponent<Button>();
@@ -107,8 +108,7 @@ public class ToolVideoLock : VideoLock
             {
                 mainTool_Btn.RemoveButtonListener(this.ClickLock);
                 b = mainTool_Btn.GetComponent<Button>();
-                // Puts back the original onClick. SetUnLock only starts the ad, so this runs
-                // before any reward.
+                // Puts back the original onClick once the lock has opened.
                 b.onClick = this.srcFunc;
             }
         }

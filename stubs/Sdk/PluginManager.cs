@@ -1,11 +1,17 @@
 // Stand-in for the native plug-in SDK's PluginManager (ads, store rating, photo album, permissions
-// and the network check), a service that is not rebuilt. It opens nothing and pays nothing.
+// and the network check), a service that is not rebuilt. It opens nothing and pays nothing: a
+// rewarded ad plays to its close without a reward, an interstitial reward ad fails to load, and ads
+// are not removed, unless a test's own call (GrantNextReward, IsAdRemovedByIAP) says otherwise.
+// Host.Reset forgets what a test set.
 using System;
+using UnityEngine;
 
 public class PluginManager
 {
     static PluginManager instance;
     public static PluginManager Instance { get { return instance ?? (instance = new PluginManager()); } }
+
+    static PluginManager() { Host.reset += () => instance = null; }
 
     /// <summary>The network check answers at once that the network is there.</summary>
     public void AddNetworkCheckCallBack(Action<string> callBack)
@@ -17,4 +23,82 @@ public class PluginManager
     public int RateUsCount { get; private set; }
 
     public void RateUs() { RateUsCount++; }
+
+    #region ads
+    /// <summary>Whether the player bought the ads away; false unless a test sets it.</summary>
+    public bool IsAdRemovedByIAP { get; set; }
+
+    /// <summary>The scene index the banner is shown for.</summary>
+    public int showBannerSceneIdx;
+
+    /// <summary>(item, amount, skipped): the player earned the reward of a rewarded ad.</summary>
+    public event Action<string, int, bool> OnAdsRewardHandler;
+    public event Action<AdType> OnAdsShowHandler;
+    /// <summary>An ad was closed.</summary>
+    public event Action<AdType> OnAdsRemoveHandler;
+    /// <summary>An ad could not be loaded.</summary>
+    public event Action<AdType> OnAdsFailedHandler;
+
+    /// <summary>How many ads were asked for.</summary>
+    public int AdsAsked { get; private set; }
+
+    bool grantNext;
+
+    /// <summary>A test's call: the next ad asked for is watched to its end and rewarded.</summary>
+    public void GrantNextReward() { grantNext = true; }
+
+    bool TakeGrant()
+    {
+        AdsAsked++;
+        bool granted = grantNext;
+        grantNext = false;
+        return granted;
+    }
+
+    /// <summary>
+    /// Plays a rewarded ad: the callback hears that it is not skipped, then the ad closes, with the
+    /// reward first only when a test granted it.
+    /// </summary>
+    public void ShowRewardAdOrShowCrossIfRewardNotReady(Action<string, int, bool> callback)
+    {
+        bool granted = TakeGrant();
+        if (callback != null) callback("reward", 0, false);
+        if (OnAdsShowHandler != null) OnAdsShowHandler(AdType.Reward);
+        if (granted && OnAdsRewardHandler != null) OnAdsRewardHandler("reward", 1, false);
+        if (OnAdsRemoveHandler != null) OnAdsRemoveHandler(AdType.Reward);
+    }
+
+    /// <summary>
+    /// The interstitial reward ad: the callback hears that it was asked for; a granted ad shows,
+    /// rewards and closes, any other fails to load.
+    /// </summary>
+    public void ShowInterstitialRewardAd(Action<bool> callback)
+    {
+        bool granted = TakeGrant();
+        if (callback != null) callback(true);
+        if (!granted)
+        {
+            if (OnAdsFailedHandler != null) OnAdsFailedHandler(AdType.InterstitialRewardVideo);
+            return;
+        }
+        if (OnAdsShowHandler != null) OnAdsShowHandler(AdType.InterstitialRewardVideo);
+        if (OnAdsRewardHandler != null) OnAdsRewardHandler("reward", 1, false);
+        if (OnAdsRemoveHandler != null) OnAdsRemoveHandler(AdType.InterstitialRewardVideo);
+    }
+    #endregion
+
+    /// <summary>The SDK's native dialogs.</summary>
+    public readonly InternalSdk internalSDk = new InternalSdk();
+
+    public class InternalSdk
+    {
+        /// <summary>The last alert shown; nothing is drawn.</summary>
+        public string lastAlert;
+
+        public void popAlertDialog(string message)
+        {
+            lastAlert = message;
+            Debug.Log("Alert: " + message);
+        }
+    }
 }

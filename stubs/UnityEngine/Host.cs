@@ -93,6 +93,8 @@ namespace UnityEngine
         internal static event Action afterUpdate;
         /// <summary>Run after LateUpdate (trigger messages).</summary>
         internal static event Action afterLateUpdate;
+        /// <summary>Run by Reset (the SDK stand-ins forget what a test set).</summary>
+        internal static event Action reset;
 
         class InvokeEntry { public MonoBehaviour mb; public string method; public float due, repeat; }
 
@@ -172,6 +174,7 @@ namespace UnityEngine
             Time.frameCount = 0; Time.time = 0; Time.unscaledTime = 0; Time.deltaTime = 0; Time.timeScale = 1f;
             levelLoadTime = 0;
             log.Clear();
+            if (reset != null) reset();
         }
 
         static bool CanRun(MonoBehaviour mb)

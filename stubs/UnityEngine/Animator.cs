@@ -1,0 +1,18 @@
+// Stand-in for the Unity engine's Animator (not rebuilt): no clips run; it keeps its bool
+// parameters and the state last played, for the code and the tests to read back.
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Animator : Behaviour
+    {
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+
+        /// <summary>The state last asked for by Play.</summary>
+        public string playing { get; private set; }
+
+        public void SetBool(string name, bool value) { bools[name] = value; }
+        public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
+        public void Play(string stateName) { playing = stateName; }
+    }
+}
