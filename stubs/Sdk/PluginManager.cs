@@ -38,7 +38,6 @@ public class PluginManager
     }
 
     public readonly SharePlugin sharePlugin = new SharePlugin();
-    public readonly InternalSDK internalSDk = new InternalSDK();
 
     /// <summary>The photo album: an album is a folder under Application.persistentDataPath.</summary>
     public class SharePlugin
@@ -65,12 +64,6 @@ public class PluginManager
             }
             if (Instance.OnImageSaveSuccessed != null) Instance.OnImageSaveSuccessed();
         }
-    }
-
-    /// <summary>Native dialogs: an alert only logs its text.</summary>
-    public class InternalSDK
-    {
-        public void popAlertDialog(string text) { UnityEngine.Debug.Log("Alert: " + text); }
     }
     #endregion
 
