@@ -48,15 +48,15 @@ public class LvBase : CharacterBase
         }
 
         /// <summary>
-        /// Returns true on the call that reaches the target and on every later call. A target of 0
-        /// or less completes on the first call. Example: with target 3 and one point per call, the
-        /// third call returns true.
+        /// Returns true only on the call that reaches the target. A target of 0 or less completes on
+        /// the first call. Example: with target 3 and one point per call, the third call returns
+        /// true and later calls return false.
         /// </summary>
         public bool AddMissionPoint(int point)
         {
             if (_isComplete)
             {
-                return _isComplete;
+                return false;
             }
             currMissionPoint += point;
             if (targetPoint <= currMissionPoint)

@@ -1,5 +1,6 @@
 // Stand-in for the Unity engine's Animator (not rebuilt): no clips run; it keeps its bool
-// parameters and the state last played, for the code and the tests to read back.
+// parameters and the state last played, for the code and the tests to read back; a state has no
+// clip and so lasts one second of frame time from its Play.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -13,6 +14,19 @@ namespace UnityEngine
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-        public void Play(string stateName) { playing = stateName; }
+        public void Play(string stateName) { playing = stateName; playedAt = Time.time; }
+
+        float playedAt;
+
+        /// <summary>The state last played; its normalizedTime reaches 1 one second after its Play.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+        {
+            return new AnimatorStateInfo { normalizedTime = Time.time - playedAt };
+        }
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime;
     }
 }
