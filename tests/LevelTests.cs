@@ -10,7 +10,12 @@ using Object = UnityEngine.Object;
 public class LevelTests : GameTest
 {
     /// <summary>Notes the IDs of the messages it is registered for, on any manager.</summary>
-    class Heard : UIBase { public List<ushort> got = new List<ushort>(); public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); } }
+    class Heard : UIBase
+    {
+        public List<ushort> got = new List<ushort>();
+        public List<MsgBase> msgs = new List<MsgBase>();
+        public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); msgs.Add(m); }
+    }
 
     /// <summary>The level framework with its hooks noted.</summary>
     class Lv : LvBase
@@ -38,6 +43,19 @@ public class LevelTests : GameTest
         if (setup != null) setup(c);
         go.SetActive(true);
         return c;
+    }
+
+    static void Tap(GameObject go) { ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
+
+    static void Drag(GameObject go, float fromX, float toX, float seconds)
+    {
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = new Vector2(fromX, 0) }, ExecuteEvents.beginDragHandler);
+        for (float t = 0; t < seconds; t += Time.deltaTime)
+        {
+            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = new Vector2(toX, 0) }, ExecuteEvents.dragHandler);
+            Host.Step();
+        }
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = new Vector2(toX, 0) }, ExecuteEvents.endDragHandler);
     }
 
     static void Begin()
@@ -91,4 +109,76 @@ public class LevelTests : GameTest
         Assert.Equal(new[] { "start", "tool1 1", "done 1", "tool1 2", "tool1 2", "done 2" }, lv.log);
         Assert.Equal(new ushort[] { 3141, 3141 }, ticks.got);
     }
+
+    #region level map
+
+    /// <summary>The map scene: the camera, the greeting's characters, the background and six level spots 2 apart.</summary>
+    static OpenScene_Weldezo4004 Map(int nextLv)
+    {
+        GlobalData.SetInt("NextLv", nextLv);
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        new GameObject("Game");
+        return Place<OpenScene_Weldezo4004>(m =>
+        {
+            m.open_Back = new GameObject("Back").AddComponent<Bone2D.Armature>();
+            m.open_Character = new GameObject("Lauren").AddComponent<Bone2D.Armature>();
+            m.BGSprite = new GameObject("BG", typeof(RectTransform)).AddComponent<OnClickEvent>();
+            m.levelTouch = new SpriteTouch[6];
+            m.psArr = new Transform[6];
+            for (int i = 0; i < 6; i++)
+            {
+                m.levelTouch[i] = new GameObject("L" + (i + 1)).AddComponent<SpriteTouch>();
+                m.levelTouch[i].transform.position = new Vector3(2 * i + 1, 0);
+                m.levelTouch[i].enabled = false;
+                m.psArr[i] = m.levelTouch[i].transform;
+            }
+        });
+    }
+
+    [Theory]
+    [InlineData(0, 1)]
+    [InlineData(3, 3)]
+    public void TheMapPansToTheNextLevelShowsItsHintPansOnADragAndLoadsATappedLevel(int nextLv, int shown)
+    {
+        OpenScene_Weldezo4004 map = Map(nextLv);
+        Heard arrows = Hear(CharacterManager.Instance, ArrowCharacter_ShowMsg.ID);
+        Host.Step();
+        Begin();
+        Transform cam = Camera.main.transform;
+
+        Assert.True(Host.RunUntil(() => arrows.got.Count > 0, 15f));
+        Assert.Equal(ArrowCharacterTag.ArrowCharacterTag_1 + shown - 1, ((ArrowCharacter_ShowMsg)arrows.msgs[0]).arrowTag);
+        Assert.Equal(2 * shown - 1, cam.position.x, 3);
+        Assert.True(map.levelTouch[5].enabled);
+
+        // A finger moving right pulls the map the other way, at 10 a second.
+        Drag(map.BGSprite.gameObject, 100, 300, 0.1f);
+        Assert.Equal(2 * shown - 2, cam.position.x, 1);
+
+        // The fourth spot leads to level 5, as written.
+        map.OnCharacterClick(map.levelTouch[3]);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Lv5Scene_weldezo4004", 10f));
+    }
+
+    [Fact]
+    public void TheMapOpensTheStoreOrGoesHomeThroughTheConfirmDialogOneAtATime()
+    {
+        OpenScene_Weldezo4004 map = Map(1);
+        Host.Step();
+        map.ShopBtnClick();
+        map.HomeBtnClick();
+        Host.Run(1.5f);
+        Assert.NotNull(Object.FindObjectOfType<StorePanel>());
+        Assert.Null(Object.FindObjectOfType<QuitPanel>());
+        Assert.False(map.levelTouch[0].enabled);
+
+        Tap(GameObject.Find("StorePanel(Clone)/StorePanelBG/StoreCloseBtn"));
+        Host.Run(1.5f);
+        Assert.True(map.levelTouch[0].enabled);
+        map.HomeBtnClick();
+        Host.Run(1.5f);
+        Tap(GameObject.Find("BackHomePanel(Clone)/QuitBG/Quit_YesBtn"));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "HomeScene", 10f));
+    }
+    #endregion
 }
