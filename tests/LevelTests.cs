@@ -181,4 +181,121 @@ public class LevelTests : GameTest
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "HomeScene", 10f));
     }
     #endregion
+
+    #region levels
+
+    /// <summary>A UI object of a level's scene with its components.</summary>
+    static T Ui<T>(string name, params Type[] components) where T : Component
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform), typeof(Image));
+        foreach (Type t in components) go.AddComponent(t);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    /// <summary>A sprite object of a level's scene, under its collider, with its script.</summary>
+    static T Sprite<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>A level scene: the "Game" root, its next button and its script, set up before it wakes; then the level starts.</summary>
+    static T Level<T>(Action<T> setup, params int[] missionPoints) where T : LvBase
+    {
+        new GameObject("Game");
+        UIBehaivour next = Ui<UIBehaivour>("NextBtn", typeof(Button));
+        T lv = Place<T>(l =>
+        {
+            l.MissionPoint = missionPoints;
+            typeof(T).GetField("nextBtn").SetValue(l, next);
+            setup(l);
+        });
+        Host.Step();
+        Begin();
+        Assert.Equal(Vector3.zero, next.transform.localScale);
+        return lv;
+    }
+
+    static RectTransform[] Pages(int count)
+    {
+        RectTransform[] pages = new RectTransform[count];
+        for (int i = 0; i < count; i++) (pages[i] = Ui<RectTransform>("Page" + i)).anchoredPosition = new Vector2(-1000, 0);
+        return pages;
+    }
+
+    /// <summary>Drops a dragged UI tool on a scene object, as its drag does.</summary>
+    static GameObject Hover(Component target, string tool = "Tool")
+    {
+        GameObject go = Ui<UGUIDrag>(tool).gameObject;
+        target.SendMessage("OnHover", go);
+        return go;
+    }
+
+    static void Counts(Action add, int times) { for (int i = 0; i < times; i++) add(); }
+
+    static bool Ticked(Component tool) { return tool.transform.Find("CompleteTick(Clone)") != null; }
+
+    /// <summary>The next button, shown, opens the reward and saves the levels; the reward's close loads the map.</summary>
+    static void NextGivesTheRewardAndTheMap(Component level, int currLv)
+    {
+        UIBehaivour next = (UIBehaivour)level.GetType().GetField("nextBtn").GetValue(level);
+        Host.Run(1f);
+        Assert.Equal(Vector3.one, next.transform.localScale);
+        Tap(next.gameObject);
+        Host.Run(3.5f);
+        Assert.Equal(new[] { currLv - 1, currLv, currLv + 1 }, new[] { GlobalData.GetInt("LastLv"), GlobalData.GetInt("CurrLv"), GlobalData.GetInt("NextLv") });
+        RewardPopPanel reward = Object.FindObjectOfType<RewardPopPanel>();
+        reward.openBoxSprite = new UnityEngine.Sprite[3];
+        Tap(reward.transform.Find("RewardPopPanelBG/Blocks/BoxBlock_1/Box_1").gameObject);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "OpeningScene_Weldezo4004", 20f));
+    }
+
+    [Fact]
+    public void HandSpaSoaksWrapsAndCutsThenGivesTheReward()
+    {
+        Lv1Tool1_Weldezo4004 basin = Sprite<Lv1Tool1_Weldezo4004>("Basin");
+        basin.water = new GameObject("Water").transform;
+        basin.ps = new GameObject("Drops").AddComponent<ParticleSystem>();
+        basin.petal = new GameObject("Petals").AddComponent<Lv1Petal_Weldezo4004>();
+        basin.petal.patels = new[] { new GameObject("Petal").AddComponent<Lv1PetalUnit_Weldezo4004>().transform };
+        basin.gameObject.SetActive(false);
+        UIBehaivour tool6 = Ui<UIBehaivour>("Tool6", typeof(UGUIDrag));
+        Lv1Scene_Weldezo4004 lv = Level<Lv1Scene_Weldezo4004>(l =>
+        {
+            l.lv1tool = basin;
+            l.Page = Pages(2);
+            l.tool6 = tool6;
+            l.bottomGroup = Ui<CanvasGroup>("Bottom");
+        }, 2, 1);
+        Host.Run(0.7f);
+        Assert.Equal(0f, lv.Page[0].anchoredPosition.x);
+
+        // The basin fills, soaks and drains; the toolbar waits meanwhile.
+        lv.Lv1Tool1Begin(Ui<UGUIDrag>("BasinBtn").transform);
+        Host.Run(1f);
+        Assert.False(lv.bottomGroup.blocksRaycasts);
+        Assert.True(Host.RunUntil(() => !basin.gameObject.activeSelf, 20f));
+        Assert.True(lv.bottomGroup.blocksRaycasts);
+        Assert.Equal(-1000f, lv.Page[1].anchoredPosition.x);
+
+        // The wax wrap peels once it is tapped: tool 1 is done and the second page shows.
+        Lv1Tool5_Weldezo4004 wax = Sprite<Lv1Tool5_Weldezo4004>("Wax");
+        Host.Step();
+        Hover(wax);
+        Host.Run(0.5f);
+        wax.GetComponent<SpriteTouch>().onDown.Invoke();
+        Host.Run(3f);
+        Assert.Equal(0f, lv.Page[1].anchoredPosition.x);
+        Assert.Equal(-1000f, lv.Page[0].anchoredPosition.x);
+
+        Counts(lv.AddTool6Count, 4);
+        Assert.False(Ticked(tool6));
+        lv.AddTool6Count();
+        Assert.True(Ticked(tool6));
+
+        // The scissors' cut completes tool 2 and brings the next button.
+        Hover(Sprite<Lv1Tool6_Weldezo4004>("Nail"));
+        NextGivesTheRewardAndTheMap(lv, 1);
+    }
+    #endregion
 }
