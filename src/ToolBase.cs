@@ -157,9 +157,13 @@ public class ToolBase : CharacterBase
         
     }
 
+    /// <summary>
+    /// Sent by UIBehaivour.UGUIDragCompleteBehaviour when this tool is finished with: one mission
+    /// point for toolIndex.
+    /// </summary>
     protected void ToolIsComplete()
     {
-        
+        SendMsg(new SceneCharacter_AddMissionPointMsg(toolIndex));
     }
 
     protected virtual void OnHoverBegin(Collider2D[] col)

@@ -434,6 +434,8 @@ public class UIBehaivour : MonoBehaviour
         // The tick is parented to this element, so it moves and is destroyed with it.
         GameObject _Tick = GameObject.Instantiate(_complete, transform);
         _Tick.SetActive(true);
+        // A tool (ToolBase) on this element counts the completion towards its level's mission.
+        SendMessage("ToolIsComplete", SendMessageOptions.DontRequireReceiver);
     }
 
     #endregion

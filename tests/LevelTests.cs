@@ -297,5 +297,98 @@ public class LevelTests : GameTest
         Hover(Sprite<Lv1Tool6_Weldezo4004>("Nail"));
         NextGivesTheRewardAndTheMap(lv, 1);
     }
+
+    /// <summary>A UI tool of a level's toolbar that counts towards the level's tool toolIndex.</summary>
+    static UIBehaivour Tool(string name, int toolIndex)
+    {
+        UIBehaivour tool = Ui<UIBehaivour>(name, typeof(UGUIDrag), typeof(ToolBase));
+        tool.GetComponent<ToolBase>().toolIndex = toolIndex;
+        return tool;
+    }
+
+    [Fact]
+    public void PedicurePeelsTheWaxRunsTheFishSpaCountsTheToolsThenDecoratesTheFoot()
+    {
+        new GameObject("Random").AddComponent<RandomAudioPlayer>();
+        string[] kinds = { "color", "tu", "anklet", "wenshen" };
+        Place<PreloadingData>(p =>
+        {
+            p.AutoStartPreload = false;
+            for (int i = 0; i < 4; i++) { p._objectName.Add(kinds[i] + (i + 1)); p._object.Add(UnityEngine.Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero)); }
+        });
+        Lv3BottomPanelUp panel = Place<Lv3BottomPanelUp>(b =>
+        {
+            b.scrollRect = Ui<ScrollRect>("Scroll");
+            b.panelUp = Ui<RectTransform>("PanelUp");
+            b.other = new GameObject("Other");
+            b.other.SetActive(false);
+            b.pages = Pages(3);
+            b.rectContent = new RectTransform[4];
+            b.toggles = new UIBehaivour[4];
+            b.tools = new SpriteRenderer[4];
+            for (int i = 0; i < 4; i++)
+            {
+                b.rectContent[i] = Ui<RectTransform>("Content" + i);
+                for (int j = 0; j < 5; j++) Ui<UIBehaivour>("Item" + j, typeof(Button)).transform.SetParent(b.rectContent[i]);
+                b.toggles[i] = Ui<UIBehaivour>("Togg" + (7 + i), typeof(Toggle));
+                b.tools[i] = new GameObject(kinds[i]).AddComponent<SpriteRenderer>();
+            }
+        });
+        UIBehaivour[] tools = { Tool("Tool2", 2), Tool("Tool5", 2), Tool("Tool6", 2) };
+        Lv3Scene_Weldezo4004 lv = Level<Lv3Scene_Weldezo4004>(l =>
+        {
+            l.bottomPanelUp = panel;
+            l.tool2 = tools[0]; l.tool5 = tools[1]; l.tool6 = tools[2];
+        }, 1, 3);
+        Host.Run(1f);
+        Assert.Equal(0f, panel.pages[0].anchoredPosition.x);
+
+        // The wax peels off once tapped: tool 1 is done and the tools' page shows.
+        Lv3Tool3_Weldezo4004 wax = Sprite<Lv3Tool3_Weldezo4004>("Wax");
+        wax.wax = new GameObject("WaxLayer").AddComponent<SpriteRenderer>();
+        Host.Step();
+        Hover(wax);
+        Host.Run(0.5f);
+        wax.GetComponent<SpriteTouch>().onDown.Invoke();
+        Host.Run(3f);
+        Assert.Equal(0f, panel.pages[1].anchoredPosition.x);
+
+        // The fish spa fills, swims and drains, then says it is done.
+        int spaDone = 0;
+        Lv3Tool4_Weldezo4004 spa = Place<Lv3Tool4_Weldezo4004>(f =>
+        {
+            f.Bg = new GameObject("Bg").AddComponent<SpriteRenderer>();
+            f.water = new GameObject("Water").AddComponent<SpriteRenderer>();
+            f.fishRoot = new GameObject("Fishes").transform;
+            f.ps = f.fishRoot.gameObject.AddComponent<ParticleSystem>();
+            f.fish = new[] { Place<Lv3Fish_Weldezo4004>(x => { x.sr_1 = x.sr_2 = x.GetComponent<SpriteRenderer>(); x.doTweenAnimation = x.gameObject.AddComponent<DG.Tweening.DOTweenAnimation>(); }, typeof(SpriteRenderer)) };
+            f.onComplete.AddListener(() => spaDone++);
+        });
+        Assert.True(Host.RunUntil(() => !spa.gameObject.activeSelf, 15f));
+        Assert.Equal(1, spaDone);
+
+        // Each of the three tools ticks on its fifth use; the third tick finishes tool 2.
+        Counts(lv.AddTool2Count, 5);
+        Counts(lv.AddTool5Count, 5);
+        Assert.True(Ticked(tools[0]) && Ticked(tools[1]) && !Ticked(tools[2]));
+        Assert.Equal(-1000f, panel.pages[2].anchoredPosition.x);
+        Counts(lv.AddTool6Count, 6);
+        Assert.True(Ticked(tools[2]));
+        Host.Run(2.5f);
+        Assert.Equal(0f, panel.pages[2].anchoredPosition.x);
+        Assert.True(panel.other.activeSelf);
+
+        // Each tab's buttons dress the foot with its own kind of sprite.
+        for (int i = 0; i < 4; i++)
+        {
+            panel.toggles[i].SetToggleIsOn(true);
+            Host.Run(1f);
+            Tap(panel.rectContent[i].Find("Item" + (i + 1)).gameObject);
+            Assert.Same(PreloadingData.GetPreLoadingData_Sprite(kinds[i] + (i + 1)), panel.tools[i].sprite);
+        }
+        Tap(panel.rectContent[3].Find("Item0").gameObject);
+        Assert.Null(panel.tools[3].sprite);
+        NextGivesTheRewardAndTheMap(lv, 3);
+    }
     #endregion
 }
