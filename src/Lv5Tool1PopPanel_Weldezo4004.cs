@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
 using UnityEngine.Events;
-using DarkTonic.MasterAudio;
 using UnityEngine.EventSystems;
 
 /// <summary>

@@ -224,9 +224,9 @@ public class LevelTests : GameTest
     }
 
     /// <summary>Drops a dragged UI tool on a scene object, as its drag does.</summary>
-    static GameObject Hover(Component target, string tool = "Tool")
+    static GameObject Hover(Component target, params Type[] components)
     {
-        GameObject go = Ui<UGUIDrag>(tool).gameObject;
+        GameObject go = Ui<UGUIDrag>("Tool", components).gameObject;
         target.SendMessage("OnHover", go);
         return go;
     }
@@ -389,6 +389,84 @@ public class LevelTests : GameTest
         Tap(panel.rectContent[3].Find("Item0").gameObject);
         Assert.Null(panel.tools[3].sprite);
         NextGivesTheRewardAndTheMap(lv, 3);
+    }
+
+    [Fact]
+    public void MedicalTreatmentMendsThePuzzleClearsTheWoundThenTreatsIt()
+    {
+        UIBehaivour tool1 = Tool("Tool1", 2);
+        Lv5Scene_Weldezo4004 lv = Level<Lv5Scene_Weldezo4004>(l =>
+        {
+            l.bottomPanel = Place<Lv5BottomPanel_Weldezo4004>(b => b.pages = Pages(2));
+            l.Tool1 = tool1;
+        }, 2, 1);
+
+        // The x-ray over the finger opens the puzzle; its pieces fly to the strip, then go back onto their spots.
+        Lv5Tool1_Weldezo4004 xray = Place<Lv5Tool1_Weldezo4004>(x => x.XGameObject = new GameObject("XRay"), typeof(CanvasGroup), typeof(UGUIDrag));
+        int done = 0;
+        xray.OnComplete.AddListener(() => done++);
+        xray.SendMessage("OnHover", new Collider2D[] { Sprite<BoxCollider2D>("Finger") });
+        Lv5Tool1PopPanel_Weldezo4004 puzzle = null;
+        Assert.True(Host.RunUntil(() => (puzzle = Object.FindObjectOfType<Lv5Tool1PopPanel_Weldezo4004>()) != null, 2f));
+        Transform bg = puzzle.transform.Find("Lv5Tool1PopPanelBG");
+        for (int i = 1; i <= 5; i++)
+        {
+            foreach (string at in new[] { "Orgin/Item", "Other/Item", "Triggers/Item" }) bg.Find(at + i).localPosition = new Vector3(100 * i, 0);
+            bg.Find("Bottom/Slot" + i).localPosition = new Vector3(100 * i, -300);
+        }
+        Assert.True(Host.RunUntil(() => bg.Find("Other/Item5").GetComponent<BoxCollider2D>().enabled, 5f));
+        Host.Run(0.2f);
+        Assert.Equal(-300f, bg.Find("Other/Item5").localPosition.y, 1);
+        for (int i = 1; i <= 5; i++) bg.Find("Other/Item" + i).position = bg.Find("Triggers/Item" + i).position;
+        Host.Run(2.5f);
+        Assert.Equal(0f, bg.Find("Other/Item3").GetComponent<Image>().color.a, 2);
+        Assert.True(Host.RunUntil(() => puzzle == null, 3f));
+        Assert.Equal(1, done);
+
+        // The tongs take the gauze off and drop it on the plate: tool 1 is done and the second page shows.
+        Lv5Tool3_Weldezo4004 tongs = Place<Lv5Tool3_Weldezo4004>(t =>
+        {
+            t.tary = Ui<Lv5Tary_Weldezo4004>("Tray");
+            t.point = new GameObject("Point").transform;
+        }, typeof(UGUIDrag));
+        BoxCollider2D gauze = Sprite<BoxCollider2D>("Gauze"), plate = Sprite<BoxCollider2D>("Plate");
+        gauze.gameObject.tag = "Tool3";
+        plate.gameObject.tag = "Plate";
+        tongs.SendMessage("OnHover", new Collider2D[] { gauze });
+        Host.Run(0.5f);
+        Assert.Same(tongs.transform, gauze.transform.parent);
+        tongs.SendMessage("OnHover", new Collider2D[] { plate });
+        Host.Run(1.5f);
+        Assert.True(gauze == null);
+        Assert.Equal(-600f, ((RectTransform)tongs.tary.transform).anchoredPosition.x, 1);
+        Assert.Equal(0f, lv.bottomPanel.pages[1].anchoredPosition.x);
+
+        // Ice, scissors and cream each count a use of tool 1 of the page; the third ticks it and finishes the level's tool 2.
+        Lv5Tool2_Weldezo4004 ice = Sprite<Lv5Tool2_Weldezo4004>("Swelling");
+        ice.particle = new GameObject("IceParticle", typeof(ParticleSystem));
+        Lv5Tool4_Weldezo4004 scissors = Place<Lv5Tool4_Weldezo4004>(t =>
+        {
+            t.image = Ui<Image>("Snip", typeof(CanvasGroup));
+            t.movePointBegin = t.movePointEnd = new GameObject("Cut").transform;
+        }, typeof(RectTransform), typeof(Image), typeof(UGUIDrag));
+        Lv5Tool5_Weldezo4004 cream = Sprite<Lv5Tool5_Weldezo4004>("Scar");
+        cream.too1_1 = new GameObject("Cream").AddComponent<SpriteRenderer>();
+        Lv5Tool6_Weldezo4004 pour = Sprite<Lv5Tool6_Weldezo4004>("Cup");
+        pour.end = pour.transform;
+        pour.Tool6_1 = pour.Tool6_2 = pour.GetComponent<SpriteRenderer>();
+        foreach (UnityEngine.Events.UnityEvent e in new[] { ice.onComplete, scissors.onCompelte, cream.onComplete })
+            e.AddListener(lv.AddTool1Count);
+        foreach (UnityEngine.Events.UnityEvent e in new[] { ice.onComplete, scissors.onCompelte, cream.onComplete, pour.onComplete })
+            e.AddListener(() => done++);
+        Host.Step();
+        Hover(ice, typeof(OnUGUIDragChangeImage));
+        scissors.SendMessage("OnHover", new Collider2D[] { Sprite<BoxCollider2D>("Bandage") });
+        Hover(cream);
+        Hover(pour);
+        Host.Run(6f);
+        Assert.Equal(5, done);
+        Assert.True(Ticked(tool1));
+        NextGivesTheRewardAndTheMap(lv, 4);
     }
     #endregion
 }

@@ -180,9 +180,10 @@ namespace UnityEngine
     /// <summary>
     /// Reads a view of src/Resources: one object a line, "Name: Component, Component", children
     /// indented by two spaces under their parent; "(inactive)" after the name keeps the object off.
-    /// A line "@field = value" indented under an object sets that serialized field of its
-    /// component that has it: a plain value, or the objects at paths from the view's root (their
-    /// component of the field's type), several paths separated by commas for an array.
+    /// A line "@field = value" indented under an object sets that serialized field (or settable
+    /// property, such as enabled) of its component that has it, "@Component.field" of the named
+    /// component: a plain value, or the objects at paths from the view's root (their component of
+    /// the field's type), several paths separated by commas for an array.
     /// </summary>
     static class View
     {
@@ -222,14 +223,20 @@ namespace UnityEngine
 
         static void Bind(GameObject root, GameObject owner, string field, string value, string path)
         {
+            // "Component.member" names the component when several have the member.
+            string[] named = field.Split('.');
+            field = named[named.Length - 1];
             foreach (Component c in owner.GetComponents<Component>())
             {
+                if (named.Length > 1 && c.GetType().Name != named[0]) continue;
                 System.Reflection.FieldInfo f = null;
                 for (Type t = c.GetType(); f == null && t != null; t = t.BaseType)
                     f = t.GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly);
-                if (f == null) continue;
-                Type type = f.FieldType.IsArray ? f.FieldType.GetElementType() : f.FieldType;
-                string[] parts = f.FieldType.IsArray ? value.Split(',') : new[] { value };
+                System.Reflection.PropertyInfo prop = f == null ? c.GetType().GetProperty(field) : null;
+                if (f == null && (prop == null || !prop.CanWrite)) continue;
+                Type fieldType = f != null ? f.FieldType : prop.PropertyType;
+                Type type = fieldType.IsArray ? fieldType.GetElementType() : fieldType;
+                string[] parts = fieldType.IsArray ? value.Split(',') : new[] { value };
                 Array values = Array.CreateInstance(type, parts.Length);
                 for (int i = 0; i < parts.Length; i++)
                 {
@@ -239,7 +246,8 @@ namespace UnityEngine
                     if (at == null) throw new InvalidOperationException("View " + path + " binds " + field + " to a missing object " + part);
                     values.SetValue(type == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(type), i);
                 }
-                f.SetValue(c, f.FieldType.IsArray ? values : values.GetValue(0));
+                object v = fieldType.IsArray ? values : values.GetValue(0);
+                if (f != null) f.SetValue(c, v); else prop.SetValue(c, v);
                 return;
             }
             throw new InvalidOperationException("View " + path + " binds an unknown field " + field + " of " + owner.name);
