@@ -9,7 +9,7 @@ using Object = UnityEngine.Object;
 
 public class LevelTests : GameTest
 {
-    /// <summary>Notes the IDs of the messages it is registered for, on any manager.</summary>
+    /// <summary>Notes the messages (and their IDs) it is registered for, on any manager.</summary>
     class Heard : UIBase
     {
         public List<ushort> got = new List<ushort>();
