@@ -65,7 +65,6 @@ public class PluginManager
             if (Instance.OnImageSaveSuccessed != null) Instance.OnImageSaveSuccessed();
         }
     }
-
     #endregion
 
     #region ads

@@ -1,0 +1,472 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.SceneManagement;
+using UnityEngine.UI;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class LevelTests : GameTest
+{
+    /// <summary>Notes the messages (and their IDs) it is registered for, on any manager.</summary>
+    class Heard : UIBase
+    {
+        public List<ushort> got = new List<ushort>();
+        public List<MsgBase> msgs = new List<MsgBase>();
+        public override void ProcessEvent(MsgBase m) { got.Add(m.msgID); msgs.Add(m); }
+    }
+
+    /// <summary>The level framework with its hooks noted.</summary>
+    class Lv : LvBase
+    {
+        public List<string> log = new List<string>();
+        protected override void CharacterStartAction_0() { log.Add("start"); }
+        protected override void OnToolComplete(int toolIndex) { base.OnToolComplete(toolIndex); log.Add("done " + toolIndex); }
+        protected override void ToolAction_1(int point) { log.Add("tool1 " + point); }
+    }
+
+    static Heard Hear(ManagerBase manager, params ushort[] ids)
+    {
+        Heard heard = new GameObject("Heard").AddComponent<Heard>();
+        manager.RegistMsg(heard, ids);
+        Object.DontDestroyOnLoad(heard);
+        return heard;
+    }
+
+    /// <summary>A scene object as the scene holds it: its script's fields are set before it wakes.</summary>
+    static T Place<T>(Action<T> setup = null, params Type[] components) where T : Component
+    {
+        GameObject go = new GameObject(typeof(T).Name, components);
+        go.SetActive(false);
+        T c = go.GetComponent<T>() ?? go.AddComponent<T>();
+        if (setup != null) setup(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    static void Tap(GameObject go) { ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
+
+    static void Drag(GameObject go, float fromX, float toX, float seconds)
+    {
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = new Vector2(fromX, 0) }, ExecuteEvents.beginDragHandler);
+        for (float t = 0; t < seconds; t += Time.deltaTime)
+        {
+            ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = new Vector2(toX, 0) }, ExecuteEvents.dragHandler);
+            Host.Step();
+        }
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = new Vector2(toX, 0) }, ExecuteEvents.endDragHandler);
+    }
+
+    static void Begin()
+    {
+        CharacterManager.Instance.SendMsg(new LvInitMsg());
+        CharacterManager.Instance.SendMsg(new LvStartMsg());
+        Host.Step();
+    }
+
+    static void Point(int toolIndex) { CharacterManager.Instance.SendMsg(new SceneCharacter_AddMissionPointMsg(toolIndex)); }
+
+    [Fact]
+    public void TheLoadingPanelStartsTheLevelBehindItsLockWithItsMusicAndTheRatePromptOnce()
+    {
+        Lv lv = null;
+        GameObject lk = null;
+        SceneManager.sceneContent["LvScene"] = () =>
+        {
+            lk = new GameObject("Lock", typeof(Image));
+            new GameObject("Item", typeof(Image)).transform.SetParent(lk.transform);
+            lk.AddComponent<SceneVideoLock>();
+            lk.SetActive(false);
+            lv = Place<Lv>(l => { l.sceneLock = lk.GetComponent<SceneVideoLock>(); l.showRateUs = true; });
+        };
+        Heard music = Hear(AudiosManager.Instance, 18010, 18011);
+        GlobalData.SetInt("ShowRateUs", 1);
+        LoadScene.LoadSceneStart("LvScene", "LoadingPanel");
+
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LoadingPanel>() == null, 20f));
+        Assert.Equal(new ushort[] { 18010, 18011 }, music.got);
+        Assert.True(lk.activeSelf);
+        Host.Run(1f);
+        Assert.Empty(lv.log);
+
+        Object.Destroy(lk);
+        Host.Run(0.2f);
+        Assert.Equal(new[] { "start" }, lv.log);
+        Assert.NotNull(Object.FindObjectOfType<RatePanel>());
+        Assert.Equal(0, GlobalData.GetInt("ShowRateUs"));
+    }
+
+    [Fact]
+    public void EachToolCountsItsPointsAndCompletesOnceWithATickOnItsButton()
+    {
+        Lv lv = Place<Lv>(l => l.MissionPoint = new[] { 2, 1 });
+        Heard ticks = Hear(UIManager.Instance, 3141);
+        Host.Step();
+        Begin();
+        Point(1); Point(1); Point(1); Point(2);
+
+        Assert.Equal(new[] { "start", "tool1 1", "done 1", "tool1 2", "tool1 2", "done 2" }, lv.log);
+        Assert.Equal(new ushort[] { 3141, 3141 }, ticks.got);
+    }
+
+    #region level map
+
+    /// <summary>The map scene: the camera, the greeting's characters, the background and six level spots 2 apart.</summary>
+    static OpenScene_Weldezo4004 Map(int nextLv)
+    {
+        GlobalData.SetInt("NextLv", nextLv);
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        new GameObject("Game");
+        return Place<OpenScene_Weldezo4004>(m =>
+        {
+            m.open_Back = new GameObject("Back").AddComponent<Bone2D.Armature>();
+            m.open_Character = new GameObject("Lauren").AddComponent<Bone2D.Armature>();
+            m.BGSprite = new GameObject("BG", typeof(RectTransform)).AddComponent<OnClickEvent>();
+            m.levelTouch = new SpriteTouch[6];
+            m.psArr = new Transform[6];
+            for (int i = 0; i < 6; i++)
+            {
+                m.levelTouch[i] = new GameObject("L" + (i + 1)).AddComponent<SpriteTouch>();
+                m.levelTouch[i].transform.position = new Vector3(2 * i + 1, 0);
+                m.levelTouch[i].enabled = false;
+                m.psArr[i] = m.levelTouch[i].transform;
+            }
+        });
+    }
+
+    [Theory]
+    [InlineData(0, 1)]
+    [InlineData(3, 3)]
+    public void TheMapPansToTheNextLevelShowsItsHintPansOnADragAndLoadsATappedLevel(int nextLv, int shown)
+    {
+        OpenScene_Weldezo4004 map = Map(nextLv);
+        Heard arrows = Hear(CharacterManager.Instance, ArrowCharacter_ShowMsg.ID);
+        Host.Step();
+        Begin();
+        Transform cam = Camera.main.transform;
+
+        Assert.True(Host.RunUntil(() => arrows.got.Count > 0, 15f));
+        Assert.Equal(ArrowCharacterTag.ArrowCharacterTag_1 + shown - 1, ((ArrowCharacter_ShowMsg)arrows.msgs[0]).arrowTag);
+        Assert.Equal(2 * shown - 1, cam.position.x, 3);
+        Assert.True(map.levelTouch[5].enabled);
+
+        // A finger moving right pulls the map the other way, at 10 a second.
+        Drag(map.BGSprite.gameObject, 100, 300, 0.1f);
+        Assert.Equal(2 * shown - 2, cam.position.x, 1);
+
+        // The fourth spot leads to level 5, as written.
+        map.OnCharacterClick(map.levelTouch[3]);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "Lv5Scene_weldezo4004", 10f));
+    }
+
+    [Fact]
+    public void TheMapOpensTheStoreOrGoesHomeThroughTheConfirmDialogOneAtATime()
+    {
+        OpenScene_Weldezo4004 map = Map(1);
+        Host.Step();
+        map.ShopBtnClick();
+        map.HomeBtnClick();
+        Host.Run(1.5f);
+        Assert.NotNull(Object.FindObjectOfType<StorePanel>());
+        Assert.Null(Object.FindObjectOfType<QuitPanel>());
+        Assert.False(map.levelTouch[0].enabled);
+
+        Tap(GameObject.Find("StorePanel(Clone)/StorePanelBG/StoreCloseBtn"));
+        Host.Run(1.5f);
+        Assert.True(map.levelTouch[0].enabled);
+        map.HomeBtnClick();
+        Host.Run(1.5f);
+        Tap(GameObject.Find("BackHomePanel(Clone)/QuitBG/Quit_YesBtn"));
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "HomeScene", 10f));
+    }
+    #endregion
+
+    #region levels
+
+    /// <summary>A UI object of a level's scene with its components.</summary>
+    static T Ui<T>(string name, params Type[] components) where T : Component
+    {
+        GameObject go = new GameObject(name, typeof(RectTransform), typeof(Image));
+        foreach (Type t in components) go.AddComponent(t);
+        return go.GetComponent<T>() ?? go.AddComponent<T>();
+    }
+
+    /// <summary>A sprite object of a level's scene, under its collider, with its script.</summary>
+    static T Sprite<T>(string name) where T : Component
+    {
+        GameObject go = new GameObject(name, typeof(SpriteRenderer), typeof(BoxCollider2D));
+        return go.AddComponent<T>();
+    }
+
+    /// <summary>A level scene: the "Game" root, its next button and its script, set up before it wakes; then the level starts.</summary>
+    static T Level<T>(Action<T> setup, params int[] missionPoints) where T : LvBase
+    {
+        new GameObject("Game");
+        UIBehaivour next = Ui<UIBehaivour>("NextBtn", typeof(Button));
+        T lv = Place<T>(l =>
+        {
+            l.MissionPoint = missionPoints;
+            typeof(T).GetField("nextBtn").SetValue(l, next);
+            setup(l);
+        });
+        Host.Step();
+        Begin();
+        Assert.Equal(Vector3.zero, next.transform.localScale);
+        return lv;
+    }
+
+    static RectTransform[] Pages(int count)
+    {
+        RectTransform[] pages = new RectTransform[count];
+        for (int i = 0; i < count; i++) (pages[i] = Ui<RectTransform>("Page" + i)).anchoredPosition = new Vector2(-1000, 0);
+        return pages;
+    }
+
+    /// <summary>Drops a dragged UI tool on a scene object, as its drag does.</summary>
+    static GameObject Hover(Component target, params Type[] components)
+    {
+        GameObject go = Ui<UGUIDrag>("Tool", components).gameObject;
+        target.SendMessage("OnHover", go);
+        return go;
+    }
+
+    static void Counts(Action add, int times) { for (int i = 0; i < times; i++) add(); }
+
+    static bool Ticked(Component tool) { return tool.transform.Find("CompleteTick(Clone)") != null; }
+
+    /// <summary>The next button, shown, opens the reward and saves the levels; the reward's close loads the map.</summary>
+    static void NextGivesTheRewardAndTheMap(Component level, int currLv)
+    {
+        UIBehaivour next = (UIBehaivour)level.GetType().GetField("nextBtn").GetValue(level);
+        Host.Run(1f);
+        Assert.Equal(Vector3.one, next.transform.localScale);
+        Tap(next.gameObject);
+        Host.Run(3.5f);
+        Assert.Equal(new[] { currLv - 1, currLv, currLv + 1 }, new[] { GlobalData.GetInt("LastLv"), GlobalData.GetInt("CurrLv"), GlobalData.GetInt("NextLv") });
+        RewardPopPanel reward = Object.FindObjectOfType<RewardPopPanel>();
+        reward.openBoxSprite = new UnityEngine.Sprite[3];
+        Tap(reward.transform.Find("RewardPopPanelBG/Blocks/BoxBlock_1/Box_1").gameObject);
+        Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "OpeningScene_Weldezo4004", 20f));
+    }
+
+    [Fact]
+    public void HandSpaSoaksWrapsAndCutsThenGivesTheReward()
+    {
+        Lv1Tool1_Weldezo4004 basin = Sprite<Lv1Tool1_Weldezo4004>("Basin");
+        basin.water = new GameObject("Water").transform;
+        basin.ps = new GameObject("Drops").AddComponent<ParticleSystem>();
+        basin.petal = new GameObject("Petals").AddComponent<Lv1Petal_Weldezo4004>();
+        basin.petal.patels = new[] { new GameObject("Petal").AddComponent<Lv1PetalUnit_Weldezo4004>().transform };
+        basin.gameObject.SetActive(false);
+        UIBehaivour tool6 = Ui<UIBehaivour>("Tool6", typeof(UGUIDrag));
+        Lv1Scene_Weldezo4004 lv = Level<Lv1Scene_Weldezo4004>(l =>
+        {
+            l.lv1tool = basin;
+            l.Page = Pages(2);
+            l.tool6 = tool6;
+            l.bottomGroup = Ui<CanvasGroup>("Bottom");
+        }, 2, 1);
+        Host.Run(0.7f);
+        Assert.Equal(0f, lv.Page[0].anchoredPosition.x);
+
+        // The basin fills, soaks and drains; the toolbar waits meanwhile.
+        lv.Lv1Tool1Begin(Ui<UGUIDrag>("BasinBtn").transform);
+        Host.Run(1f);
+        Assert.False(lv.bottomGroup.blocksRaycasts);
+        Assert.True(Host.RunUntil(() => !basin.gameObject.activeSelf, 20f));
+        Assert.True(lv.bottomGroup.blocksRaycasts);
+        Assert.Equal(-1000f, lv.Page[1].anchoredPosition.x);
+
+        // The wax wrap peels once it is tapped: tool 1 is done and the second page shows.
+        Lv1Tool5_Weldezo4004 wax = Sprite<Lv1Tool5_Weldezo4004>("Wax");
+        Host.Step();
+        Hover(wax);
+        Host.Run(0.5f);
+        wax.GetComponent<SpriteTouch>().onDown.Invoke();
+        Host.Run(3f);
+        Assert.Equal(0f, lv.Page[1].anchoredPosition.x);
+        Assert.Equal(-1000f, lv.Page[0].anchoredPosition.x);
+
+        Counts(lv.AddTool6Count, 4);
+        Assert.False(Ticked(tool6));
+        lv.AddTool6Count();
+        Assert.True(Ticked(tool6));
+
+        // The scissors' cut completes tool 2 and brings the next button.
+        Hover(Sprite<Lv1Tool6_Weldezo4004>("Nail"));
+        NextGivesTheRewardAndTheMap(lv, 1);
+    }
+
+    /// <summary>A UI tool of a level's toolbar that counts towards the level's tool toolIndex.</summary>
+    static UIBehaivour Tool(string name, int toolIndex)
+    {
+        UIBehaivour tool = Ui<UIBehaivour>(name, typeof(UGUIDrag), typeof(ToolBase));
+        tool.GetComponent<ToolBase>().toolIndex = toolIndex;
+        return tool;
+    }
+
+    [Fact]
+    public void PedicurePeelsTheWaxRunsTheFishSpaCountsTheToolsThenDecoratesTheFoot()
+    {
+        new GameObject("Random").AddComponent<RandomAudioPlayer>();
+        string[] kinds = { "color", "tu", "anklet", "wenshen" };
+        Place<PreloadingData>(p =>
+        {
+            p.AutoStartPreload = false;
+            for (int i = 0; i < 4; i++) { p._objectName.Add(kinds[i] + (i + 1)); p._object.Add(UnityEngine.Sprite.Create(new Texture2D(2, 2), new Rect(0, 0, 2, 2), Vector2.zero)); }
+        });
+        Lv3BottomPanelUp panel = Place<Lv3BottomPanelUp>(b =>
+        {
+            b.scrollRect = Ui<ScrollRect>("Scroll");
+            b.panelUp = Ui<RectTransform>("PanelUp");
+            b.other = new GameObject("Other");
+            b.other.SetActive(false);
+            b.pages = Pages(3);
+            b.rectContent = new RectTransform[4];
+            b.toggles = new UIBehaivour[4];
+            b.tools = new SpriteRenderer[4];
+            for (int i = 0; i < 4; i++)
+            {
+                b.rectContent[i] = Ui<RectTransform>("Content" + i);
+                for (int j = 0; j < 5; j++) Ui<UIBehaivour>("Item" + j, typeof(Button)).transform.SetParent(b.rectContent[i]);
+                b.toggles[i] = Ui<UIBehaivour>("Togg" + (7 + i), typeof(Toggle));
+                b.tools[i] = new GameObject(kinds[i]).AddComponent<SpriteRenderer>();
+            }
+        });
+        UIBehaivour[] tools = { Tool("Tool2", 2), Tool("Tool5", 2), Tool("Tool6", 2) };
+        Lv3Scene_Weldezo4004 lv = Level<Lv3Scene_Weldezo4004>(l =>
+        {
+            l.bottomPanelUp = panel;
+            l.tool2 = tools[0]; l.tool5 = tools[1]; l.tool6 = tools[2];
+        }, 1, 3);
+        Host.Run(1f);
+        Assert.Equal(0f, panel.pages[0].anchoredPosition.x);
+
+        // The wax peels off once tapped: tool 1 is done and the tools' page shows.
+        Lv3Tool3_Weldezo4004 wax = Sprite<Lv3Tool3_Weldezo4004>("Wax");
+        wax.wax = new GameObject("WaxLayer").AddComponent<SpriteRenderer>();
+        Host.Step();
+        Hover(wax);
+        Host.Run(0.5f);
+        wax.GetComponent<SpriteTouch>().onDown.Invoke();
+        Host.Run(3f);
+        Assert.Equal(0f, panel.pages[1].anchoredPosition.x);
+
+        // The fish spa fills, swims and drains, then says it is done.
+        int spaDone = 0;
+        Lv3Tool4_Weldezo4004 spa = Place<Lv3Tool4_Weldezo4004>(f =>
+        {
+            f.Bg = new GameObject("Bg").AddComponent<SpriteRenderer>();
+            f.water = new GameObject("Water").AddComponent<SpriteRenderer>();
+            f.fishRoot = new GameObject("Fishes").transform;
+            f.ps = f.fishRoot.gameObject.AddComponent<ParticleSystem>();
+            f.fish = new[] { Place<Lv3Fish_Weldezo4004>(x => { x.sr_1 = x.sr_2 = x.GetComponent<SpriteRenderer>(); x.doTweenAnimation = x.gameObject.AddComponent<DG.Tweening.DOTweenAnimation>(); }, typeof(SpriteRenderer)) };
+            f.onComplete.AddListener(() => spaDone++);
+        });
+        Assert.True(Host.RunUntil(() => !spa.gameObject.activeSelf, 15f));
+        Assert.Equal(1, spaDone);
+
+        // Each of the three tools ticks on its fifth use; the third tick finishes tool 2.
+        Counts(lv.AddTool2Count, 5);
+        Counts(lv.AddTool5Count, 5);
+        Assert.True(Ticked(tools[0]) && Ticked(tools[1]) && !Ticked(tools[2]));
+        Assert.Equal(-1000f, panel.pages[2].anchoredPosition.x);
+        Counts(lv.AddTool6Count, 6);
+        Assert.True(Ticked(tools[2]));
+        Host.Run(2.5f);
+        Assert.Equal(0f, panel.pages[2].anchoredPosition.x);
+        Assert.True(panel.other.activeSelf);
+
+        // Each tab's buttons dress the foot with its own kind of sprite.
+        for (int i = 0; i < 4; i++)
+        {
+            panel.toggles[i].SetToggleIsOn(true);
+            Host.Run(1f);
+            Tap(panel.rectContent[i].Find("Item" + (i + 1)).gameObject);
+            Assert.Same(PreloadingData.GetPreLoadingData_Sprite(kinds[i] + (i + 1)), panel.tools[i].sprite);
+        }
+        Tap(panel.rectContent[3].Find("Item0").gameObject);
+        Assert.Null(panel.tools[3].sprite);
+        NextGivesTheRewardAndTheMap(lv, 3);
+    }
+
+    [Fact]
+    public void MedicalTreatmentMendsThePuzzleClearsTheWoundThenTreatsIt()
+    {
+        UIBehaivour tool1 = Tool("Tool1", 2);
+        Lv5Scene_Weldezo4004 lv = Level<Lv5Scene_Weldezo4004>(l =>
+        {
+            l.bottomPanel = Place<Lv5BottomPanel_Weldezo4004>(b => b.pages = Pages(2));
+            l.Tool1 = tool1;
+        }, 2, 1);
+
+        // The x-ray over the finger opens the puzzle; its pieces fly to the strip, then go back onto their spots.
+        Lv5Tool1_Weldezo4004 xray = Place<Lv5Tool1_Weldezo4004>(x => x.XGameObject = new GameObject("XRay"), typeof(CanvasGroup), typeof(UGUIDrag));
+        int done = 0;
+        xray.OnComplete.AddListener(() => done++);
+        xray.SendMessage("OnHover", new Collider2D[] { Sprite<BoxCollider2D>("Finger") });
+        Lv5Tool1PopPanel_Weldezo4004 puzzle = null;
+        Assert.True(Host.RunUntil(() => (puzzle = Object.FindObjectOfType<Lv5Tool1PopPanel_Weldezo4004>()) != null, 2f));
+        Transform bg = puzzle.transform.Find("Lv5Tool1PopPanelBG");
+        for (int i = 1; i <= 5; i++)
+        {
+            foreach (string at in new[] { "Orgin/Item", "Other/Item", "Triggers/Item" }) bg.Find(at + i).localPosition = new Vector3(100 * i, 0);
+            bg.Find("Bottom/Slot" + i).localPosition = new Vector3(100 * i, -300);
+        }
+        Assert.True(Host.RunUntil(() => bg.Find("Other/Item5").GetComponent<BoxCollider2D>().enabled, 5f));
+        Host.Run(0.2f);
+        Assert.Equal(-300f, bg.Find("Other/Item5").localPosition.y, 1);
+        for (int i = 1; i <= 5; i++) bg.Find("Other/Item" + i).position = bg.Find("Triggers/Item" + i).position;
+        Host.Run(2.5f);
+        Assert.Equal(0f, bg.Find("Other/Item3").GetComponent<Image>().color.a, 2);
+        Assert.True(Host.RunUntil(() => puzzle == null, 3f));
+        Assert.Equal(1, done);
+
+        // The tongs take the gauze off and drop it on the plate: tool 1 is done and the second page shows.
+        Lv5Tool3_Weldezo4004 tongs = Place<Lv5Tool3_Weldezo4004>(t =>
+        {
+            t.tary = Ui<Lv5Tary_Weldezo4004>("Tray");
+            t.point = new GameObject("Point").transform;
+        }, typeof(UGUIDrag));
+        BoxCollider2D gauze = Sprite<BoxCollider2D>("Gauze"), plate = Sprite<BoxCollider2D>("Plate");
+        gauze.gameObject.tag = "Tool3";
+        plate.gameObject.tag = "Plate";
+        tongs.SendMessage("OnHover", new Collider2D[] { gauze });
+        Host.Run(0.5f);
+        Assert.Same(tongs.transform, gauze.transform.parent);
+        tongs.SendMessage("OnHover", new Collider2D[] { plate });
+        Host.Run(1.5f);
+        Assert.True(gauze == null);
+        Assert.Equal(-600f, ((RectTransform)tongs.tary.transform).anchoredPosition.x, 1);
+        Assert.Equal(0f, lv.bottomPanel.pages[1].anchoredPosition.x);
+
+        // Ice, scissors and cream each count a use of tool 1 of the page; the third ticks it and finishes the level's tool 2.
+        Lv5Tool2_Weldezo4004 ice = Sprite<Lv5Tool2_Weldezo4004>("Swelling");
+        ice.particle = new GameObject("IceParticle", typeof(ParticleSystem));
+        Lv5Tool4_Weldezo4004 scissors = Place<Lv5Tool4_Weldezo4004>(t =>
+        {
+            t.image = Ui<Image>("Snip", typeof(CanvasGroup));
+            t.movePointBegin = t.movePointEnd = new GameObject("Cut").transform;
+        }, typeof(RectTransform), typeof(Image), typeof(UGUIDrag));
+        Lv5Tool5_Weldezo4004 cream = Sprite<Lv5Tool5_Weldezo4004>("Scar");
+        cream.too1_1 = new GameObject("Cream").AddComponent<SpriteRenderer>();
+        Lv5Tool6_Weldezo4004 pour = Sprite<Lv5Tool6_Weldezo4004>("Cup");
+        pour.end = pour.transform;
+        pour.Tool6_1 = pour.Tool6_2 = pour.GetComponent<SpriteRenderer>();
+        foreach (UnityEngine.Events.UnityEvent e in new[] { ice.onComplete, scissors.onCompelte, cream.onComplete })
+            e.AddListener(lv.AddTool1Count);
+        foreach (UnityEngine.Events.UnityEvent e in new[] { ice.onComplete, scissors.onCompelte, cream.onComplete, pour.onComplete })
+            e.AddListener(() => done++);
+        Host.Step();
+        Hover(ice, typeof(OnUGUIDragChangeImage));
+        scissors.SendMessage("OnHover", new Collider2D[] { Sprite<BoxCollider2D>("Bandage") });
+        Hover(cream);
+        Hover(pour);
+        Host.Run(6f);
+        Assert.Equal(5, done);
+        Assert.True(Ticked(tool1));
+        NextGivesTheRewardAndTheMap(lv, 4);
+    }
+    #endregion
+}
