@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
@@ -212,7 +213,8 @@ public class LevelTests : GameTest
         });
         Host.Step();
         Begin();
-        Assert.Equal(Vector3.zero, next.transform.localScale);
+        // The next button waits hidden, but for level 2's, there from the start.
+        if (!(lv is Lv2Scene_Weldezo4004)) Assert.True(next.transform.localScale == Vector3.zero || !next.gameObject.activeSelf);
         return lv;
     }
 
@@ -467,6 +469,111 @@ public class LevelTests : GameTest
         Assert.Equal(5, done);
         Assert.True(Ticked(tool1));
         NextGivesTheRewardAndTheMap(lv, 4);
+    }
+
+    static UnityEngine.Sprite Sp(string name) { return PreloadingData.GetPreLoadingData_Sprite(name); }
+
+    static UnityEngine.Sprite Solid(Color c, int size)
+    {
+        Texture2D t = new Texture2D(size, size);
+        t.SetPixels(Enumerable.Repeat(c, size * size).ToArray());
+        return UnityEngine.Sprite.Create(t, new Rect(0, 0, size, size), new Vector2(0.5f, 0.5f));
+    }
+
+    /// <summary>The scene's sprite table: blank sprites under these names, and the given ones.</summary>
+    static void Preload(IEnumerable<string> names, params (string, UnityEngine.Sprite)[] given)
+    {
+        Place<PreloadingData>(p =>
+        {
+            p.AutoStartPreload = false;
+            foreach (var (n, sp) in names.Select(n => (n, Solid(Color.clear, 4))).Concat(given)) { p._objectName.Add(n); p._object.Add(sp); }
+        });
+    }
+
+    /// <summary>A bottom panel's row of buttons Item0 to Item9, off to the left.</summary>
+    static RectTransform Row(string name)
+    {
+        RectTransform row = Ui<RectTransform>(name);
+        for (int j = 0; j < 10; j++) Ui<UIBehaivour>("Item" + j, typeof(Button)).transform.SetParent(row);
+        return row;
+    }
+
+    static RectTransform Tabs(params int[] numbers)
+    {
+        RectTransform tabs = Ui<RectTransform>("Tabs");
+        foreach (int n in numbers) Ui<UIBehaivour>("Page" + n, typeof(Toggle)).transform.SetParent(tabs);
+        return tabs;
+    }
+
+    static void Tab(RectTransform tabs, int number) { tabs.Find("Page" + number).GetComponent<UIBehaivour>().SetToggleIsOn(true); Host.Run(1f); }
+
+    static SpriteRenderer[] Renderers(string name, int count)
+    {
+        return Enumerable.Range(0, count).Select(i => new GameObject(name + i, typeof(SaveSpriteToGlobal)).AddComponent<SpriteRenderer>()).ToArray();
+    }
+
+    static readonly string[] fingers = { "da", "shi", "zhong", "wuming", "xiao" };
+
+    /// <summary>
+    /// Level 2's scene: the bottom panel with its background and nail-shape rows, its three tabs, the
+    /// background, the hand, the five nails with their shapes and highlights; the nail mask of shape 2
+    /// leaves out the left fifth. Then the level starts.
+    /// </summary>
+    static Lv2Scene_Weldezo4004 Manicure()
+    {
+        new GameObject("Random").AddComponent<RandomAudioPlayer>();
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        UnityEngine.Sprite mask = Solid(Color.white, 100);
+        mask.texture.SetPixels(0, 0, 20, 100, Enumerable.Repeat(Color.clear, 2000).ToArray());
+        Preload(fingers.Select(f => f + "_2").Concat(fingers.Select(f => f + "_l_2")).Concat(new[] { "Tool1_3", "hand_2" }), ("mask_2", mask));
+        Lv2BottomPanel_Weldezo4004 panel = Place<Lv2BottomPanel_Weldezo4004>(b =>
+        {
+            b.scrollRect = Ui<ScrollRect>("Scroll");
+            b.panelUp = Ui<RectTransform>("PanelUp");
+            b.other = new GameObject("Other");
+            b.other.SetActive(false);
+            b.rectContent = new[] { Row("Backgrounds"), Row("Shapes") };
+            b.page = Tabs(1, 2, 3);
+            b.bg_1 = new GameObject("Background").AddComponent<SpriteRenderer>();
+            b.hand = new GameObject("Hand").AddComponent<SpriteRenderer>();
+            b.nailStyleSprite = Renderers("Shape", 5);
+            b.nailLight = Renderers("Light", 5);
+            b.nailSpriteRenderer = Renderers("Nail", 5);
+        });
+        return Level<Lv2Scene_Weldezo4004>(l => { l.bottomPanel = panel; l.nailSprite = panel.nailSpriteRenderer; });
+    }
+
+    [Fact]
+    public void ManicurePicksTheBackgroundSkinToneAndNailShapeOpensThePhotoBoothThenGivesTheReward()
+    {
+        Lv2Scene_Weldezo4004 lv = Manicure();
+        Lv2BottomPanel_Weldezo4004 panel = lv.bottomPanel;
+        Host.Run(1.5f);
+        Assert.True(panel.other.activeSelf);
+        Tap(panel.rectContent[0].Find("Item3").gameObject);
+        Assert.Same(Sp("Tool1_3"), panel.bg_1.sprite);
+
+        // The skin tone comes from the hand picker.
+        Tab(panel.page, 2);
+        Tap(GameObject.Find("SelectHandPanel(Clone)/SelectHandPanelBG/HandBtn_2"));
+        Assert.Same(Sp("hand_2"), panel.hand.sprite);
+
+        // A nail shape dresses the nails and their highlights, keeps them for later levels and drops the designs.
+        panel.nailSpriteRenderer[0].sprite = Sp("Tool1_3");
+        Tab(panel.page, 3);
+        Tap(panel.rectContent[1].Find("Item2").gameObject);
+        Assert.Same(Sp("zhong_2"), panel.nailStyleSprite[2].sprite);
+        Assert.Same(Sp("xiao_l_2"), GlobalData.GetSprite("Light4"));
+        Assert.Equal(2, GlobalData.GetInt("nailIndex"));
+        Assert.Null(panel.nailSpriteRenderer[0].sprite);
+        Assert.Same(Sp("mask_2").texture, panel.nailSpriteRenderer[4].material.GetTexture("_MaskTex"));
+
+        // The camera button opens one photo booth, with the nail shape.
+        lv.OpenShotCameraPanel();
+        lv.OpenShotCameraPanel();
+        Host.Step();
+        Assert.Same(Sp("mask_2"), Assert.Single(Object.FindObjectsOfType<CameraShotPanel>()).maskImage[0].sprite);
+        NextGivesTheRewardAndTheMap(lv, 2);
     }
     #endregion
 }
