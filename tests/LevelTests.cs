@@ -575,5 +575,58 @@ public class LevelTests : GameTest
         Assert.Same(Sp("mask_2"), Assert.Single(Object.FindObjectsOfType<CameraShotPanel>()).maskImage[0].sprite);
         NextGivesTheRewardAndTheMap(lv, 2);
     }
+
+    /// <summary>Picks a button of one of the nail designer's tabs.</summary>
+    static void Design(Lv4_Weldezo4002_NaliPanel designer, int tab, int button)
+    {
+        designer.bottomPanelRoot.Find("ToggleBtn_" + tab).GetComponent<UIBehaivour>().SetToggleIsOn(true);
+        Tap(designer.viewRectTranform[tab - 1].Find("View/Item/Btn_" + button).gameObject);
+    }
+
+    /// <summary>A finger stroke across the design area, at this height from its middle.</summary>
+    static void Stroke(Component surface, float y)
+    {
+        ExecuteEvents.Execute(surface.gameObject, new PointerEventData(EventSystem.current) { position = new Vector2(-45, y) }, ExecuteEvents.beginDragHandler);
+        for (int x = -45; x <= 45; x += 5) ExecuteEvents.Execute(surface.gameObject, new PointerEventData(EventSystem.current) { position = new Vector2(x, y) }, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(surface.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.endDragHandler);
+    }
+
+    [Fact]
+    public void TheNailDesignerPaintsItsLayersIntoTheSpriteItGivesTheTappedNailOrEveryNail()
+    {
+        Preload(new string[0], ("tu_big_1", Solid(Color.green, 60)), ("zhuangshi_big_1", Solid(Color.blue, 40)), ("tiezhi_big_1", Solid(Color.yellow, 20)), ("nail_2_1", Solid(Color.gray, 10)));
+        Lv2BottomPanel_Weldezo4004 panel = Manicure().bottomPanel;
+        SpriteRenderer[] nails = panel.nailSpriteRenderer;
+        panel.OnNailSpriteBtnClick(2);
+        panel.OpenSingleNailPanel(nails[1]);
+        Host.Run(2f);
+        Lv4_Weldezo4002_NaliPanel designer = Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>();
+        designer.drawCharacter.penColors = new[] { Color.white, Color.red };
+
+        // Colour 2 strokes the top and the henna pen the bottom, inside the nail's mask; the pattern,
+        // the glitter and a sticker lie on the middle, each over the one before.
+        Design(designer, 1, 2);
+        Stroke(designer.drawCharacter, 40);
+        Design(designer, 2, 1);
+        Stroke(designer.drawCharacter, -40);
+        Design(designer, 3, 1);
+        Design(designer, 5, 1);
+        Design(designer, 4, 1);
+        Tap(designer.transform.Find("Lv4_Weldezo4002_NaliPanelBG/Lv4_Nali_YesBtn").gameObject);
+        Texture2D made = nails[1].sprite.texture;
+        Assert.Equal(new[] { Color.clear, Color.red, Color.gray, Color.green, Color.blue, Color.yellow },
+            new[] { (10, 90), (60, 90), (60, 10), (25, 50), (35, 50), (50, 50) }.Select(p => made.GetPixel(p.Item1, p.Item2)));
+        Assert.Same(nails[1].sprite, GlobalData.GetSprite("Nail1"));
+        Assert.Null(nails[0].sprite);
+
+        // Once it has closed, another nail opens it again; yes-all gives every nail the made sprite.
+        Host.Run(1f);
+        panel.OpenSingleNailPanel(nails[0]);
+        Host.Run(2f);
+        Tap(GameObject.Find("Lv4_Nali_YesAllBtn"));
+        Assert.NotNull(Assert.Single(nails.Select(n => n.sprite).Distinct()));
+        Host.Run(1f);
+        Assert.Null(Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>());
+    }
     #endregion
 }
