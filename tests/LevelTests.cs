@@ -203,7 +203,7 @@ public class LevelTests : GameTest
     /// <summary>A level scene: the "Game" root, its next button and its script, set up before it wakes; then the level starts.</summary>
     static T Level<T>(Action<T> setup, params int[] missionPoints) where T : LvBase
     {
-        new GameObject("Game");
+        new GameObject("Game", typeof(Native2DLayerScaler));
         UIBehaivour next = Ui<UIBehaivour>("NextBtn", typeof(Button));
         T lv = Place<T>(l =>
         {
@@ -627,6 +627,85 @@ public class LevelTests : GameTest
         Assert.NotNull(Assert.Single(nails.Select(n => n.sprite).Distinct()));
         Host.Run(1f);
         Assert.Null(Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>());
+    }
+
+    [Fact]
+    public void RingDesignCountsItsToolsShakesBuildsTheRingSavesItsStyleAndBringsTheHand()
+    {
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        GlobalData.SetInt("nailIndex", 2);
+        Preload(new[] { "mask_2", "yanse3", "dabaoshi2", "xiaobaoshi1", "kuanshi_5", "caihui_1" });
+        Lv4BottomPanel_Weldezo4004 panel = Place<Lv4BottomPanel_Weldezo4004>(b =>
+        {
+            b.scrollRect = Ui<ScrollRect>("Scroll");
+            b.pages = new[] { Ui<RectTransform>("Intro"), Tabs(4, 5, 6), Tabs(7, 8, 9) };
+            b.rectContent = Enumerable.Range(4, 6).Select(i => Row("Tool" + i)).ToArray();
+            b.tools = Renderers("Tool", 6);
+            b.otherRing = Renderers("Ring", 3);
+            b.panelUp = Ui<RectTransform>("PanelUp");
+            b.other = new GameObject("Other");
+            b.ringBtn = Ui<Image>("RingBtn");
+            b.lookPoint = new GameObject("LookPoint").AddComponent<CameraScale>();
+        });
+        UIBehaivour[] tools = { Tool("Tool1", 1), Tool("Tool2", 1), Tool("Tool3", 1) };
+        SpriteRenderer ring = Renderers("RingBox", 1)[0], hand = Renderers("Hand", 1)[0];
+        hand.color = Color.clear;
+        hand.gameObject.SetActive(false);
+        Lv4Scene_Weldezo4004 lv = Level<Lv4Scene_Weldezo4004>(l =>
+        {
+            l.tool1 = tools[0]; l.tool2 = tools[1]; l.tool3 = tools[2];
+            l.bottomPanel = panel;
+            l.ringBox = ring.gameObject;
+            l.hand = hand.gameObject;
+            l.maskMate = new[] { new Material((Shader)null) };
+        }, 3);
+        Host.Run(1f);
+        Assert.Equal(0f, panel.pages[0].anchoredPosition.x);
+        Assert.Same(Sp("mask_2").texture, lv.maskMate[0].GetTexture("_MaskTex"));
+
+        // The shaking tool shakes one at a time, then fades its spot out and counts once.
+        Lv4Tool2_Weldezo4004 spot = Sprite<Lv4Tool2_Weldezo4004>("Spot");
+        spot.onComplete.AddListener(lv.AddTool2Count);
+        Host.Step();
+        Hover(spot);
+        Hover(spot);
+        Host.Run(3f);
+        Assert.Equal(0f, spot.GetComponent<SpriteRenderer>().color.a, 2);
+        Counts(lv.AddTool2Count, 2);
+        Assert.False(Ticked(tools[1]));
+
+        // Each tool ticks on its fourth use; the third tick finishes tool 1, and the ring page shows.
+        Counts(lv.AddTool1Count, 4);
+        Counts(lv.AddTool2Count, 1);
+        Counts(lv.AddTool3Count, 4);
+        Assert.True(Ticked(tools[1]));
+        Host.Run(2f);
+        Assert.Equal(0f, panel.pages[1].anchoredPosition.x);
+        Tap(panel.rectContent[0].Find("Item3").gameObject);
+        Tab(panel.pages[1], 5);
+        Tap(panel.rectContent[1].Find("Item2").gameObject);
+        Tab(panel.pages[1], 6);
+        Tap(panel.rectContent[2].Find("Item1").gameObject);
+
+        // Next brings the hand in and the style page with the ring as made.
+        Tap(lv.nextBtn.gameObject);
+        Host.Run(2f);
+        Assert.Equal((0f, 1f), (ring.color.a, hand.color.a));
+        Assert.Equal(new[] { Sp("dabaoshi2"), Sp("xiaobaoshi1"), Sp("yanse3") }, panel.otherRing.Select(r => r.sprite));
+        Assert.Same(Sp("yanse3"), panel.ringBtn.sprite);
+        Assert.Equal(3f, Camera.main.orthographicSize);
+
+        // The style saves the ring type level 6 reads: the plain ring 0, a style 1, none 2.
+        foreach (var (item, type) in new[] { (9, 0), (0, 2), (5, 1) })
+        {
+            Tap(panel.rectContent[3].Find("Item" + item).gameObject);
+            Assert.Equal(type, GlobalData.GetInt("RingType"));
+        }
+        Assert.Same(Sp("kuanshi_5"), GlobalData.GetSprite("Tool3"));
+        Tab(panel.pages[2], 8);
+        Tap(panel.rectContent[4].Find("Item1").gameObject);
+        Assert.Same(Sp("caihui_1"), panel.tools[4].sprite);
+        NextGivesTheRewardAndTheMap(lv, 5);
     }
     #endregion
 }
