@@ -245,7 +245,8 @@ public class LevelTests : GameTest
         Assert.Equal(Vector3.one, next.transform.localScale);
         Tap(next.gameObject);
         Host.Run(3.5f);
-        Assert.Equal(new[] { currLv - 1, currLv, currLv + 1 }, new[] { GlobalData.GetInt("LastLv"), GlobalData.GetInt("CurrLv"), GlobalData.GetInt("NextLv") });
+        // After the last level the map starts over.
+        Assert.Equal(new[] { currLv - 1, currLv, (currLv + 1) % 7 }, new[] { GlobalData.GetInt("LastLv"), GlobalData.GetInt("CurrLv"), GlobalData.GetInt("NextLv") });
         RewardPopPanel reward = Object.FindObjectOfType<RewardPopPanel>();
         reward.openBoxSprite = new UnityEngine.Sprite[3];
         Tap(reward.transform.Find("RewardPopPanelBG/Blocks/BoxBlock_1/Box_1").gameObject);
@@ -706,6 +707,90 @@ public class LevelTests : GameTest
         Tap(panel.rectContent[4].Find("Item1").gameObject);
         Assert.Same(Sp("caihui_1"), panel.tools[4].sprite);
         NextGivesTheRewardAndTheMap(lv, 5);
+    }
+
+    [Theory]
+    [InlineData(0, true, false)]
+    [InlineData(1, false, true)]
+    [InlineData(2, false, false)]
+    public void GloveDesignShowsTheSavedRingGrowsTheGloveWithTheSwayThenShapesDrawsAndDressesIt(int ringType, bool ring0, bool ring1)
+    {
+        GlobalData.SetInt("RingType", ringType);
+        GlobalData.SetInt("nailIndex", 2);
+        Preload(new[] { "mask_2", "Hand_2", "HandTex_1", "T_1" });
+        Lv6Body_Weldezo4004 body = Sprite<Lv6Body_Weldezo4004>("Body");
+        body.leftHand = new GameObject("LeftArm").transform;
+        body.rightHand = new GameObject("RightArm").transform;
+        body.tool1 = new GameObject("Glove").transform;
+        body.tool1.localScale = Vector3.zero;
+        UGUIDrawCharacter draw = Ui<UGUIDrawCharacter>("Draw");
+        draw.penColors = new[] { Color.red };
+        draw.mainPainter = draw.tempPainter = Ui<RenderTexturePainter>("Painter");
+        draw.mainPainter.transform.SetParent(draw.transform);
+        Lv6BottomPanel_Weldezo4004 panel = Place<Lv6BottomPanel_Weldezo4004>(b =>
+        {
+            b.scrollRect = Ui<ScrollRect>("Scroll");
+            b.page = new[] { Ui<RectTransform>("Top"), Tabs(1, 2, 3, 4) };
+            b.topContent = Enumerable.Range(1, 4).Select(i => Row("Tool" + i)).ToArray();
+            b.upPanel = Ui<RectTransform>("UpPanel");
+            b.other = new GameObject("Other");
+            b.tool1 = Renderers("Shape", 1)[0];
+            b.tool3 = Renderers("Texture", 1)[0];
+            b.tool4 = Sprite<SpriteRenderer>("Sticker");
+            b.tool4Parent = new GameObject("Stickers").transform;
+            b.tool2Draw = draw;
+            b.tool2PanelGo = draw.gameObject;
+        });
+        panel.gameObject.SetActive(false);
+        SpriteRenderer hand = Renderers("Hand", 1)[0];
+        hand.color = Color.clear;
+        hand.gameObject.SetActive(false);
+        Lv6Scene_Weldezo4004 lv = Level<Lv6Scene_Weldezo4004>(l =>
+        {
+            l.body = body.transform;
+            l.tool1 = body.tool1;
+            l.tool1PanelGO = new GameObject("SwayPanel");
+            l.tool1PanelGO.SetActive(false);
+            l.hand = hand;
+            l.bottomPanel = panel;
+            l.maskMate = new[] { new Material((Shader)null) };
+            l.RingType_0 = new GameObject("Ring0");
+            l.RingType_1 = new GameObject("Ring1");
+        });
+        body.onTool1Complete.AddListener(lv.Tool1Complete);
+        Assert.Equal((ring0, ring1), (lv.RingType_0.activeSelf, lv.RingType_1.activeSelf));
+        Assert.Same(Sp("mask_2").texture, lv.maskMate[0].GetTexture("_MaskTex"));
+        Assert.True(lv.tool1PanelGO.activeSelf);
+
+        // Each sway turns the arms and grows the glove; grown, the body gives way to the hand and the tools.
+        body.PlayAction();
+        Assert.NotEqual(0f, body.leftHand.localRotation.eulerAngles.z);
+        for (int i = 0; i < 1000 && body.tool1.localScale.x < 1; i++) { body.PlayAction(); Host.Step(); }
+        Host.Run(2.5f);
+        Assert.Equal((0f, 1f, 1f), (body.GetComponent<SpriteRenderer>().color.a, hand.color.a, body.tool1.position.y));
+        Assert.False(lv.tool1PanelGO.activeSelf);
+        Assert.True(panel.other.activeSelf);
+
+        // The tabs shape the hand, draw on the glove, lay a texture on it and stick stickers, each row's 0 clearing.
+        Tap(panel.topContent[0].Find("Item2").gameObject);
+        Assert.Same(Sp("Hand_2"), panel.tool1.sprite);
+        Tab(panel.page[1], 2);
+        Tap(panel.topContent[1].Find("Item1").gameObject);
+        Stroke(draw, 40);
+        Assert.Equal(Color.red, CommonFunction.RenderTextureToTexture2D(draw.mainPainter.renderTexture).GetPixel(50, 90));
+        Tap(panel.topContent[1].Find("Item0").gameObject);
+        Assert.Equal(0f, CommonFunction.RenderTextureToTexture2D(draw.mainPainter.renderTexture).GetPixel(50, 90).a);
+        Tab(panel.page[1], 3);
+        Tap(panel.topContent[2].Find("Item1").gameObject);
+        Assert.Same(Sp("HandTex_1"), panel.tool3.sprite);
+        Assert.False(draw.gameObject.activeSelf);
+        Tab(panel.page[1], 4);
+        Tap(panel.topContent[3].Find("Item1").gameObject);
+        Assert.Same(Sp("T_1"), panel.tool4Parent.GetChild(0).GetComponent<SpriteRenderer>().sprite);
+        Tap(panel.topContent[3].Find("Item0").gameObject);
+        Host.Run(0.5f);
+        Assert.Equal(0, panel.tool4Parent.childCount);
+        NextGivesTheRewardAndTheMap(lv, 6);
     }
     #endregion
 }

@@ -3,7 +3,8 @@
 // stroke stamps a round brush (or a brush texture) tinted with the pen colour along the pointer's
 // path, blended over what is there; an erasing stroke clears what it passes; ClickDraw stamps a
 // whole texture once. Paint stays inside the opaque part of the mask texture when one is set.
-// Nothing is shown on screen.
+// A painter that no one has initialised by its Start initialises itself then. Nothing is shown on
+// screen.
 using System;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,10 +23,17 @@ public class RenderTexturePainter : MonoBehaviour
 
     Vector2 lastPixel;
     bool hasLast;
+    bool initialized;
+
+    void Start()
+    {
+        if (!initialized) Init();
+    }
 
     /// <summary>Makes the canvas texture (if none is set) and its materials, and clears it.</summary>
     public void Init()
     {
+        initialized = true;
         if (renderTexture == null)
         {
             Rect r = ((RectTransform)transform).rect;
