@@ -16,7 +16,7 @@ public class ToolTests : GameTest
         protected override void OnTipTouchPanel_Draging(MsgBase m) { calls.Add("panel " + ((TipsTouchPanel_DragingMsg_CharacterMsg)m).srccenPos.x); }
     }
 
-    class Probe : CharacterBase { public List<string> got = new List<string>(); public override void ProcessEvent(MsgBase m) { got.Add(m.msgID.ToString()); } }
+    class Probe : CharacterBase { public List<string> got = new List<string>(); public MsgBase last; public override void ProcessEvent(MsgBase m) { got.Add(m.msgID.ToString()); last = m; } }
     class UiProbe : UIBase { public List<string> log; public override void ProcessEvent(MsgBase m) { log.Add("ui " + ((TipsTouchPanel_DragingMsg_UIMsg)m).srccenPos.x); } }
 
     static PointerEventData At(float x, float y) { return new PointerEventData(EventSystem.current) { position = new Vector2(x, y) }; }
@@ -112,5 +112,28 @@ public class ToolTests : GameTest
         listening.SendMsg(new MsgBase(MessageDefine.MSG_UnActive_TouchPanel));
         es.RaycastAll(At(10, 10), hits);
         Assert.Empty(hits);
+    }
+
+    [Fact]
+    public void APaintCheckerToolDrawsOnlyOnceDrawingIsOnAndSendsItsTipsScreenPointThenItsEnd()
+    {
+        new GameObject("Main Camera", typeof(Camera)).tag = "MainCamera";
+        Probe probe = new GameObject("probe").AddComponent<Probe>();
+        probe.RegistSelf(probe, PaintCheckerCharacter_OnDrawingMsg.ID, PaintCheckerCharacter_OnEndDrawMsg.ID);
+        GameObject pen = new GameObject("Pen", typeof(RectTransform), typeof(Image), typeof(UGUIDrag), typeof(PaintCheckerToolBase));
+        PaintCheckerToolBase checker = pen.GetComponent<PaintCheckerToolBase>();
+        checker.drawPoint = new GameObject("Tip").transform;
+        checker.drawPoint.SetParent(pen.transform);
+        checker.drawPoint.localPosition = new Vector3(1, 2);
+        Host.Step();
+
+        ExecuteEvents.Execute(pen, At(0, 0), ExecuteEvents.beginDragHandler);
+        ExecuteEvents.Execute(pen, At(30, 0), ExecuteEvents.dragHandler);
+        Assert.Empty(probe.got);
+        checker.isStartDraw = true;
+        ExecuteEvents.Execute(pen, At(50, 20), ExecuteEvents.dragHandler);
+        Assert.Equal(Camera.main.WorldToScreenPoint(checker.drawPoint.position), ((PaintCheckerCharacter_OnDrawingMsg)probe.last).screenPos);
+        ExecuteEvents.Execute(pen, At(50, 20), ExecuteEvents.endDragHandler);
+        Assert.Equal(new[] { "15430", "15431" }, probe.got);
     }
 }
