@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using Xunit;
 
@@ -19,6 +20,17 @@ public abstract class GameTest : IDisposable
         SceneManager.sceneContent["ClearScene"] = () => new GameObject("ClearScene").AddComponent<ClearScene>();
         center = new GameObject("MsgCenter").AddComponent<MsgCenter>();
         Host.Step();
+    }
+
+    /// <summary>A tap: the click that the event system hands to the object's handlers.</summary>
+    protected static void Tap(GameObject go)
+    {
+        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+    }
+
+    protected static void Tap(Component c)
+    {
+        Tap(c.gameObject);
     }
 
     public void Dispose()

@@ -6,11 +6,6 @@ using Xunit;
 
 public class HomeTests : GameTest
 {
-    static void Tap(Component c)
-    {
-        ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
-
     static T Child<T>(Transform parent, string name) where T : Component
     {
         GameObject go = new GameObject(name);

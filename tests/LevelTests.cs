@@ -46,8 +46,6 @@ public class LevelTests : GameTest
         return c;
     }
 
-    static void Tap(GameObject go) { ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler); }
-
     static void Drag(GameObject go, float fromX, float toX, float seconds)
     {
         ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current) { position = new Vector2(fromX, 0) }, ExecuteEvents.beginDragHandler);

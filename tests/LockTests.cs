@@ -20,11 +20,6 @@ public class LockTests : GameTest
         return lk;
     }
 
-    static void Tap(GameObject go)
-    {
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
-
     static MiniStorePanel MiniStore()
     {
         Host.Run(1.5f);

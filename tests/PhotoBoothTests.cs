@@ -37,8 +37,6 @@ public class PhotoBoothTests : GameTest
         return panel;
     }
 
-    static void Click(Component c) { Send(c, ExecuteEvents.pointerClickHandler, Vector2.zero); }
-
     static void Send<T>(Component c, ExecuteEvents.EventFunction<T> f, Vector2 at) where T : IEventSystemHandler
     {
         ExecuteEvents.Execute(c.gameObject, new PointerEventData(EventSystem.current) { position = at }, f);
@@ -62,18 +60,18 @@ public class PhotoBoothTests : GameTest
         Assert.Equal(nails.Select(n => n.sprite), panel.nailSp.Select(n => n.sprite));
         Assert.False(panel.nail.activeSelf);
 
-        Click(panel.shotBtn);
+        Tap(panel.shotBtn);
         Host.Run(1.5f);
         Assert.False(cam.isPlaying);
         Assert.True(panel.nail.activeSelf);
         Assert.True(panel.yesBtn.gameObject.activeSelf);
 
-        Click(panel.yesBtn);
+        Tap(panel.yesBtn);
         Host.Run(2f);
         CameraPanel photo = Object.FindObjectOfType<CameraPanel>();
         Assert.NotNull(Find(photo, "ShowPanelBG/APhoto").GetComponent<Image>().sprite);
 
-        Click(Find(photo, "ShowPanelBG/YesBtn"));
+        Tap(Find(photo, "ShowPanelBG/YesBtn"));
         Host.Run(1.5f);
         Assert.True(photo == null && panel == null);
         Assert.Equal(1, closed);
@@ -120,7 +118,7 @@ public class PhotoBoothTests : GameTest
         Assert.Equal(Vector3.one, pop.localScale);
         Assert.Equal(1f, pop.GetComponent<CanvasGroup>().alpha);
 
-        Click(Find(panel, "ShowPanelBG/DownloadBtn"));
+        Tap(Find(panel, "ShowPanelBG/DownloadBtn"));
         Host.Run(1f);
         Texture2D saved = new Texture2D(1, 1);
         Assert.True(saved.LoadImage(File.ReadAllBytes(PluginManager.Instance.sharePlugin.LastSavedPath)));
@@ -136,7 +134,7 @@ public class PhotoBoothTests : GameTest
         CameraPanel panel = PanelBase.OpenPanel<CameraPanel>("CameraPanel", PanelLayer.Tips, 0f, null, 2);
         Host.Run(2.5f);
         string before = PluginManager.Instance.sharePlugin.LastSavedPath;
-        Click(Find(panel, "ShowPanelBG/DownloadBtn"));
+        Tap(Find(panel, "ShowPanelBG/DownloadBtn"));
         Host.Run(1f);
         Assert.Equal(before, PluginManager.Instance.sharePlugin.LastSavedPath);
         Assert.Contains(Host.log, l => l.StartsWith("Alert: Fail to save."));
@@ -183,7 +181,7 @@ public class PhotoBoothTests : GameTest
     public void OneStickerIsSelectedPerGroupAndItsHandlesScaleAndTurnIt()
     {
         CameraShotPanel panel = OpenTryOn();
-        Click(panel.shotBtn);
+        Tap(panel.shotBtn);
         Host.Run(1.5f);
         UGUITranfrom[] items = panel.nail.GetComponentsInChildren<UGUITranfrom>();
         Send(items[1], ExecuteEvents.pointerDownHandler, Vector2.zero);

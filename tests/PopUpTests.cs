@@ -21,7 +21,7 @@ public class PopUpTests : GameTest
 
     static void Click(Component panel, string path)
     {
-        ExecuteEvents.Execute(panel.transform.Find(path).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Tap(panel.transform.Find(path).gameObject);
     }
 
     [Fact]

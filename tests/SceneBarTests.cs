@@ -8,11 +8,6 @@ using Xunit;
 
 public class SceneBarTests : GameTest
 {
-    static void Tap(GameObject go)
-    {
-        ExecuteEvents.Execute(go, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
-    }
-
     /// <summary>A bar as the scene has it: the panel over its named buttons.</summary>
     static T Bar<T>(params string[] buttons) where T : PanelBase
     {

@@ -11,7 +11,7 @@ public class StoreTests : GameTest
 
     static void Click(Component panel, string path)
     {
-        ExecuteEvents.Execute(panel.transform.Find(path).gameObject, new PointerEventData(EventSystem.current), ExecuteEvents.pointerClickHandler);
+        Tap(panel.transform.Find(path).gameObject);
     }
 
     static StorePanel OpenStore()
