@@ -480,20 +480,11 @@ namespace UnityEngine
         #endregion
 
         #region messages
-        /// <summary>The named method of the type or its bases, public or not.</summary>
-        internal static MethodInfo FindMethod(Type type, string name)
-        {
-            string key = type.FullName + "." + name;
-            if (methods.TryGetValue(key, out MethodInfo found)) return found;
-            for (Type t = type; t != null && found == null; t = t.BaseType)
-                foreach (MethodInfo m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (m.Name == name && m.GetParameters().Length <= 1 && !m.IsAbstract) { found = m; break; }
-            methods[key] = found;
-            return found;
-        }
-
-        /// <summary>The named method that takes the argument, or none, as SendMessage picks among overloads.</summary>
-        internal static MethodInfo FindMethod(Type type, string name, object arg)
+        /// <summary>
+        /// The named method of the type or its bases, public or not, that takes the argument or none,
+        /// as SendMessage picks among overloads.
+        /// </summary>
+        internal static MethodInfo FindMethod(Type type, string name, object arg = null)
         {
             string key = type.FullName + "." + name + "(" + arg?.GetType().FullName + ")";
             if (methods.TryGetValue(key, out MethodInfo found)) return found;
@@ -527,7 +518,7 @@ namespace UnityEngine
             foreach (Component c in go.components.ToArray())
             {
                 if (!(c is MonoBehaviour mb) || !CanRun(mb)) continue;
-                MethodInfo m = FindMethod(mb.GetType(), name);
+                MethodInfo m = FindMethod(mb.GetType(), name, arg);
                 if (m != null) Call(mb, m, m.GetParameters().Length == 0 ? null : new[] { arg });
             }
         }
