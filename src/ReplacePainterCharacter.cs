@@ -51,8 +51,7 @@ public class ReplacePainterCharacter : CharacterBase
         {
             if (isDrawPenTexture) return Color.white;
             if (colorFulLine) return Rainbow(rainbowPos += colorFulStep);
-            // Without a palette in the Inspector, the colours are spread over the rainbow.
-            return penColorIndex >= 0 && penColorIndex < penColors.Length ? penColors[penColorIndex] : Rainbow(penColorIndex / 16f);
+            return penColors[penColorIndex];
         }
     }
 

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.Events;
 using UnityEngine.UI;
 using Xunit;
 
@@ -82,17 +83,23 @@ public class LevelPanelTests : GameTest
     }
 
     [Fact]
-    public void TheBottomToolPanelFadesInAndReportsItHasShown()
+    public void TheBottomToolPanelFadesInReportsItHasShownAndClosesWithItsCallback()
     {
         UiProbe probe = new GameObject("probe").AddComponent<UiProbe>();
         probe.RegistSelf(probe, MessageDefine.MSG_Tool_BottomPanel_Showed);
-        BottomPanelBase panel = PanelBase.OpenPanel<BottomPanelBase>("BottomToolPanel", PanelLayer.Front);
+        int closed = 0;
+        BottomPanelBase panel = PanelBase.OpenPanel<BottomPanelBase>("BottomToolPanel", PanelLayer.Front, 0, null, new UnityAction(() => closed++));
         Assert.Equal(0f, panel.GetComponent<CanvasGroup>().alpha);
         Assert.Empty(probe.got);
 
         Host.Run(0.5f);
         Assert.Equal(1f, panel.GetComponent<CanvasGroup>().alpha);
         Assert.Equal(new[] { MessageDefine.MSG_Tool_BottomPanel_Showed }, probe.got);
+
+        panel.Close();
+        Assert.True(Host.RunUntil(() => panel == null, 2f));
+        Assert.Equal(1, closed);
+        Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
     }
 
     [Fact]

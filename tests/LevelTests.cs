@@ -246,7 +246,6 @@ public class LevelTests : GameTest
         // After the last level the map starts over.
         Assert.Equal(new[] { currLv - 1, currLv, (currLv + 1) % 7 }, new[] { GlobalData.GetInt("LastLv"), GlobalData.GetInt("CurrLv"), GlobalData.GetInt("NextLv") });
         RewardPopPanel reward = Object.FindObjectOfType<RewardPopPanel>();
-        reward.openBoxSprite = new UnityEngine.Sprite[3];
         Tap(reward.transform.Find("RewardPopPanelBG/Blocks/BoxBlock_1/Box_1").gameObject);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "OpeningScene_Weldezo4004", 20f));
     }
@@ -600,9 +599,8 @@ public class LevelTests : GameTest
         panel.OpenSingleNailPanel(nails[1]);
         Host.Run(2f);
         Lv4_Weldezo4002_NaliPanel designer = Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>();
-        designer.drawCharacter.penColors = new[] { Color.white, Color.red };
 
-        // Colour 2 strokes the top and the henna pen the bottom, inside the nail's mask; the pattern,
+        // Colour 2 of the view's palette (red) strokes the top and the henna pen the bottom, inside the nail's mask; the pattern,
         // the glitter and a sticker lie on the middle, each over the one before.
         Design(designer, 1, 2);
         Stroke(designer.drawCharacter, 40);

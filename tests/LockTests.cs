@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
@@ -116,6 +117,46 @@ public class LockTests : GameTest
         Assert.True(lk == null);
         Tap(tool);
         Assert.Equal(1, used);
+    }
+
+    [Theory]
+    [InlineData(0)]
+    [InlineData(1)]
+    [InlineData(2)]
+    public void AToolSceneOrCharacterLockOpensTheMiniStoreOnItsPacksPictureAndPrice(int type)
+    {
+        // The pictures that the mini-store swaps in, preloaded as the scene holds them.
+        PreloadingData table = new GameObject("PreloadingData").AddComponent<PreloadingData>();
+        table.AutoStartPreload = false;
+        foreach (string name in new[] { "MiniTools", "MiniLevels", "MiniCharacters" })
+        {
+            Sprite picture = Sprite.Create(new Texture2D(4, 4), new Rect(0, 0, 4, 4), Vector2.zero);
+            picture.name = name;
+            table._objectName.Add(name);
+            table._object.Add(picture);
+        }
+        if (type == 0)
+        {
+            GameObject tool = new GameObject("ToolBtn", typeof(Button));
+            MakeLock<ToolVideoLock>("Tool").mainTool_Btn = tool.AddComponent<UIBehaivour>();
+            Host.Step();
+            Tap(tool);
+        }
+        else if (type == 1) MakeLock<SceneVideoLock>("Scene");
+        else
+        {
+            CharacterVideoLock lk = MakeLock<CharacterVideoLock>("1");
+            Host.Step();
+            Tap(lk.gameObject);
+        }
+        MiniStorePanel mini = null;
+        Assert.True(Host.RunUntil(() => (mini = Object.FindObjectOfType<MiniStorePanel>()) != null, 4f));
+        Host.Run(0.5f);
+
+        Transform pack = mini.transform.Find("MiniStoreBG/MiniChangeBtn");
+        Assert.Same(table._object[type], pack.GetComponent<Image>().sprite);
+        Assert.Equal(new[] { type == 0, type == 1, type == 2 }, new[] { 0, 1, 2 }.Select(i => pack.Find("Price_" + i).gameObject.activeSelf));
+        Assert.DoesNotContain(Host.log, line => line.StartsWith("Exception"));
     }
 
     [Theory]

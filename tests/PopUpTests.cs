@@ -135,12 +135,10 @@ public class PopUpTests : GameTest
     {
         int loaded = 0;
         RewardPopPanel panel = PanelBase.OpenPanel<RewardPopPanel>("RewardPopPanel", PanelLayer.Front, 0, null, new UnityAction(() => loaded++));
-        Sprite open = Resources.Load<Sprite>("BoxOpen_2");
-        panel.openBoxSprite = new[] { open, open, open };
         Host.Run(3.5f);
         Click(panel, "RewardPopPanelBG/Blocks/BoxBlock_2/Box_2");
         Host.Run(1f);
-        Assert.Same(open, GameObject.Find("Box_2").GetComponent<Image>().sprite);
+        Assert.Equal("BoxOpen_2", GameObject.Find("Box_2").GetComponent<Image>().sprite.name);
         Assert.Equal(0, loaded);
 
         Assert.True(Host.RunUntil(() => panel == null, 5f));
@@ -164,19 +162,21 @@ public class PopUpTests : GameTest
     }
 
     [Fact]
-    public void TheInfoPanelShowsItsTextAndAnswersYes()
+    public void TheInfoPanelShowsItsTextAndAnswersYesOrNo()
     {
-        // The view's references, as the Inspector sets them.
-        InfoPanel view = GlobalData.GetPerfab("UI/InfoPanel").GetComponent<InfoPanel>();
-        view.text = view.transform.Find("InfoPanelBG/Text").GetComponent<Text>();
-        view.yesBtn = view.transform.Find("InfoPanelBG/YesBtn").GetComponent<Button>();
-        view.noBtn = view.transform.Find("InfoPanelBG/NoBtn").GetComponent<Button>();
-        List<bool> answers = new List<bool>();
-        InfoPanel panel = PanelBase.OpenPanel<InfoPanel>("InfoPanel", PanelLayer.Tips, 0, null, null, new UnityAction<bool>(answers.Add), "Go home?");
-        Assert.Equal("Go home?", panel.text.text);
-
-        Host.Run(1.2f);
-        Click(panel, "InfoPanelBG/YesBtn");
-        Assert.Equal(new[] { true }, answers);
+        // The box does not close itself: its caller closes it from the answer, after which its close
+        // callback runs.
+        List<string> calls = new List<string>();
+        foreach (string button in new[] { "YesBtn", "NoBtn" })
+        {
+            InfoPanel panel = null;
+            panel = PanelBase.OpenPanel<InfoPanel>("InfoPanel", PanelLayer.Tips, 0, null, new UnityAction(() => calls.Add("closed")),
+                new UnityAction<bool>(yes => { calls.Add(yes ? "yes" : "no"); panel.Close(); }), "Go home?");
+            Assert.Equal("Go home?", panel.transform.Find("InfoPanelBG/Text").GetComponent<Text>().text);
+            Host.Run(1.2f);
+            Click(panel, "InfoPanelBG/" + button);
+            Assert.True(Host.RunUntil(() => panel == null, 2f));
+        }
+        Assert.Equal(new[] { "yes", "closed", "no", "closed" }, calls);
     }
 }

@@ -104,27 +104,6 @@ public class StoreTests : GameTest
     }
 
     [Fact]
-    public void TheMiniStoreShowsThePacksPictureAndPrice()
-    {
-        Sprite[] pictures = { Resources.Load<Sprite>("MiniTools"), Resources.Load<Sprite>("MiniLevels"), Resources.Load<Sprite>("MiniCharacters") };
-        PreloadingData table = new GameObject("PreloadingData").AddComponent<PreloadingData>();
-        table.AutoStartPreload = false;
-        table._objectName.AddRange(new[] { "MiniTools", "MiniLevels", "MiniCharacters" });
-        table._object.AddRange(pictures);
-        Host.Step();
-
-        MiniStorePanel mini = PanelBase.OpenPanel<MiniStorePanel>("MiniStorePanel", PanelLayer.Tips, 0, null, 1);
-        // The pictures and price tags, as the Inspector sets them.
-        Transform pack = mini.transform.Find("MiniStoreBG/MiniChangeBtn");
-        mini.texs = (Sprite[])pictures.Clone();
-        mini.price = new[] { pack.Find("Price_0").gameObject, pack.Find("Price_1").gameObject, pack.Find("Price_2").gameObject };
-        Host.Run(0.5f);
-        Assert.Same(pictures[1], pack.GetComponent<Image>().sprite);
-        Assert.True(pack.Find("Price_1").gameObject.activeSelf);
-        Assert.False(pack.Find("Price_0").gameObject.activeSelf);
-    }
-
-    [Fact]
     public void TheMiniStoreGoesToTheStoreOrRunsTheFreeOfferOrCloses()
     {
         int free = 0;

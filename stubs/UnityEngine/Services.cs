@@ -183,7 +183,8 @@ namespace UnityEngine
     /// A line "@field = value" indented under an object sets that serialized field (or settable
     /// property, such as enabled) of its component that has it, "@Component.field" of the named
     /// component: a plain value, or the objects at paths from the view's root (their component of
-    /// the field's type), several paths separated by commas for an array.
+    /// the field's type), art by name (the blank placeholder Resources gives), a colour as
+    /// "#RRGGBB" or "#RRGGBBAA"; several separated by commas for an array.
     /// </summary>
     static class View
     {
@@ -241,7 +242,9 @@ namespace UnityEngine
                 for (int i = 0; i < parts.Length; i++)
                 {
                     string part = parts[i].Trim();
+                    if (type == typeof(Color)) { values.SetValue(HexColor(part), i); continue; }
                     if (!typeof(Object).IsAssignableFrom(type)) { values.SetValue(Convert.ChangeType(part, type, System.Globalization.CultureInfo.InvariantCulture), i); continue; }
+                    if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) { values.SetValue(Resources.Load(part, type), i); continue; }
                     Transform at = part == "." ? root.transform : root.transform.Find(part);
                     if (at == null) throw new InvalidOperationException("View " + path + " binds " + field + " to a missing object " + part);
                     values.SetValue(type == typeof(GameObject) ? at.gameObject : (object)at.GetComponent(type), i);
@@ -251,6 +254,13 @@ namespace UnityEngine
                 return;
             }
             throw new InvalidOperationException("View " + path + " binds an unknown field " + field + " of " + owner.name);
+        }
+
+        /// <summary>A colour written "#RRGGBB" or "#RRGGBBAA".</summary>
+        static Color HexColor(string hex)
+        {
+            uint v = Convert.ToUInt32(hex.TrimStart('#').PadRight(8, 'F'), 16);
+            return new Color((v >> 24) / 255f, (v >> 16 & 255) / 255f, (v >> 8 & 255) / 255f, (v & 255) / 255f);
         }
 
         static Type FindType(string name, string path)
