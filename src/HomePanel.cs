@@ -52,8 +52,8 @@ public class HomePanel : PanelBase {
     #endregion
 
     /// <summary>
-    /// Only MSG_UI_AG_SHOW_COMPLETE starts the intro, so buttons stay invisible until that message
-    /// is sent.
+    /// Only MSG_UI_AG_SHOW_COMPLETE, sent by the home scene's start animation (HomeStartAction),
+    /// starts the intro, so buttons stay invisible until the scene starts.
     /// </summary>
     public override void ProcessEvent(MsgBase tmpMsg)
     {

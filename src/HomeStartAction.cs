@@ -1,7 +1,8 @@
 using UnityEngine;
 
 /// <summary>
-/// Opens its Animator and plays a sound when MSG_HomeScene_StartAction arrives.
+/// Opens its Animator, plays a sound and starts the home panel's intro (MSG_UI_AG_SHOW_COMPLETE)
+/// when MSG_HomeScene_StartAction arrives.
 /// </summary>
 public class HomeStartAction : CharacterBase {
     public override void ProcessEvent(MsgBase tmpMsg)
@@ -28,5 +29,6 @@ public class HomeStartAction : CharacterBase {
         this.GetComponent<Animator>().SetBool("IsOpen", true);
 
         SendMsg(new PlayAudioMsg(AudioNumber.PlaySoundEffect_002));
+        SendMsg(MessageDefine.MSG_UI_AG_SHOW_COMPLETE);
     }
 }

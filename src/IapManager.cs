@@ -4,7 +4,7 @@ using UnityEngine.Events;
 /// <summary>
 /// In-app purchase: each store product goes to the billing, and only a paid purchase saves its
 /// bought flag with LockManager and calls back. Restore saves again the flag of every product the
-/// account owns.
+/// account owns. A flag that holds No Ads removes the ads.
 /// </summary>
 public static class IapManager
 {
@@ -71,10 +71,23 @@ public static class IapManager
     /// </summary>
     public static void PurchaseReStore(UnityAction onRestored)
     {
-        StoreBilling.Restore(id => LockManager.SaveLockState(products[id]));
+        StoreBilling.Restore(Save);
         if (onRestored != null)
         {
             onRestored();
+        }
+    }
+
+    /// <summary>
+    /// Saves the product's bought flag; once the flags hold No Ads, the ad SDK is told that ads are
+    /// removed.
+    /// </summary>
+    private static void Save(string productId)
+    {
+        LockManager.SaveLockState(products[productId]);
+        if (LockManager.IsNoAdsUnlock())
+        {
+            PluginManager.Instance.IsAdRemovedByIAP = true;
         }
     }
 
@@ -86,7 +99,7 @@ public static class IapManager
             {
                 return;
             }
-            LockManager.SaveLockState(products[productId]);
+            Save(productId);
             if (onSuccess != null)
             {
                 onSuccess();

@@ -12,11 +12,17 @@ using Xunit;
 /// </summary>
 public abstract class GameTest : IDisposable
 {
-    protected readonly MsgCenter center;
+    protected MsgCenter center;
 
     protected GameTest()
     {
-        Host.Reset();
+        Boot(false);
+    }
+
+    /// <summary>Starts the game afresh, or, with restart, again on the same device (its saved prefs and SDK state kept).</summary>
+    protected void Boot(bool restart)
+    {
+        Host.Reset(restart);
         SceneManager.sceneContent["ClearScene"] = () => new GameObject("ClearScene").AddComponent<ClearScene>();
         center = new GameObject("MsgCenter").AddComponent<MsgCenter>();
         Host.Step();

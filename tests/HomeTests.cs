@@ -32,7 +32,6 @@ public class HomeTests : GameTest
         home.PrvacyPolicyURL = "https://example.org/privacy";
         home.ps = new GameObject("ps").AddComponent<Particle2DUGUI>();
         root.SetActive(true);
-        Host.Step();
         return home;
     }
 
@@ -42,6 +41,7 @@ public class HomeTests : GameTest
     public void TheIntroPopsTheButtonsInAndEachButtonDoesItsJob()
     {
         HomePanel home = Home();
+        Host.Step();
         Assert.Equal(0f, Find(home, "StartBtn").localScale.x);
         Assert.Equal(1, GlobalData.GetInt("ShowRateUs"));
         Assert.Equal(1, GlobalData.GetInt("AudioOpen"));
@@ -71,6 +71,33 @@ public class HomeTests : GameTest
         Tap(Find(home, "StartBtn"));
         Assert.True(home.ps.isPlaying);
         Assert.True(Host.RunUntil(() => SceneManager.GetActiveScene().name == "OpeningScene_Weldezo4004", 10f));
+    }
+
+    [Fact]
+    public void OnceTheLoadingPanelHasClosedTheHomeScreenPopsItsButtonsInOneAfterAnother()
+    {
+        HomePanel home = null;
+        SceneManager.sceneContent["HomeScene"] = () =>
+        {
+            home = Home();
+            new GameObject("StartAction", typeof(Animator)).AddComponent<HomeStartAction>();
+        };
+        LoadScene.LoadSceneStart("HomeScene", "LoadingPanel");
+        Assert.True(Host.RunUntil(() => home != null, 5f));
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LoadingPanel>() == null, 20f));
+
+        // The frame at which each grows from nothing, in the order of the intro.
+        string[] order = { "FaceBookBtn", "MuiscTog", "ShopBtn", "PrvacyPolicyBtn", "StartBtn", "TitleIma" };
+        int[] shown = new int[order.Length];
+        Host.RunUntil(() =>
+        {
+            for (int i = 0; i < order.Length; i++)
+                if (shown[i] == 0 && Find(home, order[i]).localScale.x > 0) shown[i] = Time.frameCount;
+            return false;
+        }, 3f);
+        for (int i = 1; i < order.Length; i++) Assert.True(shown[i - 1] > 0 && shown[i] > shown[i - 1], order[i]);
+        Assert.Equal(1f, Find(home, "TitleIma").localScale.x, 2);
+        Assert.True(Find(home, "StartBtn").GetComponent<LoopSnake>().enabled);
     }
 
     [Fact]

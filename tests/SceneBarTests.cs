@@ -52,6 +52,33 @@ public class SceneBarTests : GameTest
         Assert.True(door.GetBool("IsOpen"));
     }
 
+    /// <summary>Whether HomeScene, loaded through the loading panel, asks for its ad.</summary>
+    static bool TheHomeSceneAsksForItsAd()
+    {
+        SceneManager.sceneContent["HomeScene"] = () => Ads(SceneType.Home);
+        LoadScene.LoadSceneStart("HomeScene", "LoadingPanel");
+        Assert.True(Host.RunUntil(() => Object.FindObjectOfType<LoadingPanel>() == null, 20f));
+        Host.Run(1.5f);
+        return Entered.Exists(e => e.Value);
+    }
+
+    [Theory]
+    [InlineData("NoAdsBtn", true)]
+    [InlineData("FullVersionBtn", true)]
+    [InlineData("NoAdsBtn", false)]
+    public void APaidNoAdsOrFullVersionRemovesTheHomeAdEvenAfterARestart(string button, bool paid)
+    {
+        StorePanel store = PanelBase.OpenPanel<StorePanel>("StorePanel", PanelLayer.Tips);
+        Host.Run(1.5f);
+        if (paid) StoreBilling.Approve(button == "FullVersionBtn" ? IapManager.FullVersionID : IapManager.NoAdsID);
+        Tap(store.transform.Find("StorePanelBG/" + button).gameObject);
+        Host.Run(1.5f);
+
+        Assert.Equal(!paid, TheHomeSceneAsksForItsAd());
+        Boot(true);
+        Assert.Equal(!paid, TheHomeSceneAsksForItsAd());
+    }
+
     [Fact]
     public void OtherScenesShowTheirAdOnlyBackFromTheStoreAndNoSceneDoesOnceAdsAreRemoved()
     {

@@ -19,7 +19,7 @@ namespace AdSdk
         static ModuleManager instance;
         public static ModuleManager Instance { get { return instance ?? (instance = new ModuleManager()); } }
 
-        static ModuleManager() { Host.reset += () => instance = null; }
+        static ModuleManager() { Host.reset += restart => instance = null; }
 
         /// <summary>Each placement entered, with whether its ad was asked to show.</summary>
         public readonly List<KeyValuePair<string, bool>> entered = new List<KeyValuePair<string, bool>>();

@@ -1,7 +1,8 @@
 // Stand-in for the native plug-in SDK's PluginManager (ads, store rating, photo album, permissions
 // and the network check), a service that is not rebuilt. It opens nothing and pays nothing: a
-// rewarded ad plays to its close without a reward, an interstitial reward ad fails to load, and ads
-// are not removed, unless a test's own call (GrantNextReward, IsAdRemovedByIAP) says otherwise.
+// rewarded ad plays to its close without a reward, an interstitial reward ad fails to load unless a
+// test's own call (GrantNextReward) says otherwise, and ads are removed only when the game says a
+// paid No Ads removed them, which it keeps, as the SDK does, across a restart (Host.Reset(true)).
 // Host.Reset forgets what a test set.
 using System;
 using UnityEngine;
@@ -11,7 +12,7 @@ public class PluginManager
     static PluginManager instance;
     public static PluginManager Instance { get { return instance ?? (instance = new PluginManager()); } }
 
-    static PluginManager() { Host.reset += () => instance = null; }
+    static PluginManager() { Host.reset += restart => { instance = null; adsRemoved &= restart; }; }
 
     /// <summary>The network check answers at once that the network is there.</summary>
     public void AddNetworkCheckCallBack(Action<string> callBack)
@@ -68,8 +69,10 @@ public class PluginManager
     #endregion
 
     #region ads
-    /// <summary>Whether the player bought the ads away; false unless a test sets it.</summary>
-    public bool IsAdRemovedByIAP { get; set; }
+    static bool adsRemoved;
+
+    /// <summary>Whether the player bought the ads away, as the game tells it; kept across a restart of the game.</summary>
+    public bool IsAdRemovedByIAP { get { return adsRemoved; } set { adsRemoved = value; } }
 
     /// <summary>The scene index the banner is shown for.</summary>
     public int showBannerSceneIdx;

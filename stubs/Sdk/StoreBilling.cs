@@ -11,7 +11,7 @@ public static class StoreBilling
     static readonly HashSet<string> approved = new HashSet<string>();
     static readonly List<string> owned = new List<string>();
 
-    static StoreBilling() { Host.reset += () => { approved.Clear(); owned.Clear(); IsOpen = false; }; }
+    static StoreBilling() { Host.reset += restart => { approved.Clear(); owned.Clear(); IsOpen = false; }; }
 
     public static bool IsOpen { get; private set; }
 

@@ -93,8 +93,8 @@ namespace UnityEngine
         internal static event Action afterUpdate;
         /// <summary>Run after LateUpdate (trigger messages).</summary>
         internal static event Action afterLateUpdate;
-        /// <summary>Run by Reset (the SDK stand-ins forget what a test set).</summary>
-        internal static event Action reset;
+        /// <summary>Run by Reset, told whether the game restarts on the same device (the SDK stand-ins forget what a test set).</summary>
+        internal static event Action<bool> reset;
 
         class InvokeEntry { public MonoBehaviour mb; public string method; public float due, repeat; }
 
@@ -162,19 +162,22 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Destroys every object, stops everything and sets the clock back to zero.</summary>
-        public static void Reset()
+        /// <summary>
+        /// Destroys every object, stops everything and sets the clock back to zero; restart keeps
+        /// what the device keeps when the game restarts: the PlayerPrefs and the SDK's own state.
+        /// </summary>
+        public static void Reset(bool restart = false)
         {
             foreach (GameObject go in objects.ToArray()) if (go.transform.parent == null) DestroyNow(go);
             objects.Clear(); behaviours.Clear(); coroutines.Clear(); destroys.Clear(); invokes.Clear();
             DG.Tweening.DOTween.KillAll();
             SceneManagement.SceneManager.ResetAll();
-            PlayerPrefs.DeleteAll();
+            if (!restart) PlayerPrefs.DeleteAll();
             Input.ResetAll();
             Time.frameCount = 0; Time.time = 0; Time.unscaledTime = 0; Time.deltaTime = 0; Time.timeScale = 1f;
             levelLoadTime = 0;
             log.Clear();
-            if (reset != null) reset();
+            if (reset != null) reset(restart);
         }
 
         static bool CanRun(MonoBehaviour mb)
