@@ -8,7 +8,8 @@ using DG.Tweening;
 /// step it looks for the colliders under its "Point" child (or itself) and tells the tool's
 /// scripts OnHover(Collider2D[]) while over some and OnHoverOut() when it leaves them, and each
 /// collider's scripts OnHover(GameObject) with the tool. Let go over colliders, the tool's scripts
-/// get OnDrop(Collider2D[]); either way it goes back to where its first drag began.
+/// get OnDrop(Collider2D[]); either way it goes back to where its first drag began, unless
+/// backOnRelease is off, when it stays where it is let go.
 /// </summary>
 public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDragHandler
 {
@@ -20,6 +21,10 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
     /// Seconds the way back takes.
     /// </summary>
     public float backDuration = 0.2f;
+    /// <summary>
+    /// Whether it goes back when let go (the tools); off, it stays where it is let go (stickers).
+    /// </summary>
+    public bool backOnRelease = true;
 
     private Vector3 startPos;
     private bool hasStartPos;
@@ -102,7 +107,10 @@ public class UGUIDrag : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDrag
         {
             SendMessage("OnDrop", cols, SendMessageOptions.DontRequireReceiver);
         }
-        BackPosition();
+        if (backOnRelease)
+        {
+            BackPosition();
+        }
     }
 
     /// <summary>

@@ -391,6 +391,35 @@ public class LevelTests : GameTest
         NextGivesTheRewardAndTheMap(lv, 3);
     }
 
+    /// <summary>The puzzle's layout: each piece over its spot, a slot below each; returns once the pieces have landed in the slots.</summary>
+    static Transform LaidOut(Lv5Tool1PopPanel_Weldezo4004 puzzle)
+    {
+        Transform bg = puzzle.transform.Find("Lv5Tool1PopPanelBG");
+        for (int i = 1; i <= 5; i++)
+        {
+            foreach (string at in new[] { "Orgin/Item", "Other/Item", "Triggers/Item" }) bg.Find(at + i).localPosition = new Vector3(100 * i, 0);
+            bg.Find("Bottom/Slot" + i).localPosition = new Vector3(100 * i, -300);
+        }
+        Assert.True(Host.RunUntil(() => bg.Find("Other/Item5").GetComponent<BoxCollider2D>().enabled, 5f));
+        Host.Run(0.2f);
+        return bg;
+    }
+
+    [Fact]
+    public void APuzzleSpotTakesOnlyItsOwnPiece()
+    {
+        Transform bg = LaidOut(PanelBase.OpenPanel<Lv5Tool1PopPanel_Weldezo4004>("Lv5Tool1PopPanel", PanelLayer.Front, 0, null, null, null));
+        Transform piece = bg.Find("Other/Item2");
+        piece.position = bg.Find("Triggers/Item4").position;
+        Host.Run(0.5f);
+        Assert.True(bg.Find("Triggers/Item4").GetComponent<BoxCollider2D>().enabled);
+
+        piece.position = bg.Find("Triggers/Item2").position;
+        Host.Run(0.5f);
+        Assert.False(bg.Find("Triggers/Item2").GetComponent<BoxCollider2D>().enabled);
+        Assert.True(bg.Find("Triggers/Item4").GetComponent<BoxCollider2D>().enabled);
+    }
+
     [Fact]
     public void MedicalTreatmentMendsThePuzzleClearsTheWoundThenTreatsIt()
     {
@@ -408,14 +437,7 @@ public class LevelTests : GameTest
         xray.SendMessage("OnHover", new Collider2D[] { Sprite<BoxCollider2D>("Finger") });
         Lv5Tool1PopPanel_Weldezo4004 puzzle = null;
         Assert.True(Host.RunUntil(() => (puzzle = Object.FindObjectOfType<Lv5Tool1PopPanel_Weldezo4004>()) != null, 2f));
-        Transform bg = puzzle.transform.Find("Lv5Tool1PopPanelBG");
-        for (int i = 1; i <= 5; i++)
-        {
-            foreach (string at in new[] { "Orgin/Item", "Other/Item", "Triggers/Item" }) bg.Find(at + i).localPosition = new Vector3(100 * i, 0);
-            bg.Find("Bottom/Slot" + i).localPosition = new Vector3(100 * i, -300);
-        }
-        Assert.True(Host.RunUntil(() => bg.Find("Other/Item5").GetComponent<BoxCollider2D>().enabled, 5f));
-        Host.Run(0.2f);
+        Transform bg = LaidOut(puzzle);
         Assert.Equal(-300f, bg.Find("Other/Item5").localPosition.y, 1);
         for (int i = 1; i <= 5; i++) bg.Find("Other/Item" + i).position = bg.Find("Triggers/Item" + i).position;
         Host.Run(2.5f);
@@ -624,6 +646,46 @@ public class LevelTests : GameTest
         Assert.NotNull(Assert.Single(nails.Select(n => n.sprite).Distinct()));
         Host.Run(1f);
         Assert.Null(Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>());
+    }
+
+    /// <summary>A finger drag of the object by this offset, in steps.</summary>
+    static void DragBy(Transform item, Vector2 by)
+    {
+        Vector2 from = item.position;
+        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from }, ExecuteEvents.beginDragHandler);
+        for (int i = 1; i <= 10; i++) ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from + by * (i / 10f) }, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from + by }, ExecuteEvents.endDragHandler);
+    }
+
+    [Fact]
+    public void TheNailDesignersStickersStayWhereTheyAreDraggedAndOneDraggedOffTheNailIsDeleted()
+    {
+        Preload(new string[0], ("tiezhi_big_1", Solid(Color.yellow, 10)), ("tiezhi_big_2", Solid(Color.blue, 10)));
+        Lv2BottomPanel_Weldezo4004 panel = Manicure().bottomPanel;
+        // The scene's camera shows a unit a pixel, as the design area is laid out here.
+        Camera.main.orthographicSize = Screen.height / 2f;
+        panel.OnNailSpriteBtnClick(2);
+        panel.OpenSingleNailPanel(panel.nailSpriteRenderer[1]);
+        Host.Run(2f);
+        Lv4_Weldezo4002_NaliPanel designer = Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>();
+        Transform stickers = designer.trimmingParent;
+
+        Design(designer, 4, 1);
+        Host.Step();
+        DragBy(stickers.GetChild(0), new Vector2(-25, 25));
+        Design(designer, 4, 2);
+        Host.Step();
+        DragBy(stickers.GetChild(1), new Vector2(25, -25));
+        Design(designer, 4, 1);
+        Host.Step();
+        DragBy(stickers.GetChild(2), new Vector2(0, 200));
+        Host.Run(1.5f);
+        Assert.Equal(2, stickers.childCount);
+
+        Tap(designer.transform.Find("Lv4_Weldezo4002_NaliPanelBG/Lv4_Nali_YesBtn").gameObject);
+        Texture2D made = panel.nailSpriteRenderer[1].sprite.texture;
+        Assert.Equal(new[] { Color.yellow, Color.blue, Color.clear },
+            new[] { (25, 75), (75, 25), (50, 50) }.Select(p => made.GetPixel(p.Item1, p.Item2)));
     }
 
     [Fact]

@@ -78,6 +78,22 @@ public class PhotoBoothTests : GameTest
     }
 
     [Fact]
+    public void ATryOnNailDraggedAcrossThePreviewStaysWhereItIsLetGo()
+    {
+        CameraShotPanel panel = OpenTryOn();
+        Tap(panel.shotBtn);
+        Host.Run(1.5f);
+        Transform nail = Find(panel, "CameraShotPanelBG/Nails/Nail_2");
+        Vector2 from = nail.position, to = from + new Vector2(120, -80);
+        Send<IBeginDragHandler>(nail, ExecuteEvents.beginDragHandler, from);
+        for (int i = 1; i <= 4; i++) Send<IDragHandler>(nail, ExecuteEvents.dragHandler, Vector2.Lerp(from, to, i / 4f));
+        Send<IEndDragHandler>(nail, ExecuteEvents.endDragHandler, to);
+        Host.Run(1f);
+        Assert.Equal(to, (Vector2)nail.position);
+        Assert.True(Find(nail, "ScaleBtn").gameObject.activeSelf);
+    }
+
+    [Fact]
     public void ClosingTheTryOnStopsTheCameraAndRunsTheCloseAction()
     {
         CameraShotPanel panel = OpenTryOn();
@@ -114,7 +130,9 @@ public class PhotoBoothTests : GameTest
         Host.Run(2.5f);
         Texture2D photo = Find(panel, "ShowPanelBG/APhoto").GetComponent<Image>().sprite.texture;
         Assert.Equal((Screen.width, Screen.height), (photo.width, photo.height));
-        Assert.Equal(panel.GetComponent<Camera>().backgroundColor, photo.GetPixel(10, 10));
+        // The shot has no alpha: the camera's clear background comes out opaque.
+        Color sky = panel.GetComponent<Camera>().backgroundColor;
+        Assert.Equal(new Color(sky.r, sky.g, sky.b, 1f), photo.GetPixel(10, 10));
         Assert.Equal(Vector3.one, pop.localScale);
         Assert.Equal(1f, pop.GetComponent<CanvasGroup>().alpha);
 
@@ -123,6 +141,7 @@ public class PhotoBoothTests : GameTest
         Texture2D saved = new Texture2D(1, 1);
         Assert.True(saved.LoadImage(File.ReadAllBytes(PluginManager.Instance.sharePlugin.LastSavedPath)));
         Assert.Equal((photo.width, photo.height), (saved.width, saved.height));
+        Assert.True(saved.GetPixels().All(c => c.a == 1f));
         Assert.Contains("Alert: Photo Saved Successfully.", Host.log);
         Assert.True(back && panel == null);
     }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (not rebuilt): assets and the components that show or play them.
 // There is no renderer and no audio device: textures hold real pixels (GetPixels, SetPixels,
-// ReadPixels, EncodeToPNG, Graphics.Blit copy real data), materials keep their properties, an
+// ReadPixels, EncodeToPNG, Graphics.Blit copy real data; RGB24 keeps alpha 1), materials keep their properties, an
 // AudioSource plays for its clip's length of frame time, and a Camera maps screen to world
 // linearly and, on Render, fills its target with its background colour.
 using System;
@@ -41,7 +41,10 @@ namespace UnityEngine
     {
         public TextureFormat format { get; private set; } = TextureFormat.RGBA32;
         public Texture2D(int width, int height) { Init(width, height); }
-        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { Init(width, height); this.format = format; }
+        public Texture2D(int width, int height, TextureFormat format, bool mipChain) { Init(width, height); this.format = format; SetPixels(pixels); }
+
+        /// <summary>A format with no alpha (RGB24) keeps alpha 1.</summary>
+        Color Stored(Color c) { if (format == TextureFormat.RGB24) c.a = 1f; return c; }
 
         public Color GetPixel(int x, int y)
         {
@@ -49,7 +52,7 @@ namespace UnityEngine
             return pixels[y * w + x];
         }
         public Color GetPixelBilinear(float u, float v) { return GetPixel((int)(u * w), (int)(v * h)); }
-        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = c; }
+        public void SetPixel(int x, int y, Color c) { if (x >= 0 && y >= 0 && x < w && y < h) pixels[y * w + x] = Stored(c); }
         public Color[] GetPixels() { return (Color[])pixels.Clone(); }
         public Color[] GetPixels(int x, int y, int bw, int bh)
         {
@@ -66,13 +69,13 @@ namespace UnityEngine
         public void SetPixels(Color[] colors)
         {
             if (colors.Length != pixels.Length) throw new ArgumentException("SetPixels: wrong array size");
-            Array.Copy(colors, pixels, colors.Length);
+            for (int i = 0; i < colors.Length; i++) pixels[i] = Stored(colors[i]);
         }
         public void SetPixels(int x, int y, int bw, int bh, Color[] colors)
         {
             for (int j = 0; j < bh; j++) for (int i = 0; i < bw; i++) SetPixel(x + i, y + j, colors[j * bw + i]);
         }
-        public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < pixels.Length; i++) pixels[i] = colors[i]; }
+        public void SetPixels32(Color32[] colors) { for (int i = 0; i < colors.Length && i < pixels.Length; i++) pixels[i] = Stored(colors[i]); }
         public void Apply() { }
         public void Apply(bool updateMipmaps) { }
         public bool Resize(int width, int height) { Init(width, height); return true; }

@@ -182,7 +182,7 @@ namespace UnityEngine
     /// indented by two spaces under their parent; "(inactive)" after the name keeps the object off.
     /// A line "@field = value" indented under an object sets that serialized field (or settable
     /// property, such as enabled) of its component that has it, "@Component.field" of the named
-    /// component: a plain value, or the objects at paths from the view's root (their component of
+    /// component: a plain value (an enum by name), or the objects at paths from the view's root (their component of
     /// the field's type), art by name (the blank placeholder Resources gives), a colour as
     /// "#RRGGBB" or "#RRGGBBAA"; several separated by commas for an array.
     /// </summary>
@@ -243,6 +243,7 @@ namespace UnityEngine
                 {
                     string part = parts[i].Trim();
                     if (type == typeof(Color)) { values.SetValue(HexColor(part), i); continue; }
+                    if (type.IsEnum) { values.SetValue(Enum.Parse(type, part), i); continue; }
                     if (!typeof(Object).IsAssignableFrom(type)) { values.SetValue(Convert.ChangeType(part, type, System.Globalization.CultureInfo.InvariantCulture), i); continue; }
                     if (type != typeof(GameObject) && !typeof(Component).IsAssignableFrom(type)) { values.SetValue(Resources.Load(part, type), i); continue; }
                     Transform at = part == "." ? root.transform : root.transform.Find(part);
