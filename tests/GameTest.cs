@@ -39,6 +39,15 @@ public abstract class GameTest : IDisposable
         Tap(c.gameObject);
     }
 
+    /// <summary>A finger drag of the object by this offset, in steps.</summary>
+    protected static void DragBy(Transform item, Vector2 by)
+    {
+        Vector2 from = item.position;
+        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from }, ExecuteEvents.beginDragHandler);
+        for (int i = 1; i <= 10; i++) ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from + by * (i / 10f) }, ExecuteEvents.dragHandler);
+        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from + by }, ExecuteEvents.endDragHandler);
+    }
+
     public void Dispose()
     {
         Host.Reset();

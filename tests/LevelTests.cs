@@ -622,8 +622,9 @@ public class LevelTests : GameTest
         Host.Run(2f);
         Lv4_Weldezo4002_NaliPanel designer = Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>();
 
-        // Colour 2 of the view's palette (red) strokes the top and the henna pen the bottom, inside the nail's mask; the pattern,
-        // the glitter and a sticker lie on the middle, each over the one before.
+        // Colour 2 of the view's palette (red) strokes the top and the henna pen the bottom, inside
+        // the nail's mask; the pattern, the glitter and a sticker lie on the middle, each over the
+        // one before.
         Design(designer, 1, 2);
         Stroke(designer.drawCharacter, 40);
         Design(designer, 2, 1);
@@ -646,15 +647,6 @@ public class LevelTests : GameTest
         Assert.NotNull(Assert.Single(nails.Select(n => n.sprite).Distinct()));
         Host.Run(1f);
         Assert.Null(Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>());
-    }
-
-    /// <summary>A finger drag of the object by this offset, in steps.</summary>
-    static void DragBy(Transform item, Vector2 by)
-    {
-        Vector2 from = item.position;
-        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from }, ExecuteEvents.beginDragHandler);
-        for (int i = 1; i <= 10; i++) ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from + by * (i / 10f) }, ExecuteEvents.dragHandler);
-        ExecuteEvents.Execute(item.gameObject, new PointerEventData(EventSystem.current) { position = from + by }, ExecuteEvents.endDragHandler);
     }
 
     [Fact]

@@ -84,10 +84,8 @@ public class PhotoBoothTests : GameTest
         Tap(panel.shotBtn);
         Host.Run(1.5f);
         Transform nail = Find(panel, "CameraShotPanelBG/Nails/Nail_2");
-        Vector2 from = nail.position, to = from + new Vector2(120, -80);
-        Send<IBeginDragHandler>(nail, ExecuteEvents.beginDragHandler, from);
-        for (int i = 1; i <= 4; i++) Send<IDragHandler>(nail, ExecuteEvents.dragHandler, Vector2.Lerp(from, to, i / 4f));
-        Send<IEndDragHandler>(nail, ExecuteEvents.endDragHandler, to);
+        Vector2 to = (Vector2)nail.position + new Vector2(120, -80);
+        DragBy(nail, new Vector2(120, -80));
         Host.Run(1f);
         Assert.Equal(to, (Vector2)nail.position);
         Assert.True(Find(nail, "ScaleBtn").gameObject.activeSelf);

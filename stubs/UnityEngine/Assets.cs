@@ -1,8 +1,8 @@
 // Stand-in for the Unity engine (not rebuilt): assets and the components that show or play them.
 // There is no renderer and no audio device: textures hold real pixels (GetPixels, SetPixels,
-// ReadPixels, EncodeToPNG, Graphics.Blit copy real data; RGB24 keeps alpha 1), materials keep their properties, an
-// AudioSource plays for its clip's length of frame time, and a Camera maps screen to world
-// linearly and, on Render, fills its target with its background colour.
+// ReadPixels, EncodeToPNG, Graphics.Blit copy real data; RGB24 keeps alpha 1), materials keep
+// their properties, an AudioSource plays for its clip's length of frame time, and a Camera maps
+// screen to world linearly and, on Render, fills its target with its background colour.
 using System;
 using System.Collections.Generic;
 using System.IO;

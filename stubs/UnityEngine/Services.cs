@@ -182,8 +182,8 @@ namespace UnityEngine
     /// indented by two spaces under their parent; "(inactive)" after the name keeps the object off.
     /// A line "@field = value" indented under an object sets that serialized field (or settable
     /// property, such as enabled) of its component that has it, "@Component.field" of the named
-    /// component: a plain value (an enum by name), or the objects at paths from the view's root (their component of
-    /// the field's type), art by name (the blank placeholder Resources gives), a colour as
+    /// component: a plain value (an enum by name), or the objects at paths from the view's root
+    /// (their component of the field's type), art by name (the blank placeholder Resources gives), a colour as
     /// "#RRGGBB" or "#RRGGBBAA"; several separated by commas for an array.
     /// </summary>
     static class View
