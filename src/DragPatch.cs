@@ -60,10 +60,11 @@ public class DragPatch : UIBase
     {
         base.OnEndDrag(eventData);
 
-        // With onEndReset false the end event is never forwarded and the disabled component stays
+        // With onEndReset false the end event is still forwarded, but the disabled component stays
         // disabled.
         if (onEndReset == false)
         {
+            if (TargetUI != null) TargetUI.OnEndDrag(eventData);
             return;
         }
 

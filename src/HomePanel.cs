@@ -189,12 +189,12 @@ public class HomePanel : PanelBase {
         // Bounce sequence: 1.2, 0.8, 1.15, 0.85, 1.05, then 1, taking 0.9 s in all, then 0.3 s
         // more before the callback.
         this.SendMsg(new PlayAudioMsg("Pop", AudioPlayTag.None));
-        yield return btn.DOScale(new Vector3(1.2f, 1.2f), 0.2f).WaitForCompletion();
-        yield return btn.DOScale(new Vector3(0.8f, 0.8f), 0.2f).WaitForCompletion();
-        yield return btn.DOScale(new Vector3(1.15f, 1.15f), 0.15f).WaitForCompletion();
-        yield return btn.DOScale(new Vector3(0.85f, 0.85f), 0.15f).WaitForCompletion();
-        yield return btn.DOScale(new Vector3(1.05f, 1.05f), 0.1f).WaitForCompletion();
-        yield return btn.DOScale(new Vector3(1, 1), 0.1f).WaitForCompletion();
+        yield return btn.DOScale(new Vector3(1.2f, 1.2f, 1), 0.2f).WaitForCompletion();
+        yield return btn.DOScale(new Vector3(0.8f, 0.8f, 1), 0.2f).WaitForCompletion();
+        yield return btn.DOScale(new Vector3(1.15f, 1.15f, 1), 0.15f).WaitForCompletion();
+        yield return btn.DOScale(new Vector3(0.85f, 0.85f, 1), 0.15f).WaitForCompletion();
+        yield return btn.DOScale(new Vector3(1.05f, 1.05f, 1), 0.1f).WaitForCompletion();
+        yield return btn.DOScale(new Vector3(1, 1, 1), 0.1f).WaitForCompletion();
         yield return new WaitForSeconds(0.3f);
         if (onCompleteCallback != null)
             onCompleteCallback();
@@ -205,8 +205,7 @@ public class HomePanel : PanelBase {
     /// </summary>
     private void PrvacyPolicyOpenURL()
     {
-        SendMsg(new PlayAudioMsg("BtnSound"));
-        // The click sound is sent here and again in LateOpenURL, so it is requested twice.
+        // The click sound is sent in LateOpenURL.
         StartCoroutine(LateOpenURL(PrvacyPolicyURL));
     }
 

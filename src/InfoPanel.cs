@@ -29,11 +29,13 @@ public class InfoPanel : PopPanelBase {
 
     /// <summary>
     /// Listeners are added after the pop-in, so clicks during the animation are ignored. Each show
-    /// adds another pair of listeners.
+    /// replaces the pair added by the show before.
     /// </summary>
     protected override System.Collections.IEnumerator PopShowAction()
     {
         yield return base.PopShowAction();
+        yesBtn.onClick.RemoveAllListeners();
+        noBtn.onClick.RemoveAllListeners();
 
         yesBtn.onClick.AddListener(delegate
         {

@@ -150,6 +150,7 @@ public class LeftPanelBase : PanelBase
         isActing = true;
         Transform trans = transform.Find("LeftPanelContent");
         RectTransform rt = trans.GetComponent<RectTransform>();
+        rt.DOKill();
         yield return rt.DOAnchorPosX(0, 0.3f).WaitForCompletion();
         isActing = false;
     }
@@ -169,6 +170,8 @@ public class LeftPanelBase : PanelBase
     {
         isActing = true;
         RectTransform lcrt = transform.Find("LeftPanelContent").GetComponent<RectTransform>();
+        // A hide still sliding out is stopped first.
+        lcrt.DOKill();
         // Content that is already at x = 0 skips the reset, so only a panel off screen gets its
         // parts pushed to -300 before sliding in.
         if (lcrt.anchoredPosition.x != 0)
@@ -215,10 +218,9 @@ public class LeftPanelBase : PanelBase
             for (int rt = 0; rt < rtrans.childCount; rt++)
             {
                 UIBehaivour rub = rtrans.GetChild(rt).GetComponent<UIBehaivour>();
-                if (rub != null)
+                if (rub != null && !btns.Contains(rub))
                 {
-                    // Added on every full show, so showing twice adds the right panel buttons to
-                    // btns again.
+                    // Added on the first full show only.
                     btns.Add(rub);
                 }
             }
@@ -357,7 +359,7 @@ public class LeftPanelBase : PanelBase
     protected void BtnsMoveInTogether()
     {
         RectTransform lcrt = GetComponent<RectTransform>();
-        lcrt.DOAnchorPosX(88, 1.5f);
+        lcrt.DOAnchorPosX(oPos.x, 1.5f);
     }
 
     protected override void OnDestroy()

@@ -103,8 +103,8 @@ public class LoadingPanel : PanelBase
         // level init.
         float a = val * 0.7f;
 
-        // Appended to one shared sequence, so each update plays after the one before rather than
-        // replacing it.
+        // A sequence takes no tweens once it has started, so only the first update is appended to
+        // it; each later one runs on its own from where the bar is, and the bar follows the latest.
         sequence.Append(ProgressBar.DOValue(a, tweenTime));
     }
 

@@ -25,11 +25,10 @@ public class LoopSnake : MonoBehaviour
 
     IEnumerator LoopRotate()
     {
-        // Because of the OR, either flag being true keeps the loop running.
-        while (isActive || gameObject.activeSelf)
+        // Clearing isActive stops the rocking after the current cycle.
+        while (isActive && gameObject.activeSelf)
         {
-			// The first swing uses world rotation and the later ones local rotation.
-			yield return transform.DORotate(new Vector3(0, 0, range*dir), rate).WaitForCompletion();
+			yield return transform.DOLocalRotate(new Vector3(0, 0, range*dir), rate).WaitForCompletion();
 			dir*=-1;
 			
 			yield return transform.DOLocalRotate(new Vector3(0, 0, range*dir), rate).WaitForCompletion();

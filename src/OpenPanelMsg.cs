@@ -4,11 +4,10 @@
 public class OpenPanelMsg : MsgBase
 {
     /// <summary>
-    /// The Type parameter is not stored, and the private constructor allows creation only from
-    /// inside this class.
+    /// The Type parameter is not stored.
     /// </summary>
     public string panelName;
-    private OpenPanelMsg(ushort msgID,string panelName,System.Type t)
+    public OpenPanelMsg(ushort msgID,string panelName,System.Type t)
     {
         this.msgID = msgID;
         this.panelName = panelName;

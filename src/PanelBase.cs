@@ -80,6 +80,9 @@ public class PanelBase : UIBase
         }
         //把关闭锁定
         isClosed = true;
+        // A hidden panel is made active again, as its close coroutine cannot run on an inactive
+        // object.
+        gameObject.SetActive(true);
         //开启关闭协程
         StartCoroutine(_closed());
     }
@@ -273,7 +276,7 @@ public class PanelBase : UIBase
                 // The scale is restored before destruction, so a pooled or reused copy would not
                 // stay at zero.
                 trans.localScale = tmpscale;
-                _closed();
+                Close();
                 GameObject.Destroy(trans.gameObject);
             });
         });

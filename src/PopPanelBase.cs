@@ -82,9 +82,8 @@ public class PopPanelBase : PanelBase
         SendMsg(new PlayAudioMsg("Closebtn"));
         yield return BackGroundPanel.transform.DOScale(new Vector3(1.1f, 1.1f, 1), 0.2f).WaitForCompletion();
         yield return BackGroundPanel.transform.DOScale(new Vector3(0, 0, 1), 0.2f).WaitForCompletion();
-        // This yields the tween itself without WaitForCompletion, so the close callback and
-        // Destroy follow the scale-down without waiting for the fade.
-        yield return GetComponent<Image>().DOFade(0.0f, 0.2f);
+        // The close callback and Destroy follow the fade.
+        yield return GetComponent<Image>().DOFade(0.0f, 0.2f).WaitForCompletion();
         if (closeCallBack != null)
         {
             closeCallBack();

@@ -92,8 +92,8 @@ public class RatePanel : PanelBase
     }
 
     /// <summary>
-    /// Close is called before the new panel opens, so the close animation and callback of this one
-    /// run too.
+    /// Close is called before the new panel opens, so the close animation of this one runs too; the
+    /// close callback goes on to the new panel and runs once, when that one closes.
     /// </summary>
     void WhyClick()
     {
@@ -102,6 +102,7 @@ public class RatePanel : PanelBase
         // The stored close callback travels on, and the passed OnNotNowClick makes the new panel
         // take the plain-close path.
         OpenPanel<RatePanel>("RateUsPanel_NotNow", PanelLayer.Tips, 0, new object[] { closeCallBack, new UnityAction(OnNotNowClick) });
+        closeCallBack = null;
     }
 
     protected override void OnShowed()

@@ -118,7 +118,7 @@ public class StorePanel : PanelBase {
         yield return panel.DOScale(new Vector3(0, 0), 0.3f).WaitForCompletion();
 
         //背景图渐渐透明
-        yield return GetComponent<Image>().DOFade(0f, 0.2f);
+        yield return GetComponent<Image>().DOFade(0f, 0.2f).WaitForCompletion();
 
         //通知菜单界面按钮变回来
         SendMsg(new MsgBase(24003));

@@ -156,8 +156,8 @@ public class TalkPanel : PopPanelBase
         text.SetText(string.Empty);
         // Duration is the total typing time for the whole string, e.g. 0.1 s for every length when
         // the default is used. Clearing twText on completion lets the kill step above skip
-        // finished tweens.
-        twText = text.GetComponent<Text>().DOText(msg.text, msg.duration).OnComplete(() => { twText = null; });
+        // finished tweens; the sender's onPlayComplete then runs.
+        twText = text.GetComponent<Text>().DOText(msg.text, msg.duration).OnComplete(() => { twText = null; if (msg.onPlayComplete != null) msg.onPlayComplete(); });
     }
 }
 

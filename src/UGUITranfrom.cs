@@ -56,8 +56,7 @@ public class UGUITranfrom : UIBase
 
 	void ScaleImageBeginDrag (PointerEventData eventData)
 	{
-		// The handle reports begin on both pointer down and drag begin, so this guard keeps the
-		// sound and start point to one per gesture.
+		// This guard keeps the sound and start point to one per gesture.
 		if (isScaleBegin) {
 			return;
 		}
@@ -107,7 +106,7 @@ public class UGUITranfrom : UIBase
 
 	void RotateImageBeginDrag (PointerEventData eventData)
 	{
-		// Same double-begin guard as scaling, since pointer down and drag begin both arrive here.
+		// Same double-begin guard as scaling.
 		if (isRotate) {
 			return;
 		}

@@ -35,9 +35,6 @@ public class UGUITransform_Item : MonoBase
 	public override void OnPointerDown (PointerEventData eventData)
 	{
 		base.OnPointerDown (eventData);
-		if (onBeginDrag != null) {
-			onBeginDrag (eventData);
-		}
 	}
 
 	// 响应函数
@@ -63,9 +60,6 @@ public class UGUITransform_Item : MonoBase
 	public override void OnPointerUp (PointerEventData eventData)
 	{
 		base.OnPointerUp (eventData);
-		if (onEndDrag != null) {
-			onEndDrag (eventData);
-		}
 	}
 
 	// 响应函数

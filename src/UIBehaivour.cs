@@ -68,8 +68,7 @@ public class UIBehaivour : MonoBehaviour
         {
             return;
         }
-        // Only the last action passed is kept; earlier listeners added here call that newest
-        // action, so one click fires it once for every earlier registration.
+        // Each listener added here calls the action it was added with.
         _buttonAction = action;
         Button tmpBtn = transform.GetComponent<Button>();
         if (tmpBtn == null)
@@ -79,7 +78,7 @@ public class UIBehaivour : MonoBehaviour
         }
         tmpBtn.onClick.AddListener(() =>
         {
-            _buttonAction(this);
+            action(this);
         });
     }
 
@@ -158,13 +157,12 @@ public class UIBehaivour : MonoBehaviour
         {
             return;
         }
-        // As with buttons, the stored action is replaced and every wrapper added earlier calls the
-        // latest action.
+        // As with buttons, each wrapper calls the action it was added with.
         _toggleAction = action;
         Toggle tmpToggle = transform.GetComponent<Toggle>();
         tmpToggle.onValueChanged.AddListener((b) =>
         {
-            _toggleAction(b, this);
+            action(b, this);
         });
     }
     public void AddToggleListener(UnityEngine.Events.UnityAction<bool> action)
@@ -208,13 +206,12 @@ public class UIBehaivour : MonoBehaviour
         {
             return;
         }
-        // As with buttons, the stored action is replaced and every wrapper added earlier calls the
-        // latest action.
+        // As with buttons, each wrapper calls the action it was added with.
         _sliderAction = action;
         Slider tmpSlider = transform.GetComponent<Slider>();
         tmpSlider.onValueChanged.AddListener((val) =>
         {
-            _sliderAction(val, this);
+            action(val, this);
         });
     }
     public void AddSliderListener(UnityEngine.Events.UnityAction<float> action)

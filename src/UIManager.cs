@@ -54,8 +54,8 @@ public class UIManager : ManagerBase
         unDestoryCanvas.AddComponent<CanvasGroup>();
         unDestoryCanvas.AddComponent<CanvasScaler>();
         unDestoryCanvas.AddComponent<GraphicRaycaster>();
-        // Adds a second CanvasScaler and only this one is configured.
-        CanvasScaler tmpScaler = unDestoryCanvas.AddComponent<CanvasScaler>();
+        // The CanvasScaler added above is configured.
+        CanvasScaler tmpScaler = unDestoryCanvas.GetComponent<CanvasScaler>();
         tmpScaler.uiScaleMode = CanvasScaler.ScaleMode.ScaleWithScreenSize;
         tmpScaler.referenceResolution = new Vector2(764, 1364);
         // A match of 1 scales by height against the 764×1364 reference.

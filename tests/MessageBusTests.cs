@@ -38,6 +38,9 @@ public class MessageBusTests : GameTest
         Assert.Equal(new ushort[] { 18500 }, audio.got);
         Assert.Equal(new ushort[] { 6500, 6500, 6500 }, asset.got);
         Assert.Equal(new ushort[] { 15500 }, ch.got);
+
+        ui.SendMsg(new OpenPanelMsg(3500, "StorePanel", null));
+        Assert.Equal(new ushort[] { 3500, 3500 }, ui.got);
     }
 
     [Fact]

@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class PanelTests : GameTest
@@ -13,6 +14,7 @@ public class PanelTests : GameTest
         protected override void OnShowed() { calls.Add("showed"); }
         protected override IEnumerator OnCloseBefore() { calls.Add("closeBefore"); yield return null; }
         protected override void OnDestroy() { base.OnDestroy(); calls.Add("destroyed"); }
+        public void ScaleClose(Transform t) { PanelScaleClose(t); }
     }
 
     [Fact]
@@ -40,6 +42,35 @@ public class PanelTests : GameTest
 
         Assert.True(panel == null);
         Assert.Equal(new[] { "init", "showed", "closeBefore", "destroyed" }, calls);
+    }
+
+    [Fact]
+    public void TheScaleCloseAndTheCloseMessageToAHiddenPanelBothCloseThroughOnCloseBefore()
+    {
+        ProbePanel scaled = PanelBase.OpenPanel<ProbePanel>("LoadingPanel", PanelLayer.Front);
+        List<string> calls = scaled.calls;
+        scaled.ScaleClose(scaled.transform.GetChild(0));
+        Host.Run(0.5f);
+        Assert.True(scaled == null);
+        Assert.Equal(new[] { "init", "showed", "closeBefore", "destroyed" }, calls);
+
+        ProbePanel hidden = PanelBase.OpenPanel<ProbePanel>("LoadingPanel", PanelLayer.Front);
+        calls = hidden.calls;
+        hidden.Hide();
+        UIManager.Instance.SendMsg(new MsgBase(3155));
+        Host.Step(3);
+        Assert.True(hidden == null);
+        Assert.Equal(new[] { "init", "showed", "closeBefore", "destroyed" }, calls);
+    }
+
+    [Fact]
+    public void APanelOnTheUnDestroyLayerSitsOnThePersistentCanvasScaledByHeight()
+    {
+        ProbePanel panel = PanelBase.OpenPanel<ProbePanel>("LoadingPanel", PanelLayer.UnDestroy);
+        Assert.Equal("[UnDestroyCanvas]", panel.transform.parent.name);
+        CanvasScaler scaler = Assert.Single(panel.transform.parent.GetComponents<CanvasScaler>());
+        Assert.Equal(CanvasScaler.ScaleMode.ScaleWithScreenSize, scaler.uiScaleMode);
+        Assert.Equal(new Vector2(764, 1364), scaler.referenceResolution);
     }
 
     [Fact]

@@ -209,12 +209,19 @@ public class PhotoBoothTests : GameTest
         UGUITranfrom item = items[0];
         Vector2 centre = mainCamera.WorldToScreenPoint(item.transform.position);
         Vector2 right = centre + new Vector2(300, 0), left = centre - new Vector2(300, 0);
+        UGUITransform_Item handle = item.scaleImage.GetComponent<UGUITransform_Item>();
+        int begins = 0, ends = 0;
+        handle.onBeginDrag += e => begins++;
+        handle.onEndDrag += e => ends++;
+        Send(item.scaleImage, ExecuteEvents.pointerDownHandler, right);
         Send(item.scaleImage, ExecuteEvents.beginDragHandler, right);
         for (int i = 0; i < 3; i++) { Host.Step(); Send(item.scaleImage, ExecuteEvents.dragHandler, right); }
         Assert.Equal(3f, item.ima.localScale.x, 3);
         for (int i = 0; i < 6; i++) { Host.Step(); Send(item.scaleImage, ExecuteEvents.dragHandler, left); }
         Assert.Equal(0.5f, item.ima.localScale.x, 3);
+        Send(item.scaleImage, ExecuteEvents.pointerUpHandler, left);
         Send(item.scaleImage, ExecuteEvents.endDragHandler, left);
+        Assert.Equal((1, 1), (begins, ends));
 
         Send(item.rotateImage, ExecuteEvents.beginDragHandler, right);
         Send(item.rotateImage, ExecuteEvents.dragHandler, centre + new Vector2(0, 200));

@@ -113,6 +113,20 @@ public class PopUpTests : GameTest
     }
 
     [Fact]
+    public void TheRateCloseCallbackRunsOnceWhenNotNowLeadsToTheFollowUp()
+    {
+        int closed = 0;
+        RatePanel why = PanelBase.OpenPanel<RatePanel>("RateUsPanel_Why", PanelLayer.Tips, 0, new UnityAction(() => closed++));
+        Host.Run(1.5f);
+        Click(why, "RateusBg/NotNowBtn");
+        Host.Run(1.5f);
+        Assert.Equal(0, closed);
+        Click(GameObject.Find("RateUsPanel_NotNow(Clone)").GetComponent<RatePanel>(), "RateusBg/NotNowBtn");
+        Host.Run(1.5f);
+        Assert.Equal(1, closed);
+    }
+
+    [Fact]
     public void ShowRateUsPanelOpensThePromptWhenItsKeySaysSoOnce()
     {
         ShowRateUsPanel show = new GameObject("ShowRateUs").AddComponent<ShowRateUsPanel>();
@@ -151,8 +165,10 @@ public class PopUpTests : GameTest
         TalkPanel panel = PanelBase.OpenPanel<TalkPanel>("TalkPanel", PanelLayer.Front);
         Sprite face = Resources.Load<Sprite>("Lauren");
         Host.Run(0.5f);
-        UIManager.Instance.SendMsg(new TalkPanel_SayMsg("Pick a colour!", face));
+        int typed = 0;
+        UIManager.Instance.SendMsg(new TalkPanel_SayMsg("Pick a colour!", face) { onPlayComplete = () => typed++ });
         Host.Run(0.5f);
+        Assert.Equal(1, typed);
         Assert.Equal("Pick a colour!", panel.transform.Find("Text").GetComponent<Text>().text);
         Assert.Same(face, panel.transform.Find("IconFrame/Icon").GetComponent<Image>().sprite);
 
@@ -173,6 +189,9 @@ public class PopUpTests : GameTest
             panel = PanelBase.OpenPanel<InfoPanel>("InfoPanel", PanelLayer.Tips, 0, null, new UnityAction(() => calls.Add("closed")),
                 new UnityAction<bool>(yes => { calls.Add(yes ? "yes" : "no"); panel.Close(); }), "Go home?");
             Assert.Equal("Go home?", panel.transform.Find("InfoPanelBG/Text").GetComponent<Text>().text);
+            Host.Run(1.2f);
+            // A second show leaves one answer to a click.
+            panel.Show();
             Host.Run(1.2f);
             Click(panel, "InfoPanelBG/" + button);
             Assert.True(Host.RunUntil(() => panel == null, 2f));

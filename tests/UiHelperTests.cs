@@ -129,4 +129,24 @@ public class UiHelperTests : GameTest
         Assert.Equal(new[] { "jump", null, "step", "2" }, new[] { got[0].eventName, got[0].stringParam, got[0].sound, got[0].intParam.ToString() });
         Assert.Equal(new[] { "wave", "left", null }, new[] { got[1].eventName, got[1].stringParam, got[1].sound });
     }
+
+    [Fact]
+    public void EachActionAddedToAButtonToggleOrSliderRunsOnceForItself()
+    {
+        List<string> calls = new List<string>();
+        UIBehaivour button = Ui("Btn", null, typeof(Button)).AddComponent<UIBehaivour>();
+        UIBehaivour toggle = Ui("Tog", null, typeof(Toggle)).AddComponent<UIBehaivour>();
+        UIBehaivour slider = Ui("Slider", null, typeof(Slider)).AddComponent<UIBehaivour>();
+        button.AddButtonListener(m => calls.Add("a"));
+        button.AddButtonListener(m => calls.Add("b"));
+        toggle.AddToggleListener((on, m) => calls.Add("c"));
+        toggle.AddToggleListener((on, m) => calls.Add("d"));
+        slider.AddSliderListener((v, m) => calls.Add("e"));
+        slider.AddSliderListener((v, m) => calls.Add("f"));
+        Tap(button);
+        toggle.SetToggleIsOn(!toggle.GetComponent<Toggle>().isOn);
+        slider.GetComponent<Slider>().value = 0.5f;
+
+        Assert.Equal(new[] { "a", "b", "c", "d", "e", "f" }, calls);
+    }
 }

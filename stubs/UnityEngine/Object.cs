@@ -171,6 +171,11 @@ namespace UnityEngine
                 transformRef = rt;
                 return rt;
             }
+            if (type.IsDefined(typeof(DisallowMultipleComponent), true) && GetComponent(type) != null)
+            {
+                Debug.LogError("Can't add component '" + type.Name + "' to " + name + " because such a component is already added to the game object!");
+                return null;
+            }
             foreach (object a in type.GetCustomAttributes(typeof(RequireComponent), true))
             {
                 foreach (Type req in ((RequireComponent)a).types)
