@@ -131,8 +131,8 @@ public class Lv2BottomPanel_Weldezo4004 : UIBase
     }
 
     /// <summary>
-    /// Kills any running slide and unhooks the old buttons first, so switching pages quickly never
-    /// leaves two contents wired.
+    /// Kills any running slide and unhooks the old buttons first, and the call whose slide was
+    /// killed ends without wiring, so switching pages quickly never leaves two contents wired.
     /// </summary>
     IEnumerator _ShowPanel(RectTransform rectContent, UnityAction<MonoBehaviour> cb)
     {
@@ -146,9 +146,10 @@ public class Lv2BottomPanel_Weldezo4004 : UIBase
 
         curContent = rectContent;
 
-        tween = rectContent.DOAnchorPosX(0, 0.6f).SetEase(Ease.OutBack);
+        Tweener slide = tween = rectContent.DOAnchorPosX(0, 0.6f).SetEase(Ease.OutBack);
 
         yield return tween.WaitForCompletion();
+        if (tween != slide) yield break;
         // The content is set only for the listener loop and then set back to curContent, which is
         // the same RectTransform here.
         scrollRect.content = rectContent;

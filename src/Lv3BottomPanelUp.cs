@@ -80,13 +80,13 @@ public class Lv3BottomPanelUp : UIBase
     private IEnumerator _ShowPage(int index)
     {
         // The page shown last is moved off-screen at once and only the new page is tweened in;
-        // curIndex is updated after the tween, so a second call during the 0.8s tween still moves
+        // curPage is updated after the tween, so a second call during the 0.8s tween still moves
         // the old page.
-        pages[curIndex].anchoredPosition = new Vector2(-1000, 0);
+        pages[curPage].anchoredPosition = new Vector2(-1000, 0);
         yield return pages[index].DOAnchorPosX(0, 0.8f).WaitForCompletion();
         if (index == 2)
             BeginShowPanel();
-        curIndex = index;
+        curPage = index;
     }
 
     /// <summary>
@@ -137,7 +137,7 @@ public class Lv3BottomPanelUp : UIBase
 
     /// <summary>
     /// Any running slide tween is killed first, so a fast tab switch does not leave two contents
-    /// moving.
+    /// moving; the call whose slide was killed ends without wiring its content.
     /// </summary>
     private IEnumerator _ShowPanel(RectTransform rectContent, UnityAction<MonoBehaviour> cb)
     {
@@ -151,11 +151,11 @@ public class Lv3BottomPanelUp : UIBase
         RemoveCurContent();
 
         curContent = rectContent;
-        tween = rectContent.DOAnchorPosX(0, 0.8f).SetEase(Ease.OutBack);
+        Tweener slide = tween = rectContent.DOAnchorPosX(0, 0.8f).SetEase(Ease.OutBack);
         yield return tween.WaitForCompletion();
+        if (tween != slide) yield break;
 
-        // The content is set before listeners are added and again after; curContent can have been
-        // changed by a newer call while this coroutine waited.
+        // The content is set before listeners are added and again after.
         scrollRect.content = rectContent;
         for (int j = 0; j < rectContent.childCount; j++)
         {

@@ -8,10 +8,15 @@ public class Lv4Tool2_Weldezo4004 : ToolBase
 {
     public UnityEvent onComplete;
     /// <summary>
-    /// The flag is static, so one shake plays across all instances at a time. It is cleared only at
-    /// the end of _Action.
+    /// The flag is static, so one shake plays across all instances at a time. It is cleared at the
+    /// end of _Action, or when the spot is destroyed (the level left) mid-shake.
     /// </summary>
     static bool isAction;
+    protected override void OnDestroy()
+    {
+        base.OnDestroy();
+        isAction = false;
+    }
     protected override void OnHover(GameObject go)
     {
         base.OnHover(go);

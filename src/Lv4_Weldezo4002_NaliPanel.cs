@@ -406,6 +406,7 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 			return;
 		}
 
+		TrimmingRayCast(false);
 		Sprite temp = PreloadingData.GetPreLoadingData_Sprite("nail_2_" + i);
 		drawCharacter.penColorIndex = -1;
 		drawCharacter.tempPainter = tool2Painter;

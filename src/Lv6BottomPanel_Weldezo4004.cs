@@ -193,18 +193,18 @@ public class Lv6BottomPanel_Weldezo4004 : UIBase
         SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.None));
         // RemoveCurContent has just parked every row at x = -1800, so this slides the chosen row
         // in from the left.
-        tween = rectContent.DOAnchorPosX(0f, 0.6f).SetEase(Ease.OutBack);
+        Tweener slide = tween = rectContent.DOAnchorPosX(0f, 0.6f).SetEase(Ease.OutBack);
         yield return tween.WaitForCompletion();
         // Listeners are attached only after the slide finishes, so the buttons cannot be pressed
-        // while the row is still moving.
+        // while the row is still moving; a slide killed by another tab wires nothing.
+        if (tween != slide) yield break;
         scrollRect.content = rectContent;
         for (int i = 0; i < rectContent.childCount; i++)
         {
             UIBehaivour ui = rectContent.GetChild(i).GetComponent<UIBehaivour>();
             ui.AddButtonListener(cb);
         }
-        // curContent equals rectContent unless another tab was chosen during the slide, in which
-        // case RemoveCurContent has already reset it.
+        // curContent equals rectContent here, as another tab chosen during the slide ends this call.
         scrollRect.content = curContent;
     }
     void RemoveCurContent()

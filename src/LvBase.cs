@@ -518,8 +518,8 @@ public class LvBase : CharacterBase
 
     bool focusingActionSwitch;
     /// <summary>
-    /// Moves the camera and tweens its orthographic size together; the coroutine ends when the size
-    /// tween completes.
+    /// Moves the camera in its own plane (its z kept) and tweens its orthographic size together; the
+    /// coroutine ends when the size tween completes, and a later focus may then run.
     /// </summary>
     protected IEnumerator FocusingAction(Vector2 worldPos, float size, float duration, Camera _camera = null)
     {
@@ -531,9 +531,9 @@ public class LvBase : CharacterBase
             {
                 camera = _camera;
             }
-            camera.transform.DOMove(worldPos, duration);
+            camera.transform.DOMove(new Vector3(worldPos.x, worldPos.y, camera.transform.position.z), duration);
             yield return camera.DOOrthoSize(size, duration).WaitForCompletion();
-            
+            focusingActionSwitch = false;
         }
     }
 

@@ -1,4 +1,5 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -25,6 +26,7 @@ public class LevelTests : GameTest
         protected override void CharacterStartAction_0() { log.Add("start"); }
         protected override void OnToolComplete(int toolIndex) { base.OnToolComplete(toolIndex); log.Add("done " + toolIndex); }
         protected override void ToolAction_1(int point) { log.Add("tool1 " + point); }
+        public IEnumerator Focus(Vector2 at) { return FocusingAction(at, 3, 1); }
     }
 
     static Heard Hear(ManagerBase manager, params ushort[] ids)
@@ -107,6 +109,18 @@ public class LevelTests : GameTest
 
         Assert.Equal(new[] { "start", "tool1 1", "done 1", "tool1 2", "tool1 2", "done 2" }, lv.log);
         Assert.Equal(new ushort[] { 3141, 3141 }, ticks.got);
+    }
+
+    [Fact]
+    public void TheCameraFocusMovesTheCameraInItsOwnPlane()
+    {
+        Camera camera = new GameObject("Main Camera").AddComponent<Camera>();
+        camera.tag = "MainCamera";
+        camera.transform.position = new Vector3(0, 0, -10);
+        Lv lv = Place<Lv>(l => l.MissionPoint = new[] { 1 });
+        lv.StartCoroutine(lv.Focus(new Vector2(1, 2)));
+        Host.Run(1.5f);
+        Assert.Equal(new Vector3(1, 2, -10), camera.transform.position);
     }
 
     #region level map
@@ -378,6 +392,12 @@ public class LevelTests : GameTest
         Assert.Equal(0f, panel.pages[2].anchoredPosition.x);
         Assert.True(panel.other.activeSelf);
 
+        // A page shown again leaves the open tab's buttons dressing their own slot.
+        panel.ShowPage(2);
+        Host.Run(1f);
+        Tap(panel.rectContent[0].Find("Item1").gameObject);
+        Assert.Same(PreloadingData.GetPreLoadingData_Sprite("color1"), panel.tools[0].sprite);
+
         // Each tab's buttons dress the foot with its own kind of sprite.
         for (int i = 0; i < 4; i++)
         {
@@ -388,6 +408,10 @@ public class LevelTests : GameTest
         }
         Tap(panel.rectContent[3].Find("Item0").gameObject);
         Assert.Null(panel.tools[3].sprite);
+        // A tab left while its row slid in, then shown again, clicks once.
+        Pick(panel.toggles[1], panel.toggles[2]);
+        Pick(panel.toggles[1]);
+        OneClick(() => Tap(panel.rectContent[1].Find("Item2").gameObject));
         NextGivesTheRewardAndTheMap(lv, 3);
     }
 
@@ -527,6 +551,23 @@ public class LevelTests : GameTest
 
     static void Tab(RectTransform tabs, int number) { tabs.Find("Page" + number).GetComponent<UIBehaivour>().SetToggleIsOn(true); Host.Run(1f); }
 
+    static UIBehaivour Page(RectTransform tabs, int number) { return tabs.Find("Page" + number).GetComponent<UIBehaivour>(); }
+
+    /// <summary>Picks these tabs one after another in one frame (each switched off first, so that it fires), as a quick tap while a row slides in.</summary>
+    static void Pick(params UIBehaivour[] tabs)
+    {
+        foreach (UIBehaivour tab in tabs) { tab.SetToggleIsOn(false); tab.SetToggleIsOn(true); }
+        Host.Run(1f);
+    }
+
+    /// <summary>A button pressed once clicks once: a row left while it slid in and shown again is wired once.</summary>
+    static void OneClick(Action press)
+    {
+        Heard sounds = Hear(AudiosManager.Instance, (ushort)ManagerHandlerID.AudioPlayer_PLAYAUDIO);
+        press();
+        Assert.Single(sounds.msgs, m => ((PlayAudioMsg)m).audioname == "BtnSound");
+    }
+
     static SpriteRenderer[] Renderers(string name, int count)
     {
         return Enumerable.Range(0, count).Select(i => new GameObject(name + i, typeof(SaveSpriteToGlobal)).AddComponent<SpriteRenderer>()).ToArray();
@@ -580,8 +621,9 @@ public class LevelTests : GameTest
 
         // A nail shape dresses the nails and their highlights, keeps them for later levels and drops the designs.
         panel.nailSpriteRenderer[0].sprite = Sp("Tool1_3");
-        Tab(panel.page, 3);
-        Tap(panel.rectContent[1].Find("Item2").gameObject);
+        Pick(Page(panel.page, 3), Page(panel.page, 1));
+        Pick(Page(panel.page, 3));
+        OneClick(() => Tap(panel.rectContent[1].Find("Item2").gameObject));
         Assert.Same(Sp("zhong_2"), panel.nailStyleSprite[2].sprite);
         Assert.Same(Sp("xiao_l_2"), GlobalData.GetSprite("Light4"));
         Assert.Equal(2, GlobalData.GetInt("nailIndex"));
@@ -643,6 +685,11 @@ public class LevelTests : GameTest
         Host.Run(1f);
         panel.OpenSingleNailPanel(nails[0]);
         Host.Run(2f);
+        // A sticker, then the henna pen: touches over the sticker reach the painter.
+        designer = Object.FindObjectOfType<Lv4_Weldezo4002_NaliPanel>();
+        Design(designer, 4, 1);
+        Design(designer, 2, 1);
+        Assert.False(designer.trimmingParent.GetChild(0).GetComponent<Image>().raycastTarget);
         Tap(GameObject.Find("Lv4_Nali_YesAllBtn"));
         Assert.NotNull(Assert.Single(nails.Select(n => n.sprite).Distinct()));
         Host.Run(1f);
@@ -714,7 +761,12 @@ public class LevelTests : GameTest
         Assert.Equal(0f, panel.pages[0].anchoredPosition.x);
         Assert.Same(Sp("mask_2").texture, lv.maskMate[0].GetTexture("_MaskTex"));
 
-        // The shaking tool shakes one at a time, then fades its spot out and counts once.
+        // The shaking tool shakes one at a time, also after a spot left mid-shake, then fades its spot out and counts once.
+        Lv4Tool2_Weldezo4004 gone = Sprite<Lv4Tool2_Weldezo4004>("Gone");
+        Host.Step();
+        Hover(gone);
+        Host.Run(0.5f);
+        Object.Destroy(gone.gameObject);
         Lv4Tool2_Weldezo4004 spot = Sprite<Lv4Tool2_Weldezo4004>("Spot");
         spot.onComplete.AddListener(lv.AddTool2Count);
         Host.Step();
@@ -834,8 +886,10 @@ public class LevelTests : GameTest
         Tap(panel.topContent[2].Find("Item1").gameObject);
         Assert.Same(Sp("HandTex_1"), panel.tool3.sprite);
         Assert.False(draw.gameObject.activeSelf);
-        Tab(panel.page[1], 4);
+        Pick(Page(panel.page[1], 4), Page(panel.page[1], 1));
+        Pick(Page(panel.page[1], 4));
         Tap(panel.topContent[3].Find("Item1").gameObject);
+        Assert.Equal(1, panel.tool4Parent.childCount);
         Assert.Same(Sp("T_1"), panel.tool4Parent.GetChild(0).GetComponent<SpriteRenderer>().sprite);
         Tap(panel.topContent[3].Find("Item0").gameObject);
         Host.Run(0.5f);
