@@ -43,8 +43,7 @@ public class AudioBoxCharacter : TiggerCharacter {
         }
         else
         {
-            // Other tags are ignored on enter, but OnTriggerExit2D stops the sound for any
-            // collider.
+            // Other tags are ignored on enter and on exit.
             return;
         }
         PlayAudio();
@@ -52,6 +51,7 @@ public class AudioBoxCharacter : TiggerCharacter {
 
     private void OnTriggerExit2D(Collider2D collision)
     {
-        StopAudio();
+        if (collision.tag == "Soap" || collision.tag == "Towel")
+            StopAudio();
     }
 }

@@ -34,12 +34,14 @@ public class CameraScale : MonoBehaviour
     public void Activied(){
         // The flag flips at once, so repeated calls in the same state are ignored.
         if(isActivie == false){
+            StopAllCoroutines();
             StartCoroutine(DoAction());
             isActivie = true;
         }
     }
     public void UnActivied(){
         if(isActivie == true){
+            StopAllCoroutines();
             StartCoroutine(DoReAction());
             isActivie = false;
         }

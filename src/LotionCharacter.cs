@@ -139,9 +139,8 @@ public class LotionCharacter : TiggerCharacter {
         else if (curState == State.ThreeToNull)
         {
 
-            // The stage is marked complete on the frame after alpha drops below 0.01, while
-            // isComplete is set earlier, at 0.05. Once isComplete is set, drags return early, so
-            // this branch may never run.
+            // Below 0.05 the lotion is cleared and the stage completes at once, as isComplete then
+            // stops the drags before alpha could drop below 0.01 here.
             if (Lotion3.color.a < 0.01f)
             {
                 curState = State.Compelete;
@@ -156,6 +155,9 @@ public class LotionCharacter : TiggerCharacter {
             if (curC.a < 0.05f)
             {
                 isComplete = true;
+                curState = State.Compelete;
+                Lotion3.color = new Color(1, 1, 1, 0);
+                SendMsg(new TipsTouchPanel_UnactiveTouchPanelMsg());
                 SendMsg(new MsgBase(MessageDefine.MSG_UnActive_TouchPanel));
                 SendMsg(new MsgBase(MessageDefine.MSG_CharacterCloseEyesHide));
             }

@@ -33,6 +33,7 @@ public class Lv5Tool6_Weldezo4004 : ActionToolCharacter
         this.transform.GetComponent<SpriteRenderer>().DOFade(0, 1.2f);
         yield return Tool6_1.DOFade(0, 1.2f).WaitForCompletion();
         go.GetComponent<Image>().DOFade(1, 0.2f);
+        go.GetComponent<UGUIDrag>().enabled = true;
         go.GetComponent<UGUIDrag>().BackPosition();
         onComplete.Invoke();
     }

@@ -100,6 +100,6 @@ public class PaintCheckerToolBase : ToolBase
 
     void OnDrawGizmos()
     {
-        Gizmos.DrawSphere(DrawPoint, 0.5f);
+        Gizmos.DrawSphere(drawPoint != null ? drawPoint.position : transform.position, 0.5f);
     }
 }
