@@ -15,8 +15,8 @@ public class ClearScene : MonoBehaviour
         StartCoroutine(ClearAction());
     }
     /// <summary>
-    /// Callbacks accumulate: each call adds onComplete and starts another pass, so earlier
-    /// callbacks run again on later passes. With no instance, the callback is dropped.
+    /// Each call adds onComplete and starts another pass; a pass runs the callbacks added so far
+    /// once and forgets them. With no instance, the callback is dropped.
     /// </summary>
     static public void ClearSceneAction(UnityAction onComplete)
     {
@@ -51,9 +51,11 @@ public class ClearScene : MonoBehaviour
         System.GC.Collect();
         System.GC.WaitForPendingFinalizers();
         System.GC.Collect();
-        if (onComplete != null)
+        UnityAction callBack = onComplete;
+        onComplete = null;
+        if (callBack != null)
         {
-            onComplete();
+            callBack();
         }
     }
     void OnDestroy(){

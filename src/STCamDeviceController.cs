@@ -49,5 +49,12 @@ public class STCamDeviceController : MonoBehaviour{
         }
     }
 
-
+    void OnDestroy()
+    {
+        // The device camera is let go with the screen.
+        if (camTexture != null)
+        {
+            camTexture.Stop();
+        }
+    }
 }

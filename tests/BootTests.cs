@@ -47,6 +47,19 @@ public class BootTests : GameTest
     }
 
     [Fact]
+    public void EachClearRunsOnlyItsOwnCallbackOnce()
+    {
+        new GameObject("ClearScene").AddComponent<ClearScene>();
+        int first = 0, second = 0;
+        ClearScene.ClearSceneAction(() => first++);
+        Host.Run(1.5f);
+        ClearScene.ClearSceneAction(() => second++);
+        Host.Run(1.5f);
+
+        Assert.Equal((1, 1), (first, second));
+    }
+
+    [Fact]
     public void AnEmptySceneOrPanelNameOpensNothing()
     {
         bool started = false;

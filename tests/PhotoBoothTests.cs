@@ -192,6 +192,11 @@ public class PhotoBoothTests : GameTest
         Assert.Equal((Screen.height, Screen.width), (cam.width, cam.height));
         Assert.Equal(new Vector3(-1, -1, -1), image.transform.localScale);
         Assert.Equal(90f, image.transform.eulerAngles.z, 3);
+
+        // Leaving the screen lets the camera go.
+        Object.Destroy(image.gameObject);
+        Host.Step();
+        Assert.False(cam.isPlaying);
     }
 
     [Fact]
