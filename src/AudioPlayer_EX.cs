@@ -401,6 +401,7 @@ public class AudioPlayer_EX : AudioBase
             tmpSource.clip = audioInfoDict[name].audioClip;
             tmpSource.mute = isMute;
             tmpSource.volume = volume;
+            tmpSource.loop = loop;
             AudioCallBack tmpCB = callBack;
             tmpSource.Play();
             if (callBack != null)
@@ -413,9 +414,10 @@ public class AudioPlayer_EX : AudioBase
             }
             
             
-            // The object is destroyed one second after the clip length: a 2 s clip is removed 3 s
-            // after it starts.
-            Destroy(tmpSource.gameObject, tmpSource.clip.length + 1);
+            // Unless it loops, the object is destroyed one second after the clip length: a 2 s clip
+            // is removed 3 s after it starts.
+            if (!loop)
+                Destroy(tmpSource.gameObject, tmpSource.clip.length + 1);
         }
     }
 

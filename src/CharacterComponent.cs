@@ -10,6 +10,6 @@ public class CharacterComponent : MonoBehaviour
     }
     private void OnDestroy()
     {
-        CharacterManager.Instance.UnRegistCharacterComponentGameObject(name);
+        CharacterManager.Instance.UnRegistCharacterComponentGameObject(name,gameObject);
     }
 }

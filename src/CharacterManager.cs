@@ -39,10 +39,12 @@ public class CharacterManager : ManagerBase
     /// 取消注册角色子组件
     /// </summary>
     /// <param name="name"></param>
-    public void UnRegistCharacterComponentGameObject(string name)
+    /// <param name="obj"></param>
+    public void UnRegistCharacterComponentGameObject(string name,GameObject obj)
     {
-        // Removal is by name alone, so destroying any object with this name drops the entry.
-        if (sonMemebers.ContainsKey(name))
+        // Only the object registered under the name drops the entry; a later one with the same
+        // name that was ignored leaves it.
+        if (sonMemebers.ContainsKey(name) && sonMemebers[name] == obj)
         {
             sonMemebers.Remove(name);
         }

@@ -146,10 +146,12 @@ public class GlobalData : DataBase
     public static Sprite GetSprite(string name)
     {
         // Sprites are read back from the holder objects made by SaveSprite. The key space is
-        // shared with GetPerfab and SaveGameObject, so reusing a name replaces the other entry.
-        if(instance.DataPerfab.HasValue(name))
+        // shared with GetPerfab and SaveGameObject, so reusing a name replaces the other entry; an
+        // entry that is null or holds no SpriteRenderer gives null.
+        if(instance.DataPerfab.HasValue(name) && instance.DataPerfab.GetData(name) != null)
         {
-            return instance.DataPerfab.GetData(name).GetComponent<SpriteRenderer>().sprite;
+            SpriteRenderer sr = instance.DataPerfab.GetData(name).GetComponent<SpriteRenderer>();
+            return sr != null ? sr.sprite : null;
         }
 
         return null;
@@ -162,7 +164,11 @@ public class GlobalData : DataBase
     public static void SaveSprite(string name,Sprite sprite)
     {
         // The sprite is kept on an inactive holder so it is never drawn. It sits under the store
-        // so ClearGameObject destroys it.
+        // so ClearGameObject destroys it; a holder saved before under the name is destroyed.
+        if (instance.DataPerfab.HasValue(name))
+        {
+            Destroy(instance.DataPerfab.GetData(name));
+        }
         GameObject g = new GameObject(name);
         DontDestroyOnLoad(g);
         SpriteRenderer sr = g.AddComponent<SpriteRenderer>();

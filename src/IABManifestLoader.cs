@@ -54,8 +54,10 @@ public class IABManifestLoader  {
 
     public void UnLoadManifest()
     {
-        // Passing true also unloads objects loaded from it, the manifest included.
+        // Passing true also unloads objects loaded from it, the manifest included, so it must be
+        // loaded again before the next dependency lookup.
         manifestLoader.Unload(true);
+        isLoadFinish = false;
     }
 
     public void SetManifestPath(string path)

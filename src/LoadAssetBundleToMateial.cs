@@ -14,14 +14,16 @@ public class LoadAssetBundleToMateial : PreLoadingAssetBundleDataBase
     public bool showDebugInfo;
 
     public string textureNameOnMateial = "_MainTex";
+    bool ownMateial;
 
     protected new void Start()
     {
         if (targetMateial == null)
         {
             // Renderer.material yields a per-renderer instance, so the shared material asset is
-            // left unchanged.
+            // left unchanged; the instance is destroyed with this component.
             targetMateial = GetComponent<Renderer>().material;
+            ownMateial = true;
         }
         if (targetMateial != null)
         {
@@ -60,8 +62,8 @@ public class LoadAssetBundleToMateial : PreLoadingAssetBundleDataBase
 
         if (showDebugInfo) Debug.Log(srcTex + " - " + targetMateial);
         // The current texture is kept so that OnDisable can put it back.
-        srcTex = targetMateial.mainTexture;
-        targetMateial.mainTexture = tex;
+        srcTex = targetMateial.GetTexture(textureNameOnMateial);
+        targetMateial.SetTexture(textureNameOnMateial, tex);
 		dstTex = tex;
 		
 		// Message 3152 is sent only after a successful swap; a null texture returns early without
@@ -71,16 +73,17 @@ public class LoadAssetBundleToMateial : PreLoadingAssetBundleDataBase
 	
 	void OnDisable()
 	{
-		if(targetMateial && srcTex) targetMateial.mainTexture = srcTex;	
+		if(targetMateial && srcTex) targetMateial.SetTexture(textureNameOnMateial, srcTex);	
 	}
 	
 	void OnEnable()
 	{
-		if(targetMateial && dstTex) targetMateial.mainTexture = dstTex;
+		if(targetMateial && dstTex) targetMateial.SetTexture(textureNameOnMateial, dstTex);
 	}
 	
 	void OnDestroy()
 	{ 
+		if(ownMateial) Destroy(targetMateial);
 		if(targetMateial && srcTex)
 		{
 			targetMateial = null;

@@ -47,8 +47,8 @@ public class MaterialColorAction : MaterialAction
 			} 
 			var c = Color.Lerp(srcColor, dstColor, _t);
 			
-			// Always writes "_OutlineColor"; nameStr is not used.
-			material.SetColor("_OutlineColor", 	
+			// Writes the colour property named by nameStr.
+			material.SetColor(nameStr, 	
 		       					c);
 		}
 	}

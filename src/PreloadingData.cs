@@ -121,7 +121,7 @@ public class PreloadingData : AssetBase, ISerializationCallbackReceiver
             {
                 if (showDebugInfo)
                 {
-                    Debug.Log(sceneName + " - " + bundleName + " - " + _object[i].name);
+                    Debug.Log(sceneName + " - " + bundleName + " - " + (_object[i] != null ? _object[i].name : "null"));
                 }
                 if (_object[i] != null)
                 {

@@ -101,6 +101,7 @@ public class FeedbackTests : GameTest
         colour.offStateColor = Color.blue;
         MaterialColorAction pulse = new GameObject("Outline").AddComponent<MaterialColorAction>();
         pulse.material = new Material((Shader)null);
+        pulse.nameStr = "_OutlineColor";
         pulse.srcColor = Color.black;
         pulse.dstColor = Color.white;
         pulse.isFade = true;
