@@ -289,11 +289,12 @@ public class Lv4BottomPanel_Weldezo4004 : UIBase
 
         curContent = rectContent;
 
-        tween = rectContent.DOAnchorPosX(0, 0.6f).SetEase(Ease.OutBack);
+        Tweener slide = tween = rectContent.DOAnchorPosX(0, 0.6f).SetEase(Ease.OutBack);
         yield return tween.WaitForCompletion();
+        // A slide killed by a later call ends here without wiring its content.
+        if (tween != slide) yield break;
 
-        // Content is set to the argument and then to curContent. A later call can change
-        // curContent mid-slide, which leaves the scroll rect on the newest content.
+        // Content is set to the argument and then to curContent, the same content here.
         scrollRect.content = rectContent;
         for (int i = 0; i < rectContent.childCount; i++)
         {

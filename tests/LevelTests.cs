@@ -785,9 +785,10 @@ public class LevelTests : GameTest
         Host.Run(2f);
         Assert.Equal(0f, panel.pages[1].anchoredPosition.x);
         Tap(panel.rectContent[0].Find("Item3").gameObject);
-        Tab(panel.pages[1], 5);
-        Tap(panel.rectContent[1].Find("Item2").gameObject);
-        Tab(panel.pages[1], 6);
+        Pick(Page(panel.pages[1], 5), Page(panel.pages[1], 6));
+        Pick(Page(panel.pages[1], 5));
+        OneClick(() => Tap(panel.rectContent[1].Find("Item2").gameObject));
+        Pick(Page(panel.pages[1], 6));
         Tap(panel.rectContent[2].Find("Item1").gameObject);
 
         // Next brings the hand in and the style page with the ring as made.
