@@ -28,10 +28,6 @@ public class UIBehaivour : MonoBehaviour
         }
     }
 
-    private UnityEngine.Events.UnityAction<MonoBehaviour> _buttonAction;
-    private UnityEngine.Events.UnityAction<bool, MonoBehaviour> _toggleAction;
-    private UnityEngine.Events.UnityAction<float, MonoBehaviour> _sliderAction;
-
     private Vector3 recordScale = Vector3.one;
 
     private void Awake()
@@ -69,7 +65,6 @@ public class UIBehaivour : MonoBehaviour
             return;
         }
         // Each listener added here calls the action it was added with.
-        _buttonAction = action;
         Button tmpBtn = transform.GetComponent<Button>();
         if (tmpBtn == null)
         {
@@ -158,7 +153,6 @@ public class UIBehaivour : MonoBehaviour
             return;
         }
         // As with buttons, each wrapper calls the action it was added with.
-        _toggleAction = action;
         Toggle tmpToggle = transform.GetComponent<Toggle>();
         tmpToggle.onValueChanged.AddListener((b) =>
         {
@@ -207,7 +201,6 @@ public class UIBehaivour : MonoBehaviour
             return;
         }
         // As with buttons, each wrapper calls the action it was added with.
-        _sliderAction = action;
         Slider tmpSlider = transform.GetComponent<Slider>();
         tmpSlider.onValueChanged.AddListener((val) =>
         {
