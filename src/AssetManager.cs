@@ -8,7 +8,7 @@ public class HunkAssetRes: MsgBase
     public ushort backMsgID;
     public bool isSingle;
 
-    public HunkAssetRes(bool isSingle,string sceneName,string bundleName,string resName,ushort backMsgID,ushort msg=6001)
+    public HunkAssetRes(bool isSingle,string sceneName,string bundleName,string resName,ushort backMsgID,ushort msg=(ushort)AssetMsgID.LoadRes)
     {
         this.isSingle = isSingle;
         this.msgID = msg;

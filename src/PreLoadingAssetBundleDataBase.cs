@@ -71,7 +71,7 @@ public class PreLoadingAssetBundleDataBase : AssetBase
         // The load request goes out 0.2 seconds after the coroutine starts and carries
         // recvAssetMsg, the ID ProcessEvent answers to.
         yield return new WaitForSeconds(0.2f);
-        SendMsg(new HunkAssetRes(isSingle, sceneName, boundName, dataName, recvAssetMsg, 6001));
+        SendMsg(new HunkAssetRes(isSingle, sceneName, boundName, dataName, recvAssetMsg, (ushort)AssetMsgID.LoadRes));
         SendMsg(new MsgBase((ushort)ManagerHandlerID.CursorControl_ActiveOther_Cancel_Msg));
     }
 
@@ -80,7 +80,7 @@ public class PreLoadingAssetBundleDataBase : AssetBase
     /// </summary>
     public void ReleaseObject()
     {
-        SendMsg(new HunkAssetRes(IsSingle, SceneName, BundleName, DataName, recvAssetMsg, 6002));
+        SendMsg(new HunkAssetRes(IsSingle, SceneName, BundleName, DataName, recvAssetMsg, (ushort)AssetMsgID.RemoveRes));
     }
 
     /// <summary>
@@ -93,7 +93,7 @@ public class PreLoadingAssetBundleDataBase : AssetBase
     IEnumerator LateRelease()
     {
         yield return new WaitForSeconds(10);
-        SendMsg(new HunkAssetRes(IsSingle, SceneName, BundleName, DataName, recvAssetMsg, 6005));
+        SendMsg(new HunkAssetRes(IsSingle, SceneName, BundleName, DataName, recvAssetMsg, (ushort)AssetMsgID.ReleaseRes));
     }
 
     protected override void OnDestroy()
