@@ -114,7 +114,7 @@ public class AudioPlayer : AudioBase
     {
         // An "AudioOpen" value of 0 mutes and any other value leaves sound on; later mute changes
         // are not written back.
-        this.isMute = GlobalData.GetInt("AudioOpen") == 0 ? true : false;
+        this.isMute = GlobalData.GetInt("AudioOpen") == 0;
 
         InitAudioClips();
 

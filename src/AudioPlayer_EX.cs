@@ -182,13 +182,13 @@ public class AudioPlayer_EX : AudioBase
     {
         get
         {
-            _isMute = (GlobalData.GetInt("isMute") == 1) ? true : false;
+            _isMute = GlobalData.GetInt("isMute") == 1;
             return _isMute;
 
         }
         set
         {
-            _isMute = (GlobalData.GetInt("isMute") == 1) ? true : false;
+            _isMute = GlobalData.GetInt("isMute") == 1;
             _isMute = value;
             // Applies to the BGM source and each per-name source; throwaway sources from non-Once
             // plays keep the mute they started with.
@@ -223,7 +223,7 @@ public class AudioPlayer_EX : AudioBase
                 PlayAudioMsg tmpA = (PlayAudioMsg)tmpMsg;
                 // Only name-based requests are played; one built from an AudioNumber has no
                 // audioname and is ignored. Once maps to one reusable source per name.
-                bool onlyOne = (tmpA.playTag == AudioPlayTag.Once) ? true : false;
+                bool onlyOne = tmpA.playTag == AudioPlayTag.Once;
                 if (!string.IsNullOrEmpty(tmpA.audioname))
                     PlaySource(tmpA.audioname, onlyOne, tmpA.volume, tmpA.loop, false, tmpA.callBack);
                 break;

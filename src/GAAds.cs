@@ -45,7 +45,7 @@ public class GAAds : CharacterBase {
         {
             // The BackShowAds flag is consumed and cleared here, so it triggers at most one ad.
             int state = GlobalData.GetInt("BackShowAds");
-            showAds = state == 1 ?  true: false;
+            showAds = state == 1;
             GlobalData.SetInt("BackShowAds", 0);
         }
 
