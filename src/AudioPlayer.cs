@@ -67,7 +67,6 @@ public class AudioPlayer : AudioBase
                 }
                 break;
             case (ushort)ManagerHandlerID.AudioPlayer_STOPAUDIO:
-                StopAudioMsg tmpMsgStop = tmpMsg as StopAudioMsg;
                 StopAudio(tmpMsg);
                 break;
             case (ushort)ManagerHandlerID.AudioPlayer_SETMUTE:

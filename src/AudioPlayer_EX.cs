@@ -402,7 +402,6 @@ public class AudioPlayer_EX : AudioBase
             tmpSource.mute = isMute;
             tmpSource.volume = volume;
             tmpSource.loop = loop;
-            AudioCallBack tmpCB = callBack;
             tmpSource.Play();
             if (callBack != null)
             {
@@ -410,7 +409,7 @@ public class AudioPlayer_EX : AudioBase
                 {
                     callBack.backAudioIndex(audioInfoDict[name].audioID, audioInfoDict[name].audioClip);
                 }
-                StartCoroutine(ListenCallBack(tmpSource, tmpCB, audioInfoDict[name].audioID));
+                StartCoroutine(ListenCallBack(tmpSource, callBack, audioInfoDict[name].audioID));
             }
             
             

@@ -169,7 +169,5 @@ public class LoadScene : MonoBehaviour
         loadScene.delay = delay;
         loadScene.loadingTime = loadingTime;
         loadScene.isCheckNet = checkNet;
-        RectTransform recttransform;
-        recttransform = panel.GetComponent<RectTransform>();
     }
 }

@@ -39,8 +39,7 @@ public class RandomAudioPlayer : AudioPlayer_EX
 
     public void RandomPlayEffect()
     {
-        bool tmpJudge = CommonFunction.RandomRangeJudge(new Range(0, 1f), randomPercent);
-        if (!tmpJudge)
+        if (!CommonFunction.RandomRangeJudge(new Range(0, 1f), randomPercent))
             return;
 
         // The integer Random.Range excludes the upper bound, so the index runs from 0 to Length-1.
