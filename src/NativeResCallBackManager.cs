@@ -40,9 +40,9 @@ public class NativeResCallBackManager
             {
                 // The next link is read before Dispose so the walk doesn't rely on the disposed
                 // node.
-                NativeResCallBackNode next = cache;
+                NativeResCallBackNode node = cache;
                 cache = cache.nextNode;
-                next.Dispose();
+                node.Dispose();
             }
 
             manager.Remove(bundleName);
