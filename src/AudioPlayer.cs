@@ -45,7 +45,7 @@ public class AudioPlayer : AudioBase
     private AudioSource audioSource;
 
     private Dictionary<AudioNumber, AudioInfo> onceAudioDict;
-    private List<AudioSource> normalAudioDict;
+    private List<AudioSource> normalAudioSources;
 
     private Dictionary<AudioNumber, AudioClip> audioClipsDict;
 
@@ -93,7 +93,7 @@ public class AudioPlayer : AudioBase
         this.linesClipsDict = new Dictionary<string, AudioClip>();
         this.audioClipsDict = new Dictionary<AudioNumber, AudioClip>();
         this.onceAudioDict = new Dictionary<AudioNumber, AudioInfo>();
-        this.normalAudioDict = new List<AudioSource>();
+        this.normalAudioSources = new List<AudioSource>();
 
 
         this.msgIDs = new ushort[]
@@ -278,18 +278,18 @@ public class AudioPlayer : AudioBase
     /// </summary>
     AudioSource GetLeisureAudioSource()
     {
-        if (normalAudioDict.Count > 0)
+        if (normalAudioSources.Count > 0)
         {
-            for (int i = 0; i < normalAudioDict.Count; i++)
+            for (int i = 0; i < normalAudioSources.Count; i++)
             {
-                if (!normalAudioDict[i].isPlaying)
+                if (!normalAudioSources[i].isPlaying)
                 {
-                    return normalAudioDict[i];
+                    return normalAudioSources[i];
                 }
             }
         }
         AudioSource tmpAudio = CreateNewAudioSourceWithGameObject(string.Empty);
-        normalAudioDict.Add(tmpAudio);
+        normalAudioSources.Add(tmpAudio);
         return tmpAudio;
     }
 
