@@ -241,8 +241,8 @@ public class AudioPlayer_EX : AudioBase
                 this.isMute = tmpMA.isMute;
                 break;
             case (ushort)ManagerHandlerID.AudioPlayer_GETMUTE:
-                GetMuteMsg tmpMHH = (GetMuteMsg)tmpMsg;
-                tmpMHH.isMute = this.isMute;
+                GetMuteMsg tmpMsgGetMute = (GetMuteMsg)tmpMsg;
+                tmpMsgGetMute.isMute = this.isMute;
                 break;
 
             case (ushort)ManagerHandlerID.AudioPlayer_PLAYBGM:
