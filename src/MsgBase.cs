@@ -13,7 +13,7 @@ public class MsgBase
     public MsgBase()
     {
         // 0 is the default ID of any message built without one.
-        msgID = (ushort)0;
+        msgID = 0;
     }
     public MsgBase(ushort msgID)
     {
