@@ -46,8 +46,7 @@ public class CommonFunction
     }
     static public Sprite TextureCreateSprite(RenderTexture tex)
     {
-        Sprite sp = Sprite.Create(RenderTextureToTexture2D(tex),new Rect(Vector2.zero,new Vector2(tex.width,tex.height)),new Vector2(0.5f,0.5f));
-        return sp;
+        return Sprite.Create(RenderTextureToTexture2D(tex),new Rect(Vector2.zero,new Vector2(tex.width,tex.height)),new Vector2(0.5f,0.5f));
     }
     static public bool RandomRangeJudge(Range range,float precent)
     {
