@@ -330,7 +330,7 @@ namespace UnityEngine
     /// <summary>Base of the game's scripts: coroutines and Invoke run on Host's frame loop.</summary>
     public class MonoBehaviour : Behaviour
     {
-        internal bool awoken, started, startQueued;
+        internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return Host.StartCoroutine(this, routine); }
         public Coroutine StartCoroutine(string methodName)
