@@ -147,8 +147,7 @@ namespace UnityEngine
             if (activeSelfValue == value) return;
             if (!value)
             {
-                bool wasActive = activeInHierarchy;
-                if (wasActive) Host.Deactivate(this);
+                if (activeInHierarchy) Host.Deactivate(this);
                 activeSelfValue = false;
             }
             else
@@ -248,8 +247,7 @@ namespace UnityEngine
                 MethodInfo m = Host.FindMethod(mb.GetType(), methodName, value);
                 if (m == null) continue;
                 received = true;
-                ParameterInfo[] ps = m.GetParameters();
-                Host.Call(mb, m, ps.Length == 0 ? null : new object[] { value });
+                Host.Call(mb, m, m.GetParameters().Length == 0 ? null : new object[] { value });
             }
             if (!received && options == SendMessageOptions.RequireReceiver)
                 Debug.LogError("SendMessage " + methodName + " has no receiver! (" + name + ")");
