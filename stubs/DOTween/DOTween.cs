@@ -121,8 +121,6 @@ namespace DG.Tweening
         }
         internal override void Setup() { apply = setup(); }
         internal override void Apply(float t, int loop) { apply?.Invoke(t, loop); }
-        internal bool IsRelative { get { return relative; } }
-        internal bool IsFrom { get { return isFrom; } }
     }
 
     /// <summary>Tweens and callbacks placed on one time line; it stops taking new ones once it starts.</summary>
@@ -266,12 +264,11 @@ namespace DG.Tweening
             tw = new Tweener(target, duration, () =>
             {
                 T start = getter();
-                T to = tw.IsRelative ? add(start, end) : end;
-                if (tw.IsFrom) { T s = start; start = to; to = s; }
-                T from = start;
+                T to = tw.relative ? add(start, end) : end;
+                if (tw.isFrom) { T s = start; start = to; to = s; }
                 return (t, loop) =>
                 {
-                    T a = from, b = to;
+                    T a = start, b = to;
                     if (tw.loopType == LoopType.Incremental && add != null)
                         for (int i = 0; i < loop; i++) { T step = add(b, lerp(a, b, -1f)); a = b; b = step; }
                     setter(lerp(a, b, t));
