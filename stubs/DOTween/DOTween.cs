@@ -134,8 +134,7 @@ namespace DG.Tweening
 
         bool Locked(Tween t)
         {
-            if (!started && active && (t == null || !t.nested)) return false;
-            return true;
+            return started || !active || (t != null && t.nested);
         }
         void Place(float at, Tween t)
         {
