@@ -239,7 +239,7 @@ namespace DG.Tweening
 
         public static Tweener To(DOGetter<float> getter, DOSetter<float> setter, float endValue, float duration)
         {
-            return Make(null, duration, () => getter(), v => setter(v), endValue, (a, b, t) => a + (b - a) * t, (a, b) => a + b);
+            return Make(null, duration, () => getter(), v => setter(v), endValue, Mathf.LerpUnclamped, (a, b) => a + b);
         }
         public static Tweener To(DOGetter<Vector2> getter, DOSetter<Vector2> setter, Vector2 endValue, float duration)
         {
@@ -343,8 +343,7 @@ namespace DG.Tweening
 
     public static class ShortcutExtensions
     {
-        static float L(float a, float b, float t) { return a + (b - a) * t; }
-        static Tweener F(object target, float d, Func<float> g, Action<float> s, float end) { return DOTween.Make(target, d, g, s, end, L, (a, b) => a + b); }
+        static Tweener F(object target, float d, Func<float> g, Action<float> s, float end) { return DOTween.Make(target, d, g, s, end, Mathf.LerpUnclamped, (a, b) => a + b); }
         static Tweener V3(object target, float d, Func<Vector3> g, Action<Vector3> s, Vector3 end) { return DOTween.Make(target, d, g, s, end, Vector3.LerpUnclamped, (a, b) => a + b); }
         static Tweener V2(object target, float d, Func<Vector2> g, Action<Vector2> s, Vector2 end) { return DOTween.Make(target, d, g, s, end, Vector2.LerpUnclamped, (a, b) => a + b); }
         static Tweener C(object target, float d, Func<Color> g, Action<Color> s, Color end) { return DOTween.Make(target, d, g, s, end, DOTween.LerpColor, (a, b) => a + b); }
