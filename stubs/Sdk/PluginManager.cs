@@ -51,7 +51,7 @@ public class PluginManager
         {
             try
             {
-                string dir = System.IO.Path.Combine(UnityEngine.Application.persistentDataPath, album);
+                string dir = System.IO.Path.Combine(Application.persistentDataPath, album);
                 System.IO.Directory.CreateDirectory(dir);
                 string path = System.IO.Path.Combine(dir, "IMG_" + (System.IO.Directory.GetFiles(dir).Length + 1) + ".png");
                 using (System.IO.FileStream f = System.IO.File.Create(path)) f.Write(bytes, 0, length);
@@ -59,7 +59,7 @@ public class PluginManager
             }
             catch (Exception e)
             {
-                UnityEngine.Debug.Log("SaveImage failed: " + e.Message);
+                Debug.Log("SaveImage failed: " + e.Message);
                 if (Instance.OnImageSaveFailed != null) Instance.OnImageSaveFailed();
                 return;
             }
