@@ -101,25 +101,24 @@ public class RewardPopPanel : PopPanelBase
         int index = int.Parse(mono.name.Substring(4));
         mono.GetComponent<Image>().sprite = openBoxSprite[index - 1];
         mono.GetComponent<Image>().SetNativeSize();
-        GameObject go = GlobalData.GetPerfab("Particle/togetherParticle");
-        GameObject _ps = Instantiate(go, transform);
-        _ps.transform.localPosition = Vector3.zero;
-        _ps.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        GameObject particle = Instantiate(GlobalData.GetPerfab("Particle/togetherParticle"), transform);
+        particle.transform.localPosition = Vector3.zero;
+        particle.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         SendMsg(new PlayAudioMsg("shine_2"));
         yield return new WaitForSeconds(0.1f);
-        GameObject ima = new GameObject("Icon");
-        ima.transform.SetParent(mono.transform);
-        RectTransform imart = ima.AddComponent<RectTransform>();
-        Image imai = ima.AddComponent<Image>();
+        GameObject icon = new GameObject("Icon");
+        icon.transform.SetParent(mono.transform);
+        RectTransform iconRect = icon.AddComponent<RectTransform>();
+        Image iconImage = icon.AddComponent<Image>();
         int i = UnityEngine.Random.Range(0, 100);
         // Range 0-99 mod 5 plus 1 gives an icon number from 1 to 5.
         i = i % 5+1;
-        imai.sprite = PreloadingData.GetPreLoadingData_Sprite("RewardIcon_"+i);
-        imart.localPosition = Vector3.zero;
-        imart.localScale = Vector3.zero;
-        _ps.GetComponent<ParticleSystem>().Play();
-        imart.DOScale(Vector3.one, 0.6f);
-        imart.DOAnchorPosY(20, 0.6f);
+        iconImage.sprite = PreloadingData.GetPreLoadingData_Sprite("RewardIcon_"+i);
+        iconRect.localPosition = Vector3.zero;
+        iconRect.localScale = Vector3.zero;
+        particle.GetComponent<ParticleSystem>().Play();
+        iconRect.DOScale(Vector3.one, 0.6f);
+        iconRect.DOAnchorPosY(20, 0.6f);
         mono.GetComponent<OnClickEvent>().OnClick_BackSelf -= OnBoxClick;
         // Closes two seconds later, once the reward animation has run.
         StartCoroutine(LateCallAction(Close, 2));
