@@ -72,26 +72,20 @@ public class UGUITranfrom : UIBase
 			return;
 		}
 
-		float d = (eventData.position-scaleVec).magnitude / 1000f;
-
 		Vector3 pos = Camera.main.ScreenToWorldPoint (eventData.position);
 		pos.z = scaleImage.transform.position.z;
 
 		Vector3 diff = pos - scaleImage.transform.position;
 
 
-		Vector3 dir = scaleImage.transform.right;
-
-		float a = Vector3.Dot (diff.normalized, dir);
-
-		float m = diff.magnitude;
+		float side = Vector3.Dot (diff.normalized, scaleImage.transform.right);
 
 		// Only the sign of the pointer's side along the handle's right axis is used, so the drag
 		// speed does not matter: at 60 fps each frame changes scale by about 20/60 = 0.33.
-		int flag = a > 0 ? 1 : -1;
+		int sign = side > 0 ? 1 : -1;
 
-		float s = ima.transform.localScale.x + flag*Time.deltaTime * scaleSpeed;
-		ima.transform.localScale = new Vector3 (s, s, s);
+		float scale = ima.transform.localScale.x + sign*Time.deltaTime * scaleSpeed;
+		ima.transform.localScale = new Vector3 (scale, scale, scale);
 
 		// Scale never stays below 0.5, so shrinking stops there instead of flipping the item.
 		if (ima.transform.localScale.x < 0.5f) {
@@ -115,8 +109,7 @@ public class UGUITranfrom : UIBase
 		SendMsg (new PlayAudioMsg ("BtnSound"));
 
 		Vector2 screenPos = Camera.main.WorldToScreenPoint (transform.position);
-		Vector3 newDir = (eventData.position - screenPos).normalized;
-		dir = newDir;
+		dir = (eventData.position - screenPos).normalized;
 	}
 
 	void RotateImageDrag (PointerEventData eventData)
@@ -129,9 +122,9 @@ public class UGUITranfrom : UIBase
 
 		// The angle is absolute, so the item snaps to face the pointer rather than turning by the
 		// drag delta.
-		float r = (Mathf.Atan2 (newDir.y, newDir.x) * Mathf.Rad2Deg);
+		float angle = (Mathf.Atan2 (newDir.y, newDir.x) * Mathf.Rad2Deg);
 
-		transform.rotation = Quaternion.Euler (new Vector3 (0, 0, r));
+		transform.rotation = Quaternion.Euler (new Vector3 (0, 0, angle));
 	}
 
 	void RotateImageEndDrag (PointerEventData eventData)
