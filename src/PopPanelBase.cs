@@ -96,8 +96,7 @@ public class PopPanelBase : PanelBase
     {
         // A clone named "Shop(Clone)" gives "ShopBG", so the background child must carry that
         // name.
-        string _name = gameObject.name;
-        string[] Ss_N = _name.Split('(');
-        panelBGName = Ss_N[0] + "BG";
+        string[] nameParts = gameObject.name.Split('(');
+        panelBGName = nameParts[0] + "BG";
     }
 }
