@@ -117,19 +117,19 @@ public class UIManager : ManagerBase
 
     private void CheckLayers()
     {
-        Transform rot = canvas.transform;
-        CheckLayer("Tips", rot);
-        CheckLayer("Front", rot);
+        Transform root = canvas.transform;
+        CheckLayer("Tips", root);
+        CheckLayer("Front", root);
     }
 
-    private void CheckLayer(string name, Transform rot)
+    private void CheckLayer(string name, Transform root)
     {
-        Transform tmp = rot.Find(name);
+        Transform tmp = root.Find(name);
         GameObject tmpObj = null;
         if (tmp == null)
         {
             tmpObj = new GameObject(name);
-            tmpObj.transform.SetParent(rot);
+            tmpObj.transform.SetParent(root);
 
             RectTransform tmpRt = tmpObj.AddComponent<RectTransform>();
             // AddComponent returns the component, so this fallback branch does not run.
