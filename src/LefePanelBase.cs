@@ -212,19 +212,19 @@ public class LeftPanelBase : PanelBase
         {
             yield return completeIcons.GetRectTransform().DOAnchorPosX(0f, 0.5f).WaitForCompletion();
         }
-        Transform rtrans = transform.parent.Find("Lv2ToolRightPanel");
-        if (rtrans != null)
+        Transform rightPanel = transform.parent.Find("Lv2ToolRightPanel");
+        if (rightPanel != null)
         {
-            for (int rt = 0; rt < rtrans.childCount; rt++)
+            for (int i = 0; i < rightPanel.childCount; i++)
             {
-                UIBehaivour rub = rtrans.GetChild(rt).GetComponent<UIBehaivour>();
-                if (rub != null && !btns.Contains(rub))
+                UIBehaivour rightBtn = rightPanel.GetChild(i).GetComponent<UIBehaivour>();
+                if (rightBtn != null && !btns.Contains(rightBtn))
                 {
                     // Added on the first full show only.
-                    btns.Add(rub);
+                    btns.Add(rightBtn);
                 }
             }
-            StartCoroutine(OrderShow_XAixs(rtrans, -80, 0.4f));
+            StartCoroutine(OrderShow_XAixs(rightPanel, -80, 0.4f));
             SendMsg(new PlayAudioMsg("LeftPanelIn", AudioPlayTag.None, false, 1f, null));
             yield return new WaitForSeconds(0.2f);
         }
