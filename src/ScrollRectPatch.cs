@@ -27,8 +27,8 @@ public class ScrollRectPatch : UIBase
             }
             else if (igoneToggle)
             {
-                Toggle ggl = GetComponent<Toggle>();
-                ggl.enabled = false;
+                Toggle toggle = GetComponent<Toggle>();
+                toggle.enabled = false;
             }
         }
     }
@@ -55,8 +55,8 @@ public class ScrollRectPatch : UIBase
             }
             else if (igoneToggle)
             {
-                Toggle ggl = GetComponent<Toggle>();
-                ggl.enabled = true;
+                Toggle toggle = GetComponent<Toggle>();
+                toggle.enabled = true;
             }
         }
     }
