@@ -289,9 +289,7 @@ public class CameraPanel : PanelBase
         Rect rect = new Rect(new Vector2(areaRect.x, areaRect.y), size);
         Debug.Log(rect);
 
-        Sprite s = Sprite.Create(tex2d, rect, new Vector2(0.5f, 0.5f));
-
-        return s;
+        return Sprite.Create(tex2d, rect, new Vector2(0.5f, 0.5f));
     }
 
     /// <summary>
@@ -313,9 +311,7 @@ public class CameraPanel : PanelBase
 
         Rect rect = new Rect(pos, size);
 
-        Sprite s = Sprite.Create(tex2d, rect, new Vector2(0.5f, 0.5f));
-
-        return s;
+        return Sprite.Create(tex2d, rect, new Vector2(0.5f, 0.5f));
     }
 
     /// <summary>

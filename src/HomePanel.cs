@@ -172,8 +172,7 @@ public class HomePanel : PanelBase {
         if (!string.IsNullOrEmpty(titleAudioName))
         {
             // The title sound plays only when a name is set in the Inspector.
-            PlayAudioMsg msg = new PlayAudioMsg(titleAudioName); 
-            SendMsg(msg);
+            SendMsg(new PlayAudioMsg(titleAudioName));
         }
         StartCoroutine(BtnShow(title, () => { }));
     }

@@ -61,7 +61,7 @@ public class PanelBase : UIBase
         tmpBase.resourcePath = path;
 
         //把面板添加到canvas下
-        UIManager.Instance.RegisterPanel(tmpObj.gameObject, layer.ToString());
+        UIManager.Instance.RegisterPanel(tmpObj, layer.ToString());
 
         tmpBase._Init(initParams);
 
@@ -381,8 +381,7 @@ public class PanelBase : UIBase
     public override void ProcessEvent(MsgBase tmpMsg)
     {
         base.ProcessEvent(tmpMsg);
-        ushort msgId = tmpMsg.msgID;
-        switch (msgId)
+        switch (tmpMsg.msgID)
         {
             // The broadcast close message; every open panel registered for it closes together.
             case 3155:
