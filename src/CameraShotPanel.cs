@@ -94,10 +94,10 @@ public class CameraShotPanel : PopPanelBase
             WebCamDevice[] devices = WebCamTexture.devices;
             if (devices.Length >= 1)
             {
-                string name = devices[0].name;
+                string deviceName = devices[0].name;
                 // Width and height are taken from the canvas height and width, swapped, to match a
                 // portrait layout for a landscape sensor.
-                camTexture = new WebCamTexture(name, (int)(camCanvas.GetComponent<RectTransform>().sizeDelta.y), (int)(camCanvas.GetComponent<RectTransform>().sizeDelta.x), 60);
+                camTexture = new WebCamTexture(deviceName, (int)(camCanvas.GetComponent<RectTransform>().sizeDelta.y), (int)(camCanvas.GetComponent<RectTransform>().sizeDelta.x), 60);
                 shotImage.canvasRenderer.SetTexture(camTexture);
                 camTexture.Stop();
                 camTexture.Play();
