@@ -114,10 +114,10 @@ public class UGUIOutSideDestory : UIBase {
     {
         // Set first so further drag events return early while the shrink animation runs.
         isDestroy = true;
-        StartCoroutine(DAction());
+        StartCoroutine(DestroyAction());
     }
 
-    IEnumerator DAction()
+    IEnumerator DestroyAction()
     {
         animation.DOKill();
         // Requires a UGUIDrag on the same object; disabling it stops the item from being moved
