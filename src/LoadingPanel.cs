@@ -101,11 +101,11 @@ public class LoadingPanel : PanelBase
     {
         // Loading can fill only 70% of the bar; e.g. val 0.5 gives 0.35. The last 30% is kept for
         // level init.
-        float a = val * 0.7f;
+        float barValue = val * 0.7f;
 
         // A sequence takes no tweens once it has started, so only the first update is appended to
         // it; each later one runs on its own from where the bar is, and the bar follows the latest.
-        sequence.Append(ProgressBar.DOValue(a, tweenTime));
+        sequence.Append(ProgressBar.DOValue(barValue, tweenTime));
     }
 
     public void OnLoadEnd()
