@@ -232,11 +232,11 @@ public class UIBehaivour : MonoBehaviour
     /// <summary>
     /// 设置图片射线检测
     /// </summary>
-    /// <param name="tag"></param>
-    public void SetImageRaycastTarget(bool tag)
+    /// <param name="raycastTarget"></param>
+    public void SetImageRaycastTarget(bool raycastTarget)
     {
         Image tmpImg = GetComponent<Image>();
-        tmpImg.raycastTarget = tag;
+        tmpImg.raycastTarget = raycastTarget;
     }
 
     public void SetImageSprite(Sprite sprite)
@@ -262,13 +262,13 @@ public class UIBehaivour : MonoBehaviour
     /// <summary>
     /// 设置子物体的图片射线检测
     /// </summary>
-    /// <param name="tag"></param>
-    public void SetChildImageRaycstTarget(bool tag)
+    /// <param name="raycastTarget"></param>
+    public void SetChildImageRaycstTarget(bool raycastTarget)
     {
         Image[] tmpImgs = GetComponentsInChildren<Image>();
         foreach (Image item in tmpImgs)
         {
-            item.raycastTarget = tag;
+            item.raycastTarget = raycastTarget;
         }
     }
 
@@ -420,10 +420,10 @@ public class UIBehaivour : MonoBehaviour
         }
 
         cav.blocksRaycasts = false;
-        GameObject _complete = GlobalData.GetPerfab("UI/CompleteTick");
+        GameObject tickPrefab = GlobalData.GetPerfab("UI/CompleteTick");
         // The tick is parented to this element, so it moves and is destroyed with it.
-        GameObject _Tick = GameObject.Instantiate(_complete, transform);
-        _Tick.SetActive(true);
+        GameObject tick = GameObject.Instantiate(tickPrefab, transform);
+        tick.SetActive(true);
         // A tool (ToolBase) on this element counts the completion towards its level's mission.
         SendMessage("ToolIsComplete", SendMessageOptions.DontRequireReceiver);
     }
