@@ -76,10 +76,10 @@ public class TalkPanel : PopPanelBase
 
     protected override IEnumerator PopShowAction()
     {
-        CanvasGroup canvas = this.GetAndAddComponent<CanvasGroup>();
-        canvas.alpha = 0f;
+        CanvasGroup canvasGroup = this.GetAndAddComponent<CanvasGroup>();
+        canvasGroup.alpha = 0f;
 
-        yield return canvas.DOFade(1f, 0.2f).WaitForCompletion();
+        yield return canvasGroup.DOFade(1f, 0.2f).WaitForCompletion();
 
         if (showCallBack != null)
         {
@@ -94,9 +94,9 @@ public class TalkPanel : PopPanelBase
         UnRegistSelf(this, msgIDs);
         msgIDs = null;
 
-        CanvasGroup canvas = this.GetAndAddComponent<CanvasGroup>();
+        CanvasGroup canvasGroup = this.GetAndAddComponent<CanvasGroup>();
 
-        yield return canvas.DOFade(0f, 0.2f).WaitForCompletion();
+        yield return canvasGroup.DOFade(0f, 0.2f).WaitForCompletion();
 
         if (closeCallBack != null)
         {
