@@ -14,8 +14,7 @@ public class ShowRateUsPanel : MonoBehaviour
     {
         // Opens only when ShowRateUs is 1. The callback sets it to 2, so it does not show from here
         // again.
-        int i = GlobalData.GetInt("ShowRateUs");
-        if (i == 1)
+        if (GlobalData.GetInt("ShowRateUs") == 1)
         {
             PanelBase.OpenPanel<RatePanel>("RateUsPanel_Why", PanelLayer.Tips, 0, new UnityAction[] { new UnityAction(delegate
             {
