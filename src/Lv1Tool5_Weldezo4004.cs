@@ -38,11 +38,10 @@ public class Lv1Tool5_Weldezo4004 : ActionToolCharacter
         go.SendMessage("OnEndDrag", new PointerEventData(EventSystem.current));
         go.GetComponent<Image>().raycastTarget = false;
 
-        Sprite sp = PreloadingData.GetPreLoadingData_Sprite("mackintosh_1");
-        SpriteRenderer srsrc = this.GetComponent<SpriteRenderer>();
-        srsrc.sprite = sp;
+        SpriteRenderer sr = this.GetComponent<SpriteRenderer>();
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_1");
         yield return new WaitForSeconds(0.3f);
-        bool b = true;
+        bool waitingForTap = true;
 
         // SpriteTouch is added only now, so clicks on the wrap do nothing before the tool has been
         // applied.
@@ -52,14 +51,14 @@ public class Lv1Tool5_Weldezo4004 : ActionToolCharacter
 
         st.onDown.AddListener(() =>
         {
-            b = false;
+            waitingForTap = false;
         });
 
         // Only colliders on layer 12 register the touch.
         st.layerMask.value = 1 << 12;
 
         // Polls every 0.1 s until the first press on the wrap.
-        while (b)
+        while (waitingForTap)
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -70,13 +69,11 @@ public class Lv1Tool5_Weldezo4004 : ActionToolCharacter
         SendMsg(new PlayAudioMsg("BtnSound", AudioPlayTag.None, false, 1, null));
          Destroy(st);
 
-    sp = PreloadingData.GetPreLoadingData_Sprite ("mackintosh_2");
-        srsrc.sprite = sp;
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_2");
         yield return new WaitForSeconds(0.3f);
 
 
-         sp = PreloadingData.GetPreLoadingData_Sprite("mackintosh_3");
-        srsrc.sprite = sp;
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_3");
 
         SendMsg(new PlayAudioMsg("wax_off", AudioPlayTag.None, false, 1));
 
@@ -88,13 +85,12 @@ public class Lv1Tool5_Weldezo4004 : ActionToolCharacter
         // below takes the offset back off to play at the original spot.
         transform.localPosition += new Vector3(1.7f, 1f);
 
-        sp = PreloadingData.GetPreLoadingData_Sprite("mackintosh_4");
-        srsrc.sprite = sp;
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_4");
 
 
         yield return new WaitForSeconds(0.8f);
 
-        yield return srsrc.DOFade(0, 0.4f).WaitForCompletion();
+        yield return sr.DOFade(0, 0.4f).WaitForCompletion();
 
         CommonFunction.SimplePlayParticle("togetherParticle", transform.position-new Vector3(1.7f,1f));
 

@@ -34,25 +34,24 @@ public class Lv3Tool3_Weldezo4004 : ActionToolCharacter
 
         SpriteRenderer sr = GetComponent<SpriteRenderer>();
         wax.DOFade(0f, 0.3f);
-        Sprite sp = PreloadingData.GetPreLoadingData_Sprite("mackintosh_1");
-        sr.sprite = sp;
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_1");
         yield return new WaitForSeconds(0.3f);
 
-        bool b = true;
+        bool waitingForTap = true;
         SendMsg(new ArrowCharacter_ShowMsg(ArrowCharacterTag.ArrowCharacterTag_8));
 
-        // The tap is caught by a SpriteTouch added at runtime. Its onDown clears b, which is
+        // The tap is caught by a SpriteTouch added at runtime. Its onDown clears the flag, which is
         // polled every 0.1 s below.
         SpriteTouch st = gameObject.AddComponent<SpriteTouch>();
         st.onDown.AddListener(() =>
         {
-            b = false;
+            waitingForTap = false;
             
         });
         // Only colliders on layer 23 count as a tap on this character.
         st.layerMask.value = 1 << 23;
 
-        while (b)
+        while (waitingForTap)
         {
             yield return new WaitForSeconds(0.1f);
         }
@@ -60,11 +59,9 @@ public class Lv3Tool3_Weldezo4004 : ActionToolCharacter
         SendMsg(new ArrowCharacter_HideMsg(ArrowCharacterTag.ArrowCharacterTag_8));
 
         SendMsg(new PlayAudioMsg("BtnSound" ));
-        sp = PreloadingData.GetPreLoadingData_Sprite("mackintosh_2");
-        sr.sprite = sp;
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_2");
         yield return new WaitForSeconds(0.3f);
-        sp = PreloadingData.GetPreLoadingData_Sprite("mackintosh_3");
-        sr.sprite = sp;
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_3");
         yield return new WaitForSeconds(0.3f);
 
         SendMsg(new PlayAudioMsg("14.ouch"));
@@ -72,8 +69,7 @@ public class Lv3Tool3_Weldezo4004 : ActionToolCharacter
         // The character shifts by (1.5, 1) for the last frame. The particle position below
         // subtracts the same offset so the burst lands where the character was.
         transform.position += new Vector3(1.5f, 1f);
-        sp = PreloadingData.GetPreLoadingData_Sprite("mackintosh_4");
-        sr.sprite = sp;
+        sr.sprite = PreloadingData.GetPreLoadingData_Sprite("mackintosh_4");
         yield return new WaitForSeconds(0.8f);
         yield return sr.DOFade(0f, 0.4f).WaitForCompletion();
         SendMsg(new PlayAudioMsg("shine_2"));
