@@ -23,7 +23,7 @@ public class Lv1Tool1_Weldezo4004 : CharacterBase
     /// </summary>
     IEnumerator _Action(UnityAction endCB)
     {
-        bool isGetClick = false;
+        bool petalsDone = false;
         yield return GetComponent<SpriteRenderer>().DOColor(new Color(1, 1, 1, 1), 0.2f).WaitForCompletion();
         water.DOScale(1, 1);
         water.DOLocalMoveY(0, 1);
@@ -36,10 +36,10 @@ public class Lv1Tool1_Weldezo4004 : CharacterBase
         petal.BeginAction( () =>
         
         {
-            isGetClick = true;
+            petalsDone = true;
         });
 
-        while (!isGetClick)
+        while (!petalsDone)
         {
             // A drip sound every 0.1 s while petals appear gives the sound of running water.
             SendMsg(new PlayAudioMsg("waterdrop", AudioPlayTag.None, false, 1, null));

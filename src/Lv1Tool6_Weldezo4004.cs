@@ -25,7 +25,7 @@ public class Lv1Tool6_Weldezo4004 : ActionToolCharacter
     {
 
         Image image = go.GetComponent<Image>();
-        Sprite sp = image.sprite;
+        Sprite ownSprite = image.sprite;
         // The collider is turned off at once, so a second hover during the animation cannot start
         // Action again.
         GetComponent<BoxCollider2D>().enabled = false;
@@ -39,7 +39,7 @@ public class Lv1Tool6_Weldezo4004 : ActionToolCharacter
         yield return new WaitForSeconds(0.2f);
         // The dragged image gets its own sprite and native size back after the flash, so the UI
         // tool looks as it did.
-        image.sprite = sp;
+        image.sprite = ownSprite;
         image.SetNativeSize();
 
 
