@@ -219,9 +219,7 @@ public class Lv2BottomPanel_Weldezo4004 : UIBase
         }
         SendMsg(new PlayAudioMsg("BtnSound", AudioPlayTag.None, false, 1));
 
-        int curIndex = int.Parse(mono.name.Substring(4));
-
-        if (curIndex == 1)
+        if (i == 1)
         {
             if (!panel1AudioPlay)
             {
@@ -230,7 +228,7 @@ public class Lv2BottomPanel_Weldezo4004 : UIBase
             }
             ShowPanel(Lv2BottomPanel.Tool1);
         }
-        else if (curIndex == 3)
+        else if (i == 3)
         {
 
             if (!panel3AudioPlay)
