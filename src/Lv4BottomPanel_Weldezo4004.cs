@@ -66,15 +66,15 @@ public class Lv4BottomPanel_Weldezo4004 : UIBase
         {
             // Rebuilds the ring from the three saved choices. For example, ringIndex 3 loads
             // "yanse3".
-            Sprite s = PreloadingData.GetPreLoadingData_Sprite("yanse" + ringIndex.ToString());
+            Sprite colorSp = PreloadingData.GetPreLoadingData_Sprite("yanse" + ringIndex.ToString());
             Sprite bigsp = PreloadingData.GetPreLoadingData_Sprite("dabaoshi" + bigGemstone.ToString());
             Sprite smallsp = PreloadingData.GetPreLoadingData_Sprite("xiaobaoshi" + smallGemstone.ToString());
 
             otherRing[0].sprite = bigsp;
             otherRing[1].sprite = smallsp;
-            otherRing[2].sprite = s;
+            otherRing[2].sprite = colorSp;
 
-            ringBtn.sprite = s;
+            ringBtn.sprite = colorSp;
 
             ShowPanel(Lv4BottomPanel.Tool7);
             // The ring pieces start hidden on page 2. Picking a style in OnPageBtnClick decides

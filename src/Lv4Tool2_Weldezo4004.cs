@@ -51,33 +51,33 @@ public class Lv4Tool2_Weldezo4004 : ToolBase
 
         SendMsg(new PlayAudioMsg("cup", AudioPlayTag.Once));
 
-        GameObject go2 = CommonFunction.SimplePlayParticle("Effects_Star", transform.position);
+        GameObject starEffect = CommonFunction.SimplePlayParticle("Effects_Star", transform.position);
         // The particle is created once and replayed for the later bursts.
-        go2.transform.localScale = Vector3.one;
+        starEffect.transform.localScale = Vector3.one;
 
         yield return new WaitForSeconds(0.05f);
-        go2.GetComponent<ParticleSystem>().Stop();
+        starEffect.GetComponent<ParticleSystem>().Stop();
         yield return go.transform.DOLocalRotate(new Vector3(0, 0, -15), 0.2f).WaitForCompletion();
         yield return go.transform.DOLocalRotate(new Vector3(0, 0, 15), 0.05f).WaitForCompletion();
 
         SendMsg(new PlayAudioMsg("cup", AudioPlayTag.Once));
-        go2.GetComponent<ParticleSystem>().Play();
+        starEffect.GetComponent<ParticleSystem>().Play();
         yield return new WaitForSeconds(0.05f);
-        go2.GetComponent<ParticleSystem>().Stop();
+        starEffect.GetComponent<ParticleSystem>().Stop();
         yield return go.transform.DOLocalRotate(new Vector3(0, 0, -15), 0.2f).WaitForCompletion();
         yield return go.transform.DOLocalRotate(new Vector3(0, 0, 15), 0.05f).WaitForCompletion();
 
         SendMsg(new PlayAudioMsg("cup", AudioPlayTag.Once));
-        go2.GetComponent<ParticleSystem>().Play();
+        starEffect.GetComponent<ParticleSystem>().Play();
         yield return new WaitForSeconds(0.05f);
-        go2.GetComponent<ParticleSystem>().Stop();
+        starEffect.GetComponent<ParticleSystem>().Stop();
         yield return go.transform.DOLocalRotate(new Vector3(0, 0, -15), 0.2f).WaitForCompletion();
         yield return go.transform.DOLocalRotate(new Vector3(0, 0, 15), 0.05f).WaitForCompletion();
 
         SendMsg(new PlayAudioMsg("cup", AudioPlayTag.Once));
-        go2.GetComponent<ParticleSystem>().Play();
+        starEffect.GetComponent<ParticleSystem>().Play();
         yield return new WaitForSeconds(0.05f);
-        go2.GetComponent<ParticleSystem>().Stop();
+        starEffect.GetComponent<ParticleSystem>().Stop();
 
         yield return go.transform.DOLocalRotate(new Vector3(0, 0, 0), 0.2f).WaitForCompletion();
         #endregion
