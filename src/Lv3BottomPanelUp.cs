@@ -159,8 +159,7 @@ public class Lv3BottomPanelUp : UIBase
         scrollRect.content = rectContent;
         for (int j = 0; j < rectContent.childCount; j++)
         {
-            UIBehaivour temp = rectContent.GetChild(j).GetComponent<UIBehaivour>();
-            temp.AddButtonListener(cb);
+            rectContent.GetChild(j).GetComponent<UIBehaivour>().AddButtonListener(cb);
         }
         scrollRect.content = curContent;
     }
@@ -181,8 +180,7 @@ public class Lv3BottomPanelUp : UIBase
         scrollRect.content = null;
         for (int j = 0; j < curContent.childCount; j++)
         {
-            UIBehaivour temp = curContent.GetChild(j).GetComponent<UIBehaivour>();
-            temp.RemoveButtonListener();
+            curContent.GetChild(j).GetComponent<UIBehaivour>().RemoveButtonListener();
         }
         curContent = null;
     }

@@ -298,8 +298,7 @@ public class Lv4BottomPanel_Weldezo4004 : UIBase
         scrollRect.content = rectContent;
         for (int i = 0; i < rectContent.childCount; i++)
         {
-            UIBehaivour cmp = rectContent.GetChild(i).GetComponent<UIBehaivour>();
-            cmp.AddButtonListener(cb);
+            rectContent.GetChild(i).GetComponent<UIBehaivour>().AddButtonListener(cb);
         }
 
         scrollRect.content = curContent;
@@ -321,8 +320,7 @@ public class Lv4BottomPanel_Weldezo4004 : UIBase
         scrollRect.content = null;
         for (int i = 0; i < curContent.childCount; i++)
         {
-            UIBehaivour cmp = curContent.GetChild(i).GetComponent<UIBehaivour>();
-            cmp.RemoveButtonListener();
+            curContent.GetChild(i).GetComponent<UIBehaivour>().RemoveButtonListener();
         }
         curContent = null;
     }
