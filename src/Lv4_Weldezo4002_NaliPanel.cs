@@ -99,7 +99,7 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 	/// </summary>
 	private SpriteRenderer curSpriteRenderer;
 
-	private bool audiob;
+	private bool view3AudioPlayed;
 
 	#region Mono
 	protected void Start()
@@ -198,9 +198,9 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 			return;
 
 		//首次进入第三个视图时播放音效
-		if (index == 2 && !audiob)
+		if (index == 2 && !view3AudioPlayed)
 		{
-			audiob = true;
+			view3AudioPlayed = true;
 			SendMsg(new PlayAudioMsg("23.I love the shiny colors", AudioPlayTag.Once, false, 1));
 		}
 
@@ -293,8 +293,7 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 		// other tools switch this off so touches reach the painter.
 		for (int i = 0; i < trimmingParent.childCount; i++)
 		{
-			Image r = trimmingParent.GetChild(i).GetComponent<Image>();
-			r.raycastTarget = b;
+			trimmingParent.GetChild(i).GetComponent<Image>().raycastTarget = b;
 		}
 	}
 
@@ -437,8 +436,7 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 		// The hidden trimmingIcon template is cloned once per click, so stickers stack up until
 		// cleared with index 17.
 		var obj = Instantiate(trimmingIcon.gameObject, trimmingParent);
-		Sprite tempSp = PreloadingData.GetPreLoadingData_Sprite("tiezhi_big_" + i);
-		obj.GetComponent<Image>().sprite = tempSp;
+		obj.GetComponent<Image>().sprite = PreloadingData.GetPreLoadingData_Sprite("tiezhi_big_" + i);
 		obj.GetComponent<Image>().SetNativeSize();
 		obj.SetActive(true);
 
@@ -458,8 +456,7 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 			return;
 		}
 
-		Sprite tempSp = PreloadingData.GetPreLoadingData_Sprite("tu_big_" + i);
-		linesImage.sprite = tempSp;
+		linesImage.sprite = PreloadingData.GetPreLoadingData_Sprite("tu_big_" + i);
 		linesImage.color = Color.white;
 
 		TrimmingRayCast(false);
@@ -478,8 +475,7 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 			return;
 		}
 
-		Sprite tempSp = PreloadingData.GetPreLoadingData_Sprite("zhuangshi_big_" + i);
-		Tool5Image.sprite = tempSp;
+		Tool5Image.sprite = PreloadingData.GetPreLoadingData_Sprite("zhuangshi_big_" + i);
 		Tool5Image.color = Color.white;
 
 		TrimmingRayCast(false);
