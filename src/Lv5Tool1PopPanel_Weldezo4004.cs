@@ -105,13 +105,12 @@ public class Lv5Tool1PopPanel_Weldezo4004 : PopPanelBase
         // part.
         yield return new WaitForSeconds(1.6f);
         it.GetComponent<Image>().DOFade(0,0.6f);
-        Transform obj = tool1Finger.transform.Find("Part" + index);
-        obj.GetComponent<Image>().DOFade(1, 0.6f);
+        tool1Finger.transform.Find("Part" + index).GetComponent<Image>().DOFade(1, 0.6f);
         yield return new WaitForSeconds(0.6f);
 
         SendMsg(new PlayAudioMsg("shine_2", AudioPlayTag.None, false, 1, null));
-        var ps = CommonFunction.SimplePlayParticle("togetherParticle", Trigger.position);
-        ps.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
+        var effect = CommonFunction.SimplePlayParticle("togetherParticle", Trigger.position);
+        effect.transform.localScale = new Vector3(0.1f, 0.1f, 0.1f);
         AddCompelteCount();
     }
 

@@ -61,7 +61,7 @@ public class Lv5Tool1_Weldezo4004 : ToolBase
         // Only the first collider hit is used as the move target.
         StartCoroutine(_Action(col[0].transform));
     }
-    IEnumerator _Action(Transform other)
+    IEnumerator _Action(Transform target)
     {
         isActing = true;
         // Blocking raycasts and the drag are turned off first so the player cannot move the tool
@@ -73,7 +73,7 @@ public class Lv5Tool1_Weldezo4004 : ToolBase
         this.SendMessage("OnEndDrag", new PointerEventData(EventSystem.current));
         SendMsg(new PlayAudioMsg("17 - x_ray_revel_2", AudioPlayTag.Once, false, 1, null));
         yield return new WaitForSeconds(0.2f);
-        yield return this.transform.DOMove(other.position, 0.6f).WaitForCompletion();
+        yield return this.transform.DOMove(target.position, 0.6f).WaitForCompletion();
         yield return new WaitForSeconds(0.2f);
         // Mission point and OnComplete are deferred until the popup finishes, via the callback
         // passed as its third init parameter.
