@@ -52,7 +52,7 @@ public class Lv4Scene_Weldezo4004 : LvBase {
         }
         else if (curStep == 1)
         {
-            PanelBase.OpenPanel<RewardPopPanel>("RewardPopPanel", PanelLayer.Front, 0f, new object[] { null, new UnityAction(() => { LoadScene.LoadSceneStart("OpeningScene_Weldezo4004", "LoadingPanel", 1, 0, false, null, null, null); ; }) });
+            PanelBase.OpenPanel<RewardPopPanel>("RewardPopPanel", PanelLayer.Front, 0f, new object[] { null, new UnityAction(() => { LoadScene.LoadSceneStart("OpeningScene_Weldezo4004", "LoadingPanel", 1, 0, false, null, null, null); }) });
 
             GlobalData.SetInt("LastLv", 4);
             GlobalData.SetInt("CurrLv", 5);

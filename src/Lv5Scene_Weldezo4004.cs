@@ -45,7 +45,7 @@ public class Lv5Scene_Weldezo4004 : LvBase {
         nextBtn.RemoveButtonListener();
         SendMsg(new PlayAudioMsg("BtnSound"));
 
-        PanelBase.OpenPanel<RewardPopPanel>("RewardPopPanel", PanelLayer.Front, 0f, new object[] { null, new UnityAction(() => { LoadScene.LoadSceneStart("OpeningScene_Weldezo4004", "LoadingPanel", 1, 0, false, null, null, null); ; }) });
+        PanelBase.OpenPanel<RewardPopPanel>("RewardPopPanel", PanelLayer.Front, 0f, new object[] { null, new UnityAction(() => { LoadScene.LoadSceneStart("OpeningScene_Weldezo4004", "LoadingPanel", 1, 0, false, null, null, null); }) });
 
         GlobalData.SetInt("LastLv", 3);
         GlobalData.SetInt("CurrLv", 4);
