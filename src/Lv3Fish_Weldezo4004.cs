@@ -19,16 +19,16 @@ public class Lv3Fish_Weldezo4004 : MonoBehaviour
 		sr_2.color = new Color(1, 1, 1, 0);
 	}
 
-	public void StartAction(float _timer)
+	public void StartAction(float duration)
 	{
-		StartCoroutine(_Action(_timer));
+		StartCoroutine(_Action(duration));
 	}
 
 	/// <summary>
 	/// The sequence is created but not used. The loop swaps the two frames every 0.4s; the
 	/// waterdrop sound plays on only the first five cycles.
 	/// </summary>
-	private IEnumerator _Action(float _timer)
+	private IEnumerator _Action(float duration)
 	{
 		Sequence seque = DOTween.Sequence();
 		yield return transform.DOLocalMove(localPos, dt).WaitForCompletion();
@@ -54,10 +54,10 @@ public class Lv3Fish_Weldezo4004 : MonoBehaviour
 			yield return new WaitForSeconds(.4f);
 
 			audioCount++;
-			// Time advances 0.4 per cycle though each cycle waits 0.8s, so _timer = 2 runs six
+			// Time advances 0.4 per cycle though each cycle waits 0.8s, so duration = 2 runs six
 			// cycles, about 4.8s.
 			timer += 0.4f;
-			if (timer > _timer)
+			if (timer > duration)
 			{
 				loop = false;
 			}
