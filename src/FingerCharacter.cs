@@ -8,7 +8,7 @@ using UnityEngine.UI;
 public class FingerCharacter : CharacterBase {
 
     public FingerTag fingerTag = FingerTag.L_Thumb;
-    Transform fingerGO;
+    Transform finger;
 
     /// <summary>
     /// Every message received is cast to FingerTagMsg, so registering other message types here
@@ -39,19 +39,19 @@ public class FingerCharacter : CharacterBase {
         msgIDs = new ushort[2] { 15194, 15195 };
         RegistSelf(this, msgIDs);
         // A child named "Finger" is required; without it this line throws.
-        fingerGO = transform.Find("Finger");
-        fingerGO.gameObject.SetActive(false);
+        finger = transform.Find("Finger");
+        finger.gameObject.SetActive(false);
     }
 
     protected void ShowTipsFingerCall()
     {
-        fingerGO.gameObject.SetActive(true);
+        finger.gameObject.SetActive(true);
         
     }
 
     protected void HideTipsFingerCall()
     {
-        fingerGO.gameObject.SetActive(false);
+        finger.gameObject.SetActive(false);
     }
 
 }
