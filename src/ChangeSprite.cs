@@ -3,10 +3,10 @@ using UnityEngine;
 public class ChangeSprite : MonoBehaviour
 {
     public Sprite changeSprite;
-    private Sprite oSp;
+    private Sprite originalSprite;
     void Start()
     {
-        oSp = GetComponent<SpriteRenderer>().sprite; 
+        originalSprite = GetComponent<SpriteRenderer>().sprite; 
     } 
 
     /// <summary>
