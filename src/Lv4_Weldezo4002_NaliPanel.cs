@@ -406,13 +406,13 @@ public class Lv4_Weldezo4002_NaliPanel : PopPanelBase
 		}
 
 		TrimmingRayCast(false);
-		Sprite temp = PreloadingData.GetPreLoadingData_Sprite("nail_2_" + i);
+		Sprite penSprite = PreloadingData.GetPreLoadingData_Sprite("nail_2_" + i);
 		drawCharacter.penColorIndex = -1;
 		drawCharacter.tempPainter = tool2Painter;
 		drawCharacter.StartDraw = true;
 		drawCharacter.colorFulLine = false;
 		drawCharacter.isDrawPenTexture = true;
-		tool2Painter.penMat.mainTexture = tool2Painter.penTex = temp.texture;
+		tool2Painter.penMat.mainTexture = tool2Painter.penTex = penSprite.texture;
 		drawCharacter.mainPainter.brushScale = drawCharacter.tempPainter.brushScale = 1f;
 		drawCharacter.mainPainter.brushScale = 1f;
 	}
