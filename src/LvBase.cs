@@ -87,8 +87,8 @@ public class LvBase : CharacterBase
                     OnLvStart.Invoke();
                 }
 
-                SendMsg(new MsgBase((ushort)18010));
-                SendMsg(new MsgBase((ushort)18011));
+                SendMsg(new MsgBase((ushort)AudioEvent.AudioInit));
+                SendMsg(new MsgBase((ushort)AudioEvent.AudioStart));
                 StartCoroutine(LvStart());
 
                 break;
