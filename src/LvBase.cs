@@ -96,8 +96,8 @@ public class LvBase : CharacterBase
                 InitScene();
                 break;
             case SceneCharacter_AddMissionPointMsg.ID:
-                SceneCharacter_AddMissionPointMsg msg1 = tmpMsg as SceneCharacter_AddMissionPointMsg;
-                AddMissionPoint(msg1.toolIndex, msg1.completeEffectPopPos, msg1.point);
+                SceneCharacter_AddMissionPointMsg addPointMsg = tmpMsg as SceneCharacter_AddMissionPointMsg;
+                AddMissionPoint(addPointMsg.toolIndex, addPointMsg.completeEffectPopPos, addPointMsg.point);
                 break;
             case 15078:
                 ChangeNextScene();
@@ -223,9 +223,7 @@ public class LvBase : CharacterBase
         if (showRateUs)
         {
             PanelBase panel = null;
-            int key = GlobalData.GetInt("ShowRateUs");
-            bool isOpen = key == 1 ? true : false;
-            if (isOpen)
+            if (GlobalData.GetInt("ShowRateUs") == 1)
             {
                 PanelBase.OpenPanel<RatePanel>("RateUsPanel_Why", PanelLayer.Tips);
             }
