@@ -113,7 +113,7 @@ public class ToolBase : CharacterBase
     /// </summary>
     public override void OnPointerDown(PointerEventData eventData)
     {
-        SendMsg(new MsgBase((ushort)3011));
+        SendMsg(new MsgBase(3011));
         ToolBeginDragMsg.worldPos = transform.position;
         SendMsg(new PlayAudioMsg(pickUpAudioName, AudioPlayTag.Once));
         SendMsg(ToolBeginDragMsg);
@@ -122,7 +122,7 @@ public class ToolBase : CharacterBase
 
     public override void OnBeginDrag(PointerEventData eventData)
     {
-        SendMsg(new MsgBase((ushort)3011));
+        SendMsg(new MsgBase(3011));
         SendMsg(new PlayAudioMsg(pickUpAudioName, AudioPlayTag.Once));
         ToolBeginDragMsg.worldPos = transform.position;
         SendMsg(ToolBeginDragMsg);
@@ -139,7 +139,7 @@ public class ToolBase : CharacterBase
     public override void OnEndDrag(PointerEventData eventData)
     {
         SendMsg(ToolEndDragMsg);
-        SendMsg(new MsgBase((ushort)3012));
+        SendMsg(new MsgBase(3012));
         onDragEnd.Invoke();
         isBeginHover = false;
     }
