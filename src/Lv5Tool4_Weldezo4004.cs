@@ -29,16 +29,16 @@ public class Lv5Tool4_Weldezo4004 : ToolBase
         yield return image.transform.DOMove(movePointBegin.position, 0.8f).WaitForCompletion();
         yield return new WaitForSeconds(0.2f);
         image.transform.DOMove(movePointEnd.position, 3.6f);
-        var sp1 = image.sprite;
-        var sp2 = this.GetComponent<Image>().sprite;
+        var overlaySprite = image.sprite;
+        var toolSprite = this.GetComponent<Image>().sprite;
         int count = 0;
         // Six open/close cycles of 0.6 s each take 3.6 s, matching the DOMove to movePointEnd.
         while (count < 6)
         {
-            image.sprite = sp2;
+            image.sprite = toolSprite;
             yield return new WaitForSeconds(0.3f);
             SendMsg(new PlayAudioMsg("scissors", AudioPlayTag.None, false, 1, null));
-            image.sprite = sp1;
+            image.sprite = overlaySprite;
             yield return new WaitForSeconds(0.3f);
             count++;
         }
