@@ -60,8 +60,8 @@ public class Lv6Body_Weldezo4004 : CharacterBase
 
     void UpdateTool1()
     {
-        Vector3 angle = tool1.localScale;
-        float x = angle.x;
+        Vector3 scale = tool1.localScale;
+        float x = scale.x;
         // Growth uses timeScale, not deltaTime, so it is per call; 0.01 needs 100 calls from scale
         // 0 at timeScale 1.
         x += scaleSpeed * Time.timeScale;
