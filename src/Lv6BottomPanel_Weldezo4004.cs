@@ -40,9 +40,9 @@ public class Lv6BottomPanel_Weldezo4004 : UIBase
             page[1].GetChild(i).GetComponent<UIBehaivour>().AddToggleListener(OnPageToggleClick);
         }
     }
-    void OnPageToggleClick(bool b,MonoBehaviour mono)
+    void OnPageToggleClick(bool isOn,MonoBehaviour mono)
     {
-        if (b)
+        if (isOn)
         {
             SendMsg(new PlayAudioMsg("BtnSound", AudioPlayTag.None));
             // Takes everything after the first four characters of the name, so "Page3" gives 3; a
@@ -151,10 +151,10 @@ public class Lv6BottomPanel_Weldezo4004 : UIBase
                 // Clearing stickers disables each collider first so a fading sticker can no longer
                 // be touched, then destroys it just after the 0.2 s fade ends.
                 for (int i = 0; i < tool4Parent.childCount; i++) {
-                    Transform a = tool4Parent.GetChild(i);
-                    a.GetComponent<BoxCollider2D>().enabled = false;
-                    a.GetComponent<SpriteRenderer>().DOFade(0f, 0.2f);
-                    Destroy(a.gameObject, 0.25f);
+                    Transform sticker = tool4Parent.GetChild(i);
+                    sticker.GetComponent<BoxCollider2D>().enabled = false;
+                    sticker.GetComponent<SpriteRenderer>().DOFade(0f, 0.2f);
+                    Destroy(sticker.gameObject, 0.25f);
 }
             }
             else
