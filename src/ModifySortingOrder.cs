@@ -12,12 +12,12 @@ public class ModifySortingOrder : MonoBehaviour
     void Start()
     {
         //获取渲染组件
-        Renderer obj = GetComponent<Renderer>();
-        if (obj != null)
+        Renderer renderer = GetComponent<Renderer>();
+        if (renderer != null)
         {
             //设置渲染次序
-            obj.sortingLayerName = sortingLayerName;
-            obj.sortingOrder = sortingOrder;
+            renderer.sortingLayerName = sortingLayerName;
+            renderer.sortingOrder = sortingOrder;
         }
     }
 }
