@@ -45,11 +45,9 @@ public class MaterialColorAction : MaterialAction
 				dir = 1;
 				_t= 0;
 			} 
-			var c = Color.Lerp(srcColor, dstColor, _t);
 			
 			// Writes the colour property named by nameStr.
-			material.SetColor(nameStr, 	
-		       					c);
+			material.SetColor(nameStr, Color.Lerp(srcColor, dstColor, _t));
 		}
 	}
 }
