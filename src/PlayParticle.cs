@@ -62,12 +62,11 @@ public class PlayParticle : ToolBase
         }
     }
 
-    void CreateNew(GameObject ps)
+    void CreateNew(GameObject original)
     {
-        GameObject go = Instantiate(ps, transform);
+        GameObject go = Instantiate(original, transform);
         go.SetActive(true);
-        ParticleSystem particle = go.GetComponent<ParticleSystem>() as ParticleSystem;
-        particle.Play();
+        go.GetComponent<ParticleSystem>().Play();
         // Without autoDestroy every spawned copy stays in the scene.
         if (autoDestroy)
             Destroy(go, destroyTime);
