@@ -40,10 +40,10 @@ public class SelectHandPanel : PopPanelBase
         SendMsg(new PlayAudioMsg("BtnSound", AudioPlayTag.Once, false, 1));
         // The button name gives the hand index, e.g. "HandBtn_3" yields 3; names without a number
         // after '_' throw here.
-        int curSprite = int.Parse(mono.name.Split('_')[1]);
+        int handIndex = int.Parse(mono.name.Split('_')[1]);
         if (onComplete != null)
         {
-            onComplete(curSprite);
+            onComplete(handIndex);
         }
         // The panel closes after any pick, so only one choice is returned per open.
         Close();
