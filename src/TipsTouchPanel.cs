@@ -56,7 +56,6 @@ public class TipsTouchPanel : PanelBase////存储鼠标点击的位置
         // The screen position (a Vector2) is stored with z at 0. The same message objects are
         // reused on every event, so a receiver keeping one sees it overwritten by the next drag.
         DragingMsgUI.srccenPos = DragingMsgCharacter.srccenPos = eventData.position;
-		DragingMsgCharacter.srccenPos = DragingMsgUI.srccenPos;
         // The interface always hears about the move before the characters do.
         SendMsg(DragingMsgUI);
         SendMsg(DragingMsgCharacter);
