@@ -1,11 +1,6 @@
 using UnityEngine;
 
 public class MapTopPanel : PanelBase {
-    /// <summary>
-    /// Static and not assigned in the code shown.
-    /// </summary>
-    private static UnityEngine.Events.UnityAction gm;
-
 
 	// Use this for initialization
 	void Start () {
