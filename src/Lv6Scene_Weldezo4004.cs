@@ -63,8 +63,7 @@ public class Lv6Scene_Weldezo4004 : LvBase
     IEnumerator Tool1CompleteAction()
     {
         tool1PanelGO.SetActive(false);
-        var spriterenderer = body.GetComponentsInChildren<SpriteRenderer>();
-        foreach (var sp in spriterenderer)
+        foreach (var sp in body.GetComponentsInChildren<SpriteRenderer>())
         {
             sp.DOFade(0f, 0.4f);
         }
