@@ -155,7 +155,6 @@ public class TipsTouchPanel : PanelBase////存储鼠标点击的位置
     }
     #endregion
     private Image imageCast;
-    TiggerCharacterTag tag = TiggerCharacterTag.None;
 }
 /// <summary>
 /// 发送给ui的消息

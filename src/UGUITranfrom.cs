@@ -15,7 +15,6 @@ public class UGUITranfrom : UIBase
 	public Transform ima;
 	public UGUITransfrom_Group transform_Group;
 
-	private Vector2 scaleVec;
 	private bool isScaleBegin = false;
 	private float scaleSpeed = 20;
 
@@ -62,8 +61,6 @@ public class UGUITranfrom : UIBase
 		}
 		SendMsg (new PlayAudioMsg ("BtnSound"));
 		isScaleBegin = true;
-
-		scaleVec = eventData.position;
 	}
 
 	void ScaleImageDrag (PointerEventData eventData)
