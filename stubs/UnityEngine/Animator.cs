@@ -10,11 +10,11 @@ namespace UnityEngine
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
 
         /// <summary>The state last asked for by Play.</summary>
-        public string playing { get; private set; }
+        public string lastPlayedState { get; private set; }
 
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { bool v; return bools.TryGetValue(name, out v) && v; }
-        public void Play(string stateName) { playing = stateName; playedAt = Time.time; }
+        public void Play(string stateName) { lastPlayedState = stateName; playedAt = Time.time; }
 
         float playedAt;
 
